@@ -1,0 +1,44 @@
+using UnityEngine;
+
+/// <summary>
+/// Spinner that gives up after 30 s: it removes all super popups and shows the purchase failure
+/// popup.
+/// </summary>
+public class LoadingRotate : MonoBehaviour {
+
+    public float RotationSpeed = 100.0f;
+    float _timer = 0f;
+    float _timeOut = 30.0f;
+
+    bool _disable = false;
+
+	// Use this for initialization
+	void Start () {
+        // A "PhotonNetworkLogic" object in the scene turns off the timeout, so the spinner turns
+        // with no time limit.
+        if (GameObject.Find("PhotonNetworkLogic") != null)
+        {
+            _disable = true;
+        }
+	}
+	
+	// Update is called once per frame
+	void Update () {
+        transform.Rotate(0, 0, -RotationSpeed * Time.deltaTime);
+        if (_disable)
+            return;
+        _timer += Time.deltaTime;
+        // The timer is never reset, so once past 30 s this check fires again on every later frame.
+        if (_timer > _timeOut)
+        {
+            foreach (var i in GameObject.FindGameObjectsWithTag("SuperPopup"))
+            {
+                Destroy(i);
+
+            }
+
+            Instantiate(Resources.Load("Prefab/Popup/PurchaseFailPopup"));
+        }
+
+	}
+}

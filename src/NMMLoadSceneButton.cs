@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class NMMLoadSceneButton : MonoBehaviour
+{
+	public string Scene;
+	
+	void OnClick()
+	{
+		RunTimeData.LoadLevel(Scene);
+	}
+}

@@ -1,0 +1,404 @@
+using UnityEngine;
+
+/// <summary>
+/// AI that attacks the player's cards with at least a 50% win chance, falls back to 40%, and
+/// otherwise places a card defensively.
+/// </summary>
+public class Offensive : Attitude
+{
+    private int _bestPossibility;
+    private float _stackTime = 0;
+    private float _stackMax = 3;
+    private bool _random = false;
+    bool _fakeIA = false;
+
+    public Offensive()
+    {
+        GameObject.Find("DialBox").SetActive(false);
+        _fakeIA = RunTimeData.FakeIA;
+    }
+
+
+    public override bool Play()
+    {
+        // Waits _stackMax seconds before acting; the fake AI rerolls the delay to between 2 and 9
+        // seconds.
+        if (_stackTime < _stackMax)
+        {
+            _stackTime += Time.deltaTime;
+            return false;
+        }
+
+        if (_fakeIA)
+            _stackMax = Random.Range(2, 10);
+
+        _stackTime = 0;
+        base.Play();
+        _bestPossibility = -1;
+        getAllPossibilityFor(50);
+        if (_bestPossibility == -1)
+            getAllPossibilityFor(40);
+        SoundManager.Instance.playSFX("CartePosee");
+        if (_bestPossibility == -1)
+            cantAttack();
+        else
+            placeCardAtBestPlace();
+        SlotManager.Instance.disableConflictImg();
+        return true;
+    }
+
+    public override void createDeck()
+    {
+        if (RunTimeData.InMission)
+        {
+            if (RunTimeData.NumMission == -1)
+                createDeckForDaily();
+            else
+                createDeckForMission();
+        }
+        else
+            createDeckForBattle();
+    }
+    
+    /// <summary>
+    /// Targets the neighbour of the best possibility. If none is found, it uses the cell below, or
+    /// above when the card is on row y = 0.
+    /// </summary>
+    public override void ChooseConflict()
+    {
+        SlotManager.Instance.disableConflictImg();
+
+        foreach (sPossibility tmp in _tabPossib)
+        {
+            if (tmp.percent == _bestPossibility)
+            {
+                int x = (int)(tmp.slot.Position.x + ConflictManager.Instance.TabCoord[tmp.direction].x);
+                int y = (int)(tmp.slot.Position.y + ConflictManager.Instance.TabCoord[tmp.direction].y);
+                ConflictManager.Instance.CardChooseForConflict = SlotManager.Instance.getThisSlot(x, y);
+                return;
+            }
+        }
+
+        Slot card = ConflictManager.Instance.CardOnBoard;
+        // The 0.1 offset protects the float-to-int cast from values just under a whole number.
+        if (card._pos.y == 0)
+          ConflictManager.Instance.CardChooseForConflict = SlotManager.Instance.getThisSlot((int)(card.Position.x + 0.1), (int)(card.Position.y + 1 + 0.1));
+        else
+          ConflictManager.Instance.CardChooseForConflict = SlotManager.Instance.getThisSlot((int)(card.Position.x + 0.1), (int)(card.Position.y - 1 + 0.1));
+    }
+
+    void createDeckForMission()
+    {
+        sMissionAction action = RunTimeData.MissionAction[RunTimeData.NumMission];
+        foreach (sMissionDetails details in action.phases)
+        {
+            if (details.id == RunTimeData.NumPhase)
+            {
+                for (int i = 0; i < 5; i++)
+                    _deck[i] = RunTimeData.CardData[details.IAdeck[i]];
+                saveDeck();
+                return;
+            }
+        }
+    }
+
+    void createDeckForDaily()
+    {
+        // Daily decks follow the player's deck level: phase 0 is 5 lower and phase 2 is 2 higher,
+        // clamped to 5..45.
+        int lvlDeck = getPlayerDeckLvl(false);
+        switch (RunTimeData.NumPhase)
+        {
+            case 0:
+                lvlDeck -= 5;
+                break;
+            case 2:
+                lvlDeck += 2;
+                break;
+        }
+
+        if (RunTimeData.BattleParam == null)
+            RunTimeData.BattleParam = new sBattleParam();
+        RunTimeData.BattleParam.board = -1;
+        RunTimeData.BattleParam.difficulty = 0;
+        RunTimeData.BattleParam.gameMod = 0;
+        if (lvlDeck < 5)
+            lvlDeck = 5;
+        else if (lvlDeck > 45)
+            lvlDeck = 45;
+        RunTimeData.BattleParam.lvlDeck = lvlDeck;
+        createDeckForBattle();
+    }
+
+    void createDeckForBattle()
+    {
+        int lvlDeck;
+        if (RunTimeData.BattleParam != null)
+            lvlDeck = RunTimeData.BattleParam.lvlDeck;
+        else
+            lvlDeck = getPlayerDeckLvl();
+
+        // After the first round the deck saved in IADeck is reused.
+        if (RoundManager.Instance.NbRoundTotalDone > 0)
+        {
+            restaureDeckFromPreviousRound();
+            return;
+        }
+
+        if (lvlDeck < 5)
+            lvlDeck = 5;
+
+        for (int i = 0; i < 5; i++)
+        {
+            // The fake AI varies each card's level by -3 to +3, never below 5.
+            int tmplvlDeck = lvlDeck + (RunTimeData.FakeIA ? Random.Range(-3, 4) : 0);
+            if (tmplvlDeck < 5)
+                tmplvlDeck = 5;
+            sCardData data = RunTimeData.CardData[CardManager.Instance.getRandomCardForThisLevel(tmplvlDeck)];
+            if (RunTimeData.FakeIA && tmplvlDeck < 7)
+                tmplvlDeck = 7;
+            // Redraws until the card id is not already in the deck, so all 5 cards are distinct.
+            while (i > 0 && ThisIdIsInDeck(data.id, i))
+                data = RunTimeData.CardData[CardManager.Instance.getRandomCardForThisLevel(tmplvlDeck)];
+            // Cards drawn above their minimum level are cloned and boosted by the difference;
+            // otherwise the shared data is used as is.
+            int lvl = tmplvlDeck - data.level_min;
+            if (lvl > 0)
+            {
+                _deck[i] = data.Clone();
+                _deck[i].attack += lvl;
+                _deck[i].defense += lvl;
+            }
+            else
+                _deck[i] = data;
+        }
+        saveDeck();
+    }
+
+    
+    //-------------------------------------------------
+    // IA test
+    //-------------------------------------------------
+
+    void getAllPossibilityFor(int percent)
+    {
+        _tabPossib.Clear();
+        for (int idCard = 0; idCard < 5; idCard++)
+        {
+            if (_playedCards[idCard])
+                continue;
+            for (int j = 0; j < 4; j++)
+            {
+                for (int i = 0; i < 4; i++)
+                {
+                    Slot slot = SlotManager.Instance.getThisSlot(j, i);
+
+                    if (slot.PlayerOwn && slot.State == Slot.eStatus.CARD)
+                        checkForPossibility(slot, percent, idCard);
+                }
+            }
+        }
+    }
+
+    /// <summary>
+    /// For each of the 8 directions, the AI card would sit on the empty neighbour cell, and
+    /// TabCorresp gives the side of the AI card that faces the target.
+    /// </summary>
+    void checkForPossibility(Slot slotToTest, int percent, int cardIndex)
+    {
+        for (int i = 0; i < 8; i++)
+        {
+            int x = (int)(slotToTest.Position.x + ConflictManager.Instance.TabCoord[i].x);
+            int y = (int)(slotToTest.Position.y + ConflictManager.Instance.TabCoord[i].y);
+
+            if (x < SlotManager.ROWS && x > -1
+                && y < SlotManager.COLUMNS && y > -1)
+            {
+                if (_deck[cardIndex].directions[ConflictManager.Instance.TabCorresp[i]].attack || _deck[cardIndex].directions[ConflictManager.Instance.TabCorresp[i]].attackPlus)
+                {
+                    Slot tmp = SlotManager.Instance.getThisSlot(x, y);
+                    if (tmp.State == Slot.eStatus.EMPTY || tmp.State == Slot.eStatus.BONUS_ATT
+                        || tmp.State == Slot.eStatus.BONUS_DEF)
+                        registerPossibility(slotToTest, tmp, percent, i, cardIndex);
+                }
+            }
+        }
+    }
+
+    void registerPossibility(Slot baseCard, Slot tmp, int percent, int iDirection, int cardIndex)
+    {
+        // Bonus defense adds half, rounded up. For example, defense 5 becomes 5 + 2 + 1 = 8.
+        int defense = baseCard.Card.defense;
+        int tmpDef = baseCard.Card.defense / 2;
+
+        if (baseCard.BonusDef)
+        {
+            defense += tmpDef;
+            if (tmpDef * 2 != defense)
+                defense++;
+        }
+
+        if (checkAutoWin(baseCard, iDirection))
+            addNewPossibility(tmp, 100, ConflictManager.Instance.TabCorresp[iDirection], cardIndex);
+        else
+        {
+            int pourcent = ConflictManager.getPourcentOfWin(_deck[cardIndex].attack, defense);
+            if (pourcent >= percent)
+                addNewPossibility(tmp, pourcent, ConflictManager.Instance.TabCorresp[iDirection], cardIndex);
+        }
+    }
+
+    void placeCardAtBestPlace()
+    {
+        var achi = AchievementManager.getThisCategory(sAchievementCategory.eCategory.BATTLES);
+
+        if (!RunTimeData.FakeIA)
+        { 
+            // Early missions, and battles before the battle achievement at index 6, alternate so
+            // that every second move is a non-attacking placement.
+            if ((RunTimeData.InMission && RunTimeData.NumMission < 7) 
+             || (!RunTimeData.InMission && achi.achievementList[6].resolved != -2))
+            { 
+                if (_random)
+                {
+                    cantAttack();
+                    _random = !_random;
+                    return;
+                }
+                _random = !_random;
+            }
+        }
+
+        // Prefers a likely but not certain win (above 75 and below 100) over the best one, which
+        // makes this AI weaker.
+        if (_fakeIA 
+            || (RunTimeData.InMission && achi.achievementList[6].resolved == -2 && _bestPossibility == 100 && !firstCardToPlay()) 
+            || (!RunTimeData.InMission && RunTimeData.BattleParam != null && (RunTimeData.BattleParam.difficulty == 1 || RunTimeData.BattleParam.gameMod == 1)))
+        {
+            foreach (sPossibility tmp in _tabPossib)
+            {
+                if (tmp.percent > 75 && tmp.percent < 100)
+                {
+                    putCardForThisPossibility(tmp);
+                    return;
+                }
+            }
+        }
+        foreach (sPossibility tmp in _tabPossib)
+        {
+            if (tmp.percent == _bestPossibility)
+            {
+                putCardForThisPossibility(tmp);
+                return;
+            }
+        }
+    }
+
+    void putCardForThisPossibility(sPossibility possibility)
+    {
+        possibility.slot.PlayerOwn = false;
+        possibility.slot.setData(_deck[possibility.cardIndex]);
+        _playedCards[possibility.cardIndex] = true;
+        ConflictManager.Instance.CardOnBoard = possibility.slot;
+        RoundManager.Instance.putCardJ2();
+    }
+
+    bool firstCardToPlay()
+    {
+        for (int i = 0; i < 5; i++)
+        {
+            if (_playedCards[i])
+                return false;
+        }
+        return true;
+    }
+
+    void addNewPossibility(Slot slotToAdd, int percent, int direction, int cardIndex)
+    {
+        sPossibility newPossibility;
+        newPossibility = new sPossibility();
+        newPossibility.slot = slotToAdd;
+        newPossibility.percent = percent;
+        newPossibility.direction = direction;
+        newPossibility.cardIndex = cardIndex;
+        if (percent > _bestPossibility)
+            _bestPossibility = percent;
+        _tabPossib.Add(newPossibility);
+    }
+
+    /// <summary>
+    /// Picks the empty cell where the card is least exposed. Each direction counts as covered if
+    /// the card attacks there, or the neighbour is off the board or blocked. The first empty cell
+    /// is the default.
+    /// </summary>
+    Slot GetMostCoveredSlot(int cardIndex)
+    {
+        Slot retval = null;
+        int countCovered = 0;
+
+        for (int j = 0; j < 4; j++)
+        {
+            for (int i = 0; i < 4; i++)
+            {
+                Slot slot = SlotManager.Instance.getThisSlot(j, i);
+
+                if (slot.State == Slot.eStatus.EMPTY || slot.State == Slot.eStatus.BONUS_ATT
+                    || slot.State == Slot.eStatus.BONUS_DEF)
+                {
+                    if (retval == null)
+                        retval = slot;
+                    else
+                    {
+                        int tmp = 0;
+                        for (int iDirection = 0; iDirection < 8; iDirection++)
+                        {
+                            if (_deck[cardIndex].directions[iDirection].attack || _deck[cardIndex].directions[iDirection].attackPlus)
+                                tmp++;
+                            else
+                            {
+                                Vector2 _vec2 = ConflictManager.Instance.TabCoord[iDirection];
+                                int x = (int)(slot.Position.x + _vec2.x);
+                                int y = (int)(slot.Position.y + _vec2.y);
+                                
+                                if (x > (SlotManager.ROWS - 1) || x < 0
+                                    || y > (SlotManager.COLUMNS - 1) || y < 0)
+                                    tmp++;
+                                else
+                                {
+                                    Slot tmpSlot = SlotManager.Instance.getThisSlot(x, y);
+                                    if (tmpSlot.State == Slot.eStatus.BLOCK
+                                        || (!_deck[cardIndex].directions[iDirection].attack && !_deck[cardIndex].directions[iDirection].attackPlus && tmpSlot.State == Slot.eStatus.DESTRU_BLOCK))
+                                        tmp++;
+                                }
+                            }
+                        }
+                        if (tmp > countCovered)
+                        {
+                            retval = slot;
+                            countCovered = tmp;
+                        }
+                    }
+                }
+            }
+        }
+        return retval;
+    }
+    
+    /// <summary>
+    /// Places a random unplayed card on the most covered cell without choosing an attack.
+    /// </summary>
+    void cantAttack()
+    {
+        Slot mostCoveredSlot = null;
+        int firstIndex = GetRandomCardIndex();
+        mostCoveredSlot = GetMostCoveredSlot(firstIndex);
+
+        _playedCards[firstIndex] = true;
+        mostCoveredSlot.PlayerOwn = false;
+        mostCoveredSlot.setData(_deck[firstIndex]);
+
+        ConflictManager.Instance.CardOnBoard = mostCoveredSlot;
+        RoundManager.Instance.putCardJ2();
+
+    }
+}

@@ -1,0 +1,29 @@
+using UnityEngine;
+using System.Collections.Generic;
+
+public class ParticuleManager : Entity {
+	
+	private static ParticuleManager	_instance;
+	public	List<GameObject>		_listParticules;
+	
+	protected override void Start() {
+		_instance = this;
+	}
+		
+	public static ParticuleManager Instance
+	{
+		get { return _instance; }
+	}
+	
+	/// <summary>
+	/// Spawns every prefab whose name matches; nothing happens when none matches.
+	/// </summary>
+	public void createEffect(string text, Vector3 position) {
+		foreach (GameObject go in _listParticules) {
+			if (go.name.Equals (text)) {
+				GameObject ob = CFX_SpawnSystem.GetNextObject (go, true);
+				ob.transform.position = position;
+			}
+		}
+	}
+}
