@@ -734,7 +734,7 @@ public class Game : Entity {
             {
                 Slot slot = _slots.getThisSlot(j, i);
 
-                if (slot.State == Slot.eStatus.EMPTY || slot.State == Slot.eStatus.BONUS_ATT
+                if (slot.State == Slot.eStatus.FREE || slot.State == Slot.eStatus.BONUS_ATT
                     || slot.State == Slot.eStatus.BONUS_DEF)
                 {
                     InGameDragableCard.Lock = true;

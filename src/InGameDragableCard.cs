@@ -80,7 +80,7 @@ public class InGameDragableCard : CardDragable
 		
 		if (_overedSlot != null) {
 			// Win chances are only shown over slots a card can go on: empty or bonus slots.
-			if (_overedSlot.State == Slot.eStatus.EMPTY || _overedSlot.State == Slot.eStatus.BONUS_ATT || _overedSlot.State == Slot.eStatus.BONUS_DEF) {
+			if (_overedSlot.State == Slot.eStatus.FREE || _overedSlot.State == Slot.eStatus.BONUS_ATT || _overedSlot.State == Slot.eStatus.BONUS_DEF) {
 				for (int i = 0; i < 8; ++i) {
 					if (_data.directions[i].attack || _data.directions[i].attackPlus) {
 						/* Conflit possible avec une case posee */
@@ -165,7 +165,7 @@ public class InGameDragableCard : CardDragable
 			// Without a hovered slot, the overlay moves to z -15 to hide it.
 			_slotOverlay.transform.position = new Vector3(0f, 0f, -15f);
 		}
-		else if (_overedSlot.State == Slot.eStatus.EMPTY || _overedSlot.State == Slot.eStatus.BONUS_ATT || _overedSlot.State == Slot.eStatus.BONUS_DEF) {
+		else if (_overedSlot.State == Slot.eStatus.FREE || _overedSlot.State == Slot.eStatus.BONUS_ATT || _overedSlot.State == Slot.eStatus.BONUS_DEF) {
 			_slotOverlay.GetComponent<tk2dSprite>().color = new Color(42f / 255f, 199f / 255f, 42f / 255f);
 			_slotOverlay.transform.position = new Vector3(_overedSlot.transform.position.x, _overedSlot.transform.position.y, 0.9f);
 		}

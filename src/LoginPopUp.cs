@@ -446,7 +446,7 @@ public class LoginPopUp : MonoBehaviour
     {
         WWWForm myform = new WWWForm();
         myform.AddField("email", email);
-        WWW netPage = new WWW("http://203.0.113.10/main/fbmail", myform);
+        WWW netPage = new WWW(GamePHP.Instance.MainUrl + "fbmail", myform);
         yield return netPage;
     }
 }

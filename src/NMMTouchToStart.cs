@@ -85,9 +85,9 @@ public class NMMTouchToStart : MonoBehaviour
             {
                 difference += 5;
             }
-            // Night runs backwards: 19h gives 1, 0h gives 1 - 5/19 ≈ 0.74, 7h gives 1 - 12/19 ≈
-            // 0.37. The moon never reaches the low end because the divisor is 19, not 12.
-            TimeOfDay = 1 - difference / 19;
+            // Night runs backwards over its 12 steps: 19h gives 1, 0h gives 1 - 5/12 ≈ 0.58, 7h
+            // gives 0.
+            TimeOfDay = 1 - difference / 12;
         }
 
         float x = -515 + 1380 * TimeOfDay;

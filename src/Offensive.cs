@@ -217,7 +217,7 @@ public class Offensive : Attitude
                 if (_deck[cardIndex].directions[ConflictManager.Instance.TabCorresp[i]].attack || _deck[cardIndex].directions[ConflictManager.Instance.TabCorresp[i]].attackPlus)
                 {
                     Slot tmp = SlotManager.Instance.getThisSlot(x, y);
-                    if (tmp.State == Slot.eStatus.EMPTY || tmp.State == Slot.eStatus.BONUS_ATT
+                    if (tmp.State == Slot.eStatus.FREE || tmp.State == Slot.eStatus.BONUS_ATT
                         || tmp.State == Slot.eStatus.BONUS_DEF)
                         registerPossibility(slotToTest, tmp, percent, i, cardIndex);
                 }
@@ -342,7 +342,7 @@ public class Offensive : Attitude
             {
                 Slot slot = SlotManager.Instance.getThisSlot(j, i);
 
-                if (slot.State == Slot.eStatus.EMPTY || slot.State == Slot.eStatus.BONUS_ATT
+                if (slot.State == Slot.eStatus.FREE || slot.State == Slot.eStatus.BONUS_ATT
                     || slot.State == Slot.eStatus.BONUS_DEF)
                 {
                     if (retval == null)

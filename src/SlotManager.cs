@@ -10,6 +10,9 @@ public class SlotManager
 
 #region attribute
 
+    public const int ROWS = 4;
+    public const int COLUMNS = 4;
+
     List<int>   _listNb;
     bool        _cardDragOnThisTurn;
     int         _iResources;
@@ -176,7 +179,7 @@ public class SlotManager
     /// </summary>
     public void initBoardPredef()
     {
-        List<Phase> phases = RunTimeData.MissionAction[RunTimeData.NumMission].phases;
+        List<sMissionDetails> phases = RunTimeData.MissionAction[RunTimeData.NumMission].phases;
 
         int[,] board = phases[RunTimeData.NumPhase].board;
         _iResources = phases[RunTimeData.NumPhase].idResource;

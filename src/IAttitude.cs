@@ -1,0 +1,8 @@
+/// <summary>
+/// How the AI plays.
+/// </summary>
+public interface IAttitude
+{
+	bool Play();
+	void ChooseConflict();
+}

@@ -1,0 +1,13 @@
+// Stand-in for NGUI's TweenRotation: tweens the local rotation through Euler angles.
+using UnityEngine;
+
+public class TweenRotation : UITweener
+{
+	public Vector3 from;
+	public Vector3 to;
+
+	protected override void OnUpdate(float f)
+	{
+		transform.localRotation = Quaternion.Euler(Lerp(from, to, f));
+	}
+}

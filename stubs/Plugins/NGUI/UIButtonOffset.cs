@@ -1,0 +1,6 @@
+// Stand-in for NGUI's UIButtonOffset: no hover/press offset without input events.
+using UnityEngine;
+
+public class UIButtonOffset : MonoBehaviour
+{
+}

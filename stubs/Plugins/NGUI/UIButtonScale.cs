@@ -1,0 +1,6 @@
+// Stand-in for NGUI's UIButtonScale: no hover/press scaling without input events.
+using UnityEngine;
+
+public class UIButtonScale : MonoBehaviour
+{
+}

@@ -1,0 +1,4 @@
+// Stand-in for NGUI 2's UISlicedSprite: a UISprite.
+public class UISlicedSprite : UISprite
+{
+}
