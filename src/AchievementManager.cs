@@ -11,25 +11,25 @@ public static class AchievementManager
 
 	// The indexes, in its category's XML list, of the achievements each event advances; the data
 	// files follow them. BATTLES:
-	private static readonly int[] BattleWon = { 0, 6 };
+	private static readonly int[] BattleWon = { 0, 4, 6 };
 	private static readonly int[] PerfectFight = { 1 };
-	private static readonly int[] CardTurned = { 2, 4 };
-	private static readonly int[] MultiPlayerBattle = { 3, 5 };
+	private static readonly int[] CardTurned = { 2, 5 };
+	private static readonly int[] MultiPlayerBattle = { 3 };
 	// MISSIONS:
-	private static readonly int[] MissionCompleted = { 0, 1 };
-	private static readonly int[] DailyQuest = { 2 };
+	private static readonly int[] MissionCompleted = { 0 };
+	private static readonly int[] DailyQuest = { 1 };
 	// SHOP:
-	private static readonly int[] FirstPurchase = { 0 };
-	private static readonly int[] BoosterBought = { 1 };
-	private static readonly int[] CoinBought = { 2 };
+	private static readonly int[] BoosterBought = { 0 };
+	private static readonly int[] CoinBought = { 1 };
+	private static readonly int[] FirstPurchase = { 2 };
 	private static readonly int[] CardSold = { 3 };
+	private static readonly int[] WheelSpun = { 4 };
 	// CARDS:
-	private static readonly int[] NewCard = { 0, 1 };
-	private static readonly int[] CardMaxLevel = { 2 };
-	private static readonly int[] WheelSpun = { 3 };
+	private static readonly int[] NewCard = { 0 };
+	private static readonly int[] CardMaxLevel = { 1 };
 	// SOCIAL:
-	private static readonly int[] EmailSent = { 0 };
-	private static readonly int[] Tweet = { 1 };
+	private static readonly int[] Tweet = { 0 };
+	private static readonly int[] EmailSent = { 1 };
 	private static readonly int[] Facebook = { 2 };
 	private static readonly int[] Review = { 3 };
 	private static readonly int[] Friends = { 4 };
@@ -100,9 +100,9 @@ public static class AchievementManager
 	public static void buyBooster() { advance(sAchievementCategory.eCategory.SHOP, BoosterBought, 1); }
 	public static void coinBought(int amount) { advance(sAchievementCategory.eCategory.SHOP, CoinBought, amount); }
 	public static void sellCard(int earned) { advance(sAchievementCategory.eCategory.SHOP, CardSold, earned); }
+	public static void spinTheWheel() { advance(sAchievementCategory.eCategory.SHOP, WheelSpun, 1); }
 	public static void getNewCard() { advance(sAchievementCategory.eCategory.CARDS, NewCard, 1); }
 	public static void addCardMaxLvl() { advance(sAchievementCategory.eCategory.CARDS, CardMaxLevel, 1); }
-	public static void spinTheWheel() { advance(sAchievementCategory.eCategory.CARDS, WheelSpun, 1); }
 	public static void emailFriend() { advance(sAchievementCategory.eCategory.SOCIAL, EmailSent, 1); }
 	public static void tweet() { advance(sAchievementCategory.eCategory.SOCIAL, Tweet, 1); }
 	public static void facebook() { advance(sAchievementCategory.eCategory.SOCIAL, Facebook, 1); }
