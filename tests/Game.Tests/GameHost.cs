@@ -1,0 +1,95 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+
+[assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>
+/// Plays Unity's part for the tests: a fresh process (engine and the game's static state), a save
+/// folder, the loading scene, the start object, frames and taps.
+/// </summary>
+public static class GameHost
+{
+	// The game's static state as the process started, restored at each launch.
+	private static readonly List<KeyValuePair<FieldInfo, object>> InitialStatics = typeof(Loader).Assembly.GetTypes()
+		.Where(t => !t.ContainsGenericParameters)
+		.SelectMany(t => { System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(t.TypeHandle); return t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic); })
+		.Where(f => !f.IsLiteral && !f.IsInitOnly)
+		.Select(f => new KeyValuePair<FieldInfo, object>(f, Copy(f.GetValue(null))))
+		.ToList();
+
+	private static object Copy(object value)
+	{
+		if (value is Array array)
+			return array.Clone();
+		if (value is ICollection && value.GetType().IsGenericType)
+			return Activator.CreateInstance(value.GetType(), value);
+		return value;
+	}
+
+	public static string NewSaveFolder()
+	{
+		string dir = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
+		Directory.CreateDirectory(dir);
+		return dir;
+	}
+
+	/// <summary>Starts the game as a new process would, on the given save folder (a new one when null).</summary>
+	public static void Launch(string saveFolder = null, SystemLanguage language = SystemLanguage.English)
+	{
+		EngineHost.Reset();
+		foreach (KeyValuePair<FieldInfo, object> pair in InitialStatics)
+			pair.Key.SetValue(null, Copy(pair.Value));
+		Application.persistentDataPath = saveFolder ?? NewSaveFolder();
+		Application.systemLanguage = language;
+		UnityEngine.Random.seed = 1;
+		EngineHost.Scenes[RunTimeData.LoadingScene] = () => new GameObject("ZeroLoader").AddComponent<ZeroLoader>();
+		new GameObject("Loader").AddComponent<Loader>();
+		Frames(3);
+	}
+
+	public static void Frames(int n, float deltaTime = 1f / 30f)
+	{
+		for (int i = 0; i < n; i++)
+			EngineHost.Frame(deltaTime);
+	}
+
+	/// <summary>Opens a scene through the game's own LoadLevel, with the objects the test builds for it.</summary>
+	public static void Open(string scene, Action build)
+	{
+		EngineHost.Scenes[scene] = build;
+		RunTimeData.LoadLevel(scene);
+		Frames(3);
+	}
+
+	/// <summary>Presses and releases the mouse at a point, a frame each.</summary>
+	public static void Tap(Vector3 point)
+	{
+		Input.mousePosition = point;
+		Input.SetMouseButton(0, true);
+		EngineHost.Frame(1f / 30f);
+		Input.SetMouseButton(0, false);
+		EngineHost.Frame(1f / 30f);
+	}
+
+	/// <summary>Taps the middle of an object whose renderer the test sized.</summary>
+	public static void Tap(GameObject target)
+	{
+		Tap(target.transform.position);
+	}
+
+	/// <summary>A scene object with a renderer of the given size, so that the game's hit tests find it.</summary>
+	public static GameObject Object(string name, Vector3 position, GameObject parent = null, float size = 100)
+	{
+		GameObject go = new GameObject(name);
+		if (parent != null)
+			go.transform.parent = parent.transform;
+		go.transform.position = position;
+		go.AddComponent<Renderer>().size = new Vector3(size, size, 1);
+		return go;
+	}
+}
