@@ -240,4 +240,86 @@ public class PurchaseTests
 		Assert.Equal("2.00", ES2.LoadDictionary<string, string>("SaveProducts")["pack_1"]);
 		Assert.Equal("1.00", RunTimeData.ProductsManager.GetPrice("pack_1"));
 	}
+
+	static T Add<T>(string name, GameObject parent = null) where T : Component
+	{
+		return GameHost.Object(name, new Vector3(1000, 1000, 0), parent, 10).AddComponent<T>();
+	}
+
+	// The result screen's objects that AddXp finds: five cards' gauges, stats and sprites, the coins.
+	static void ResultScene()
+	{
+		for (int i = 1; i <= 5; i++)
+		{
+			GameObject jauge = Add<tk2dSprite>("Jauge_" + i).gameObject;
+			Add<tk2dSprite>("XP_" + i, jauge);
+			Add<tk2dSprite>("max", jauge);
+			GameObject bg = Add<tk2dSprite>("Card_Background_" + i).gameObject;
+			foreach (string v in new[] { "AttValue", "DefValue", "ElemValue" })
+				Add<tk2dTextMesh>(v, bg);
+			foreach (string v in new[] { "Level_", "Attack_", "Element_", "Defense_" })
+				Add<tk2dTextMesh>(v + i);
+			Add<tk2dSprite>("Element_type_" + i);
+			Add<tk2dSprite>("Card_Foreground_" + i);
+		}
+		foreach (string v in new[] { "CoinNb", "Coin_ToAdd", "TextBar" })
+			Add<tk2dTextMesh>(v);
+		new GameObject("Result").AddComponent<AddXp>().HomeButton = Btn<Button>("Home", new Vector3(1900, 100, 0), null, false).gameObject;
+	}
+
+	[Theory]
+	[InlineData(-1, 15, 17, 20000)]
+	[InlineData(0, 29, 35, 20000)]
+	[InlineData(1, 15, 17, 40000)]
+	public void TheAlchemistPotionDoublesTheBattleCoinsAndTheBrainTeaserTheXp(int item, int minCoins, int maxCoins, int xp)
+	{
+		GameHost.Launch();
+		if (item >= 0)
+			BuyItem(item);
+		// After a won battle against level-1 cards; the deck's cards are at level 10, below their next level.
+		RunTimeData.PlayerCollection.ForEach(c => c.Level = 10);
+		for (int i = 0; i < 5; i++)
+			RunTimeData.IADeck[i] = RunTimeData.CardData[i];
+		RunTimeData.PlayerWin = true;
+		GameHost.Open("EndGame", ResultScene);
+		GameHost.Tap(new Vector3(0, 0, 0));
+		Assert.InRange(RunTimeData.Money, (uint)minCoins, (uint)maxCoins);
+		Assert.Equal(xp, RunTimeData.PlayerDeck.ConvertAll(c => RunTimeData.GetPlayerCardFromCardData(c).XP)[0]);
+	}
+
+	// A card as the evolution screen shows it: image with its eight arrows, values, name.
+	static void Card(string name, GameObject parent)
+	{
+		GameObject card = Btn<CardButton>(name, new Vector3(500, 500, 0), parent, false).gameObject;
+		GameObject img = Add<tk2dSprite>("MonsterImg", card).gameObject;
+		img.AddComponent<DirectionDisplay>();
+		foreach (string d in new[] { "Up", "UpRight", "Right", "DownRight", "Down", "DownLeft", "Left", "UpLeft" })
+			Add<tk2dSprite>(d, img);
+		foreach (string v in new[] { "AttackValue", "DefenseValue", "Elemvalue", "Name" })
+			Add<tk2dTextMesh>(v, card);
+	}
+
+	[Theory]
+	[InlineData(false, "300")]
+	[InlineData(true, "150")]
+	public void TheDemonEssenceHalvesTheEvolutionCost(bool demon, string cost)
+	{
+		GameHost.Launch();
+		if (demon)
+			BuyItem(2);
+		RunTimeData.PlayerCard = RunTimeData.GetPlayerCardFromCardData(0);
+		GameHost.Open("CardsEvolution", () =>
+		{
+			GameObject panel = new GameObject("EvolutionPanel");
+			foreach (string bar in new[] { "EvolutionBar", "EvolutionBar2" })
+				Add<tk2dSprite>("BulleEvolution", Add<tk2dSprite>(bar, panel).gameObject);
+			Card("CardFinal", panel);
+			Card("CardBase", panel);
+			Card("CardFusion", panel);
+			Add<tk2dTextMesh>("Value", Add<Entity>("ValueFond", panel).gameObject);
+			Add<tk2dTextMesh>("Text", Btn<LaunchEvolutionButton>("EvolutionButton", new Vector3(1500, 200, 0)).gameObject);
+			panel.AddComponent<EvolutionPanel>();
+		});
+		Assert.Equal(cost, GameObject.Find("Value").GetComponent<tk2dTextMesh>().ShownText);
+	}
 }
