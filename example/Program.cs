@@ -2,9 +2,10 @@ using System;
 using System.IO;
 using UnityEngine;
 
-// Plays Unity's part: the save folder, the loading scene, the start object and the frames.
+// Plays Unity's part: the resources root, the save folder, the loading scene, the start object and the frames.
 string save = args.Length > 0 ? args[0] : Path.GetFullPath("example-save");
 Directory.CreateDirectory(save);
+Resources.Root = Path.Combine(AppContext.BaseDirectory, "Resources");
 Application.persistentDataPath = save;
 EngineHost.Scenes[RunTimeData.LoadingScene] = () => new GameObject("ZeroLoader").AddComponent<ZeroLoader>();
 new GameObject("Loader").AddComponent<Loader>();

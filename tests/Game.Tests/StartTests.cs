@@ -10,6 +10,7 @@ public class StartTests
 		string save = GameHost.NewSaveFolder();
 		GameHost.Launch(save);
 		Assert.Equal("NewMainMenu", Application.loadedLevelName);
+		Assert.NotNull(GameObject.Find("Loader").GetComponent<PGSAndroid>());
 		Assert.Equal(new[] { 0, 1, 2, 3, 4 }, RunTimeData.PlayerDeck.ConvertAll(c => c.id));
 		Assert.Equal(6, RunTimeData.PlayerCollection.Count);
 		Assert.Equal(0u, RunTimeData.Money);
