@@ -66,7 +66,7 @@ public static class RankManager
 	}
 
 	/// <summary>
-	/// Returns 0 once the top rank is reached, so dividing by this result must handle zero.
+	/// Returns 0 once the top rank is reached (RankingDisplay then shows a full bar).
 	/// </summary>
 	public static int getNbFightForNextRank(int nbFightMulti)
 	{

@@ -19,9 +19,10 @@ public class RankingDisplay : MonoBehaviour {
 
 		GameObject barObject =  transform.FindChild("Bar").FindChild("foreground").gameObject;
 		// Bar width is the fight count divided by the next threshold, scaled from the current
-		// width. Example: 100 of 125 gives 0.8. At top rank the divisor is 0, and float division
-		// yields infinity instead of throwing.
-		float newScale = ((float)RunTimeData.MultiGame / (float)RankManager.getNbFightForNextRank(RunTimeData.MultiGame))*barObject.transform.localScale.x;
+		// width. Example: 100 of 125 gives 0.8. At top rank there is no next threshold (0): the
+		// bar stays full.
+		int next = RankManager.getNbFightForNextRank(RunTimeData.MultiGame);
+		float newScale = (next == 0 ? 1f : (float)RunTimeData.MultiGame / (float)next)*barObject.transform.localScale.x;
 		barObject.transform.localScale = new Vector3(newScale,barObject.transform.localScale.y,barObject.transform.localScale.z);
 		// After scaling, the bar is re-centred on the background and shifted by a minus b so both
 		// left edges line up, keeping it filled from the left. The z offset of -0.5 draws it in
@@ -34,7 +35,7 @@ public class RankingDisplay : MonoBehaviour {
 		barObject.transform.position +=  new Vector3(a-b,0,-0.5f);
 		
 
-		barText.text = RunTimeData.MultiGame.ToString() + "/"+ RankManager.getNbFightForNextRank(RunTimeData.MultiGame).ToString();
+		barText.text = RunTimeData.MultiGame.ToString() + (next == 0 ? "" : "/"+ next.ToString());
 		barText.Commit();
 
 		// Copies the label set in Start, so displayBar must run after that assignment.
