@@ -116,6 +116,7 @@ public class MainMenuButton : Button
     {
         // The flag is flipped first, so the branch below acts on the new state.
         RunTimeData.SoundActivate = !RunTimeData.SoundActivate;
+        SaveManager.SaveMusicSettings();
 
         if (RunTimeData.SoundActivate)
         {
