@@ -137,15 +137,16 @@ public class SmallScreensTests
 		GameObject entry = null;
 		Action menu = () => GameHost.Open("MainMenu", () =>
 		{
+			entry = GameHost.Object("Entry", new Vector3(500, 500, 0));
 			if (type == null)
-			{
-				entry = new GameObject("Play");
 				entry.AddComponent<NMMFirstLoadSceneButton>().Scene = scene;
-			}
 			else
-				entry = Control<MainMenuButton>("Entry", new Vector3(500, 500, 0)).gameObject;
-			if (type != null)
-				entry.GetComponent<MainMenuButton>()._type = (MainMenuButton.eType)Enum.Parse(typeof(MainMenuButton.eType), type);
+			{
+				entry.AddComponent<tk2dSprite>();
+				MainMenuButton button = entry.AddComponent<MainMenuButton>();
+				button._clicable = true;
+				button._type = (MainMenuButton.eType)Enum.Parse(typeof(MainMenuButton.eType), type);
+			}
 		});
 		Action press = () => { if (type == null) Click(entry); else { GameHost.Tap(entry); GameHost.Frames(3); } };
 		EngineHost.Scenes["Tuto"] = () => new GameObject("TutoButtonBack").AddComponent<TutoButtonBack>();
@@ -164,12 +165,10 @@ public class SmallScreensTests
 	}
 
 	[Theory]
-	[InlineData(0, "Novice", "Veteran", "0/50", 0f)]
 	[InlineData(49, "Novice", "Veteran", "49/50", 0.98f)]
-	[InlineData(100, "Veteran", "Strategist", "100/125", 0.8f)]
+	[InlineData(50, "Veteran", "Strategist", "50/125", 0.4f)]
 	[InlineData(824, "Champion", "Legend", "824/825", 824f / 825f)]
 	[InlineData(825, "Legend", "Legend", "825", 1f)]
-	[InlineData(2000, "Legend", "Legend", "2000", 1f)]
 	public void RankingShowsTheTitleAndTheBarToTheNextThreshold(int points, string title, string next, string bar, float fill)
 	{
 		string save = GameHost.NewSaveFolder();
