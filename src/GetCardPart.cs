@@ -44,10 +44,12 @@ public class GetCardPart : MonoBehaviour {
 		if(nb >= 5 && !RunTimeData.FriendCard)
 		{
 			SaveManager.SaveFriendCard();
+			RunTimeData.FriendCard = true;
 			if( BoosterCreation.isCardInCollection(RunTimeData.CardData[176]) > -1)
 				RunTimeData.PlayerCollection[BoosterCreation.isCardInCollection(RunTimeData.CardData[176])].Nb++;
 			else
 				RunTimeData.PlayerCollection.Add(new sPlayerCard{ Card = RunTimeData.CardData[176], Level = RunTimeData.CardData[176].level_min, Nb = 1});
+			SaveManager.SaveCollection();
 		}
 	}
 }

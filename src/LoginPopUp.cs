@@ -218,9 +218,7 @@ public class LoginPopUp : MonoBehaviour
             if (dict.ContainsKey("email"))
                 StartCoroutine("uploadEmail", dict["email"].ToString());
 
-            // This uses Application.LoadLevel directly, so RunTimeData.InPopup stays set, unlike
-            // the path through connected().
-            Application.LoadLevel(RunTimeData.NextScene);
+            connected();
         }
     }
 
