@@ -1,4 +1,4 @@
-// Stand-in for Prime31's Social Networking (Facebook) plugin: no session on this device, so login and requests fail, a frame later.
+// Stand-in for Prime31's Social Networking (Facebook) plugin: no session on this device, so login and requests fail, a frame later, with the Facebook SDK's error for a request without a token.
 using System;
 using Prime31;
 using UnityEngine;
@@ -14,7 +14,7 @@ public class Facebook
     static void Fail(string what, Action<string, object> handler)
     {
         Debug.Log("Facebook: " + what + " refused, no session");
-        EngineHost.Post(() => handler?.Invoke("No active Facebook session", null));
+        EngineHost.Post(() => handler?.Invoke("{HttpStatus: 400, errorCode: 2500, errorType: OAuthException, errorMessage: An active access token must be used to query information about the current user.}", null));
     }
 }
 
