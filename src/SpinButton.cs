@@ -22,7 +22,8 @@ public class SpinButton : Button {
 			// The float Range gives a spin lasting between 7 and 12 seconds.
 			float spinCount = UnityEngine.Random.Range(7.0f, 12.0f);
 			Wheel.Spin(spinCount);
-			RunTimeData.Token -= 0; // PREMIUM !!!!
+			RunTimeData.Token -= 1;
+			SaveManager.SaveToken();
 			Token.UpdateTokens();
 			SoundManager.Instance.playSFX("Wheel");
 			AchievementManager.spinTheWheel();

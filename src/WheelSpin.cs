@@ -76,10 +76,10 @@ public class WheelSpin : MonoBehaviour {
 		// A key matching no case, including null when no trigger was hit, gives nothing.
 		switch (LastBonusTriggered)
 		{
-		case "250": GetCoins(88642); break;
-		case "500": GetCoins(88642); break;
-		case "750": GetCoins(88642); break;
-		case "1000": GetCoins(88642); break;
+		case "250": GetCoins(250); break;
+		case "500": GetCoins(500); break;
+		case "750": GetCoins(750); break;
+		case "1000": GetCoins(1000); break;
 		case "jackpot": GetCoins(88642); break;
 		case "common": GetCommonCard(); break;
 		case "uncommon": GetUncommonCard(); break;
