@@ -13,6 +13,7 @@ public class CoinsButton : Button {
 		// Only GIFT does anything; a BUY button ignores clicks.
 		if(_type == eType.GIFT)
 		{
+			ShogiWheelBackButton.LastScene = Application.loadedLevelName;
 			RunTimeData.LoadLevel("ShogiWheel");
 		}
 	}
