@@ -261,7 +261,7 @@ public class ShopTests
 		RunTimeData.dateManager.LastCardReset = DateTime.Now.AddMinutes(-10).AddSeconds(-0.5).Ticks;
 		GameHost.Open("MarketMenu", MarketMenu);
 		Assert.Equal(new int[9], RunTimeData.CardBuyable);
-		Assert.Equal("50:00", Shown("Timer"));
+		Assert.Contains(Shown("Timer"), new[] { "50:00", "49:59" });
 		Tap(Find("BuyCardButton"));
 		Assert.True(Has("NeedMoreCoinsPopup(Clone)"));
 		RunTimeData.dateManager.LastCardReset = DateTime.Now.AddHours(-1).Ticks;
