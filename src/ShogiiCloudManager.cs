@@ -2,8 +2,7 @@ using UnityEngine;
 using System.Collections;
 
 /// <summary>
-/// Every storage call is empty. Exists and GetBool return false, numeric getters return 0,
-/// GetString returns an empty string, GetDictionnary returns null, and setters keep nothing.
+/// Keeps and reads the values through the iCloud key-value store, value first then key.
 /// </summary>
 public class ShogiiCloudManager : MonoBehaviour {
 
@@ -56,26 +55,29 @@ public class ShogiiCloudManager : MonoBehaviour {
 	/// </summary>
 	public static void Synchronize ()
 	{
+		iCloudKeyValueStore.Synchronize ();
     }
 
 	public static void Delete (string key)
 	{
+		iCloudKeyValueStore.Remove (key);
 	}
 
 	public static bool Exists (string key)
     {
-		return false;
+		return iCloudKeyValueStore.HasKey (key);
 	}
 
 	#region Int
 
 	public static void SetInt (int value, string key)
 	{
+		iCloudKeyValueStore.SetLong (value, key);
 	}
 
 	public static int GetInt (string key)
 	{
-		return 0;
+		return (int)iCloudKeyValueStore.GetLong (key);
 	}
 
 	#endregion
@@ -84,11 +86,12 @@ public class ShogiiCloudManager : MonoBehaviour {
 
 	public static void SetBool (bool value, string key)
 	{  
+		iCloudKeyValueStore.SetBool (value, key);
 	}
 
 	public static bool GetBool (string key)
 	{
-		return false;
+		return iCloudKeyValueStore.GetBool (key);
 	}
 
 	#endregion
@@ -97,11 +100,12 @@ public class ShogiiCloudManager : MonoBehaviour {
 
 	public static void SetDouble (double value, string key)
 	{
+		iCloudKeyValueStore.SetDouble (value, key);
 	}
 
 	public static double GetDouble (string key)
 	{
-		return 0;
+		return iCloudKeyValueStore.GetDouble (key);
 	}
 
 	#endregion
@@ -110,19 +114,21 @@ public class ShogiiCloudManager : MonoBehaviour {
 
 	public static void SetString (string value, string key)
 	{
+		iCloudKeyValueStore.SetString (value, key);
 	}
 
 	public static string GetString (string key)
 	{
-		return string.Empty;
+		return iCloudKeyValueStore.GetString (key);
 	}
 	
 	public static void SetDictionnary (string value, string key) {
+		iCloudKeyValueStore.SetString (value, key);
 	}
 	
 	public static System.Collections.IDictionary GetDictionnary (string key) {
 	
-		return null;
+		return Exists (key) ? Prime31.JsonExtensions.dictionaryFromJson (GetString (key)) : null;
 	}
 
 	#endregion

@@ -63,6 +63,8 @@ public static class iCloudShogi
 			GhettoDebug.Log(sCloudCollection, 10f);
 			
 			RunTimeData.CloudCardTick = DateTime.Now.Ticks.ToString();
+			ShogiiCloudManager.SetString(RunTimeData.CloudCardTick, "cloudCardTick");
+			ES2.Save(RunTimeData.CloudCardTick, "SaveCloudCardTick");
 			
 			SaveAll();
 			
@@ -187,6 +189,9 @@ public static class iCloudShogi
 		RunTimeData.PlayerCollection = newPlayerCards;
 		
 		RunTimeData.sortCollection();
+		SaveManager.SaveCollection();
+		SaveManager.SaveDeck();
+		ES2.Save(RunTimeData.CloudCardTick, "SaveCloudCardTick");
 		
 		LoadAll();
 		GhettoDebug.Log ("Download ok2", 10f);
