@@ -58,8 +58,9 @@ public class ConfirmPopUp : Entity {
 			
 			addNewCardToCollection(needToReplace,specialWon);
 			
-			// Mergeable cards also consume the card in the CardFusion slot.
-			if(RunTimeData.CardData[_id].id_mergeable > 0)
+			// Mergeable cards also consume the card in the CardFusion slot, when the panel granted the
+			// partner discount (more than five cards in total).
+			if(RunTimeData.CardData[_id].id_mergeable > 0 && EvolutionPanel.thereIsMoreThan5CardInDeck())
 			{
 				applyFusion();	
 			}
@@ -110,14 +111,13 @@ public class ConfirmPopUp : Entity {
 	
 	private void addNewCardToCollection(bool needToReplace, bool specialWon)
 	{
-		
-		// getResultOfFusion rolls again separately from specialWon. The collection lookup and the
-		// new card can name different results.
-		sPlayerCard newOne = findCardInPlayerCollection(getResultOfFusion());
+		// The result follows specialWon, the roll that the animation shows.
+		int resultId = specialWon?RunTimeData.CardData[_id].id_result_special:RunTimeData.CardData[_id].id_result;
+		sPlayerCard newOne = findCardInPlayerCollection(resultId);
 		if(newOne == null)
 		{
 			newOne = new sPlayerCard();
-			newOne.Card = RunTimeData.CardData[specialWon?RunTimeData.CardData[_id].id_result_special:RunTimeData.CardData[_id].id_result];
+			newOne.Card = RunTimeData.CardData[resultId];
 			newOne.XP = 0;
 			newOne.Level = newOne.Card.level_min;
 			newOne.Nb = 0;
@@ -153,8 +153,8 @@ public class ConfirmPopUp : Entity {
 	}
 	
 	/// <summary>
-	/// Adds the first collection card whose owned count exceeds its deck count. The save only runs
-	/// when no card fits; callers that found one save the deck themselves.
+	/// Adds the first collection card whose owned count exceeds its deck count and saves the deck;
+	/// if none fits, the deck is left one card short.
 	/// </summary>
 	public static void replaceDeckCardRandom()
 	{
@@ -171,35 +171,10 @@ public class ConfirmPopUp : Entity {
 			if(!idInDeck.ContainsKey(card.Card.id) || idInDeck[card.Card.id] < card.Nb)
 			{
 				RunTimeData.PlayerDeck.Add(card.Card);
+				SaveManager.SaveDeck();
 				return;
 			}
 		}
-		SaveManager.SaveDeck();
-	}
-	
-	/// <summary>
-	/// Special chance is 25, 50 for a special card, or 75 when an active CardFusion card is
-	/// special, out of rolls 0 to 100.
-	/// </summary>
-	private int getResultOfFusion()
-	{
-		int dice = Random.Range(0,101);
-		int triggerSpecial = 25;
-		
-		if(RunTimeData.CardData[_id].id_result_special == 0)
-			return RunTimeData.CardData[_id].id_result;
-		
-		if(RunTimeData.CardData[_id].special)
-			triggerSpecial = 50;
-		
-		GameObject objectFusion = GameObject.Find("CardFusion");
-		GameObject card = objectFusion;
-		if(objectFusion != null && card.activeInHierarchy)
-		{
-			if(card.GetComponent<CardButton>().Card.special)
-				triggerSpecial = 75;
-		}
-		return  dice < triggerSpecial? RunTimeData.CardData[_id].id_result_special : RunTimeData.CardData[_id].id_result;
 	}
 	
 	public static sPlayerCard findCardInPlayerCollection(int id)

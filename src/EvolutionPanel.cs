@@ -228,7 +228,7 @@ public class EvolutionPanel : Entity {
 			GameObject.Find("EvolutionButton").GetComponent<LaunchEvolutionButton>().initButton(RunTimeData.PlayerCard, true, _cost);
 	}
 	
-	private bool thereIsMoreThan5CardInDeck()
+	public static bool thereIsMoreThan5CardInDeck()
 	{
 		int totalNb = 0;
 		foreach(sPlayerCard tmp in RunTimeData.PlayerCollection)

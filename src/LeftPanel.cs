@@ -79,9 +79,9 @@ public class LeftPanel : Entity
     private void setXPBar()
     {
         GameObject xpBar = GameObject.Find("XP");
-        // Fill ratio is XP over Level squared times 10 times the smoothing multiplier, e.g. level
-        // 2, multiplier 1, 20 XP gives 0.5.
-        float width = RunTimeData.PlayerCard.XP / (RunTimeData.PlayerCard.Level * RunTimeData.PlayerCard.Level * (10F*AddXp.XpSmoothMultiplier));
+        // Fill ratio is XP over the AddXp level-up threshold (zero at level 1, where the bar is empty).
+        float need = RunTimeData.PlayerCard.Level * (RunTimeData.PlayerCard.Level / 2) * (10F*AddXp.XpSmoothMultiplier);
+        float width = need > 0 ? RunTimeData.PlayerCard.XP / need : 0f;
         xpBar.transform.localScale = new Vector3(width, 
                                    xpBar.transform.localScale.y, 
                                    xpBar.transform.localScale.z);

@@ -19,8 +19,8 @@ public class SellPopUp : Entity {
 	}
 	
 	protected override void Update () {
-		// The card is removed before the coins are added and saved, so the single SaveCollection
-		// call stores both changes. The selector is then rebuilt from the updated collection.
+		// The card is removed before the coins are added and the collection saved; the deck is
+		// saved by replaceDeckCardRandom. The selector is then rebuilt from the updated collection.
 		if (transform.FindChild("YES").GetComponent<Button>().Clicked()) {
 			applySell();
 			getAllTheMoney();
