@@ -81,7 +81,7 @@ public class Offensive : Attitude
 
         Slot card = ConflictManager.Instance.CardOnBoard;
         // The 0.1 offset protects the float-to-int cast from values just under a whole number.
-        if (card._pos.y == 0)
+        if (card.Position.y == 0)
           ConflictManager.Instance.CardChooseForConflict = SlotManager.Instance.getThisSlot((int)(card.Position.x + 0.1), (int)(card.Position.y + 1 + 0.1));
         else
           ConflictManager.Instance.CardChooseForConflict = SlotManager.Instance.getThisSlot((int)(card.Position.x + 0.1), (int)(card.Position.y - 1 + 0.1));
