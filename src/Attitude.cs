@@ -95,14 +95,14 @@ public class Attitude : IAttitude
     }
 
     /// <summary>
-    /// Counts the played cards, not the ones left.
+    /// Counts the cards not yet played.
     /// </summary>
     protected int getNbCardLeft()
     {
         int nb = 0;
         for (int i = 0; i < 5; i++)
         {
-            if (_playedCards[i])
+            if (!_playedCards[i])
                 nb++;
         }
         return nb;

@@ -625,6 +625,7 @@ public class ConflictManager
         // These fields feed the next queued fight animation, so the call order before addPhase
         // matters.
         _animElemVal = 0;
+        _animElem = false;
 
         if (eltAtt == 0) eltAtt = 4;
         if (eltDef == 0) eltDef = 4;

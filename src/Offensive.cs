@@ -234,7 +234,7 @@ public class Offensive : Attitude
         if (baseCard.BonusDef)
         {
             defense += tmpDef;
-            if (tmpDef * 2 != defense)
+            if (tmpDef * 2 != baseCard.Card.defense)
                 defense++;
         }
 

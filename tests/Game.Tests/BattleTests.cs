@@ -100,8 +100,8 @@ internal static class BattleScene
 		Texts(displayer, "levelValue", "Name", "Price", "Rareness", "Type");
 		displayer.AddComponent<inGameCardDisplayer>();
 		GameObject popup = Prefab("Prefab/Popup/YesNoPopup", Child(null, "YesNoPopup"));
-		GameHost.Object("YES", new Vector3(800, 600, 0), popup).AddComponent<Button>();
-		GameHost.Object("NO", new Vector3(1200, 600, 0), popup).AddComponent<Button>();
+		GameHost.Object("YES", new Vector3(800, 80, 0), popup).AddComponent<Button>();
+		GameHost.Object("NO", new Vector3(1200, 80, 0), popup).AddComponent<Button>();
 		Texts(popup, "Text");
 		popup.AddComponent<YesNoPopup>();
 		GameObject home = GameHost.Object("HomeButton", new Vector3(100, 1450, 0));
@@ -236,13 +236,33 @@ internal static class BattleScene
 	/// <summary>Drags a hand card onto a cell with the mouse: press on the card, move, hover a frame, release.</summary>
 	internal static void Drag(GameObject card, Slot cell)
 	{
+		Hover(card, cell.transform.position);
+		Release();
+	}
+
+	/// <summary>Presses on a hand card and holds it over a point; gives the odds shown.</summary>
+	internal static string[] Hover(GameObject card, Vector3 point)
+	{
 		Input.mousePosition = card.transform.position;
 		Input.SetMouseButton(0, true);
 		GameHost.Frames(1);
-		Input.mousePosition = cell.transform.position;
+		Input.mousePosition = point;
 		GameHost.Frames(2);
+		return PoolManager.Pools["Game"].GetComponentsInChildren<tk2dTextMesh>().Select(t => t.ShownText).ToArray();
+	}
+
+	internal static void Release()
+	{
 		Input.SetMouseButton(0, false);
 		GameHost.Frames(1);
+	}
+
+	/// <summary>The next hand card, playing the given card.</summary>
+	internal static GameObject Hand(sCardData card)
+	{
+		GameObject go = GameObject.Find("Cards").GetComponent<Scroller>().getNextFreeCard();
+		go.GetComponent<InGameDragableCard>().Data = card;
+		return go;
 	}
 
 	/// <summary>A cell marked for the conflict choice, or null.</summary>
@@ -254,7 +274,7 @@ internal static class BattleScene
 	/// <summary>Plays the player's moves (next hand card onto the first free cell, the first conflict offered) until the match leaves the Game scene.</summary>
 	internal static void PlayMatch(int max = 30000)
 	{
-		for (int f = 0; f < max && Application.loadedLevelName == "Game"; f++)
+		for (int f = 0; f < max && (Application.loadedLevelName == "Game" || RunTimeData.LevelToLoad == "Game"); f++)
 		{
 			Slot choice = Game.playerTurn && InGameDragableCard.Lock ? ConflictToChoose() : null;
 			if (choice != null)
@@ -265,32 +285,68 @@ internal static class BattleScene
 			else
 				GameHost.Frames(1);
 		}
+		GameHost.Frames(2);
 	}
 }
 
 public class BattleTests
 {
+	/// <summary>A deck of five copies of card 12 at level 60, that wins its fights.</summary>
+	static void StrongDeck()
+	{
+		sCardData card = RunTimeData.CardData[12];
+		RunTimeData.PlayerCollection.Add(new sPlayerCard { Card = card, Level = 60, Nb = 5 });
+		RunTimeData.PlayerDeck = Enumerable.Repeat(card, 5).ToList();
+	}
+
+	[Fact]
+	public void J4_BattleParametersLaunchABestOfThreeAndAWinUnlocksTheNextOpponent()
+	{
+		string save = GameHost.NewSaveFolder();
+		GameHost.Launch(save);
+		StrongDeck();
+		GameHost.Open("BattleParameters", BattleScene.BattleParameters);
+		BattleScene.Click("OppRight");
+		Assert.Equal("Locked", GameObject.Find("OppName").GetComponent<UILabel>().text);
+		Assert.False(GameObject.Find("Play").GetComponent<UIButton>().isEnabled);
+		EngineHost.Scenes["Game"] = BattleScene.Build;
+		BattleScene.Click("Play");
+		GameHost.Frames(3);
+		Assert.Equal("BattleParameters", Application.loadedLevelName);
+		BattleScene.Click("OppRight");
+		BattleScene.Click("BoardRight");
+		BattleScene.Click("BoardRight");
+		BattleScene.Click("ModRight");
+		Assert.Equal("Locked", GameObject.Find("ModeName").GetComponent<UILabel>().text);
+		BattleScene.Click("ModLeft");
+		Assert.Equal(new[] { 5, 1, 0 }, new[] { RunTimeData.BattleParam.lvlDeck, RunTimeData.BattleParam.board, RunTimeData.BattleParam.gameMod });
+		BattleScene.Click("Play");
+		GameHost.Frames(3);
+		Assert.Equal("Game", Application.loadedLevelName);
+		Assert.Equal(1, SlotManager.Instance.iRessources);
+		BattleScene.PlayMatch();
+		Assert.Equal("EndGame", Application.loadedLevelName);
+		Assert.True(RunTimeData.PlayerWin);
+		Assert.Equal(2, RoundManager.Instance.NbRoundDone);
+		Assert.Equal(-1, RunTimeData.CurrentBoardResource);
+		GameHost.Launch(save);
+		Assert.Equal(1, RunTimeData.OppUnlocked);
+	}
 	[Fact]
 	public void J5_DragACardPreviewTheOddsChooseTheFirstConflictThenTheComputerPlays()
 	{
 		GameHost.Launch();
 		BattleScene.OpenGame(true);
 		BattleScene.Clear();
-		sCardData enemy = RunTimeData.CardData[0];
-		BattleScene.Place(1, 1, enemy, false);
-		BattleScene.Place(1, 3, enemy, false);
+		BattleScene.Place(1, 1, RunTimeData.CardData[0], false);
+		BattleScene.Place(1, 3, RunTimeData.CardData[0], false);
 		GameObject card = GameObject.Find("DeckCard1");
-		Input.mousePosition = card.transform.position;
-		Input.SetMouseButton(0, true);
+		Assert.Equal(new[] { "75%", "75%" }, BattleScene.Hover(card, BattleScene.Cell(1, 2)));
+		BattleScene.Release();
 		GameHost.Frames(1);
-		Input.mousePosition = BattleScene.Cell(1, 2);
-		GameHost.Frames(2);
-		Assert.Equal(new[] { "75%", "75%" }, PoolManager.Pools["Game"].GetComponentsInChildren<tk2dTextMesh>().Select(t => t.ShownText));
-		Input.SetMouseButton(0, false);
-		GameHost.Frames(2);
 		Assert.Equal(Slot.eStatus.CARD, BattleScene.Slot(1, 2).State);
 		Assert.False(card.activeSelf);
-		Assert.Equal("1", GameObject.Find("PlayerScore1").GetComponent<tk2dTextMesh>().ShownText);
+		Assert.Equal("1", Score(1));
 		Assert.Same(BattleScene.Slot(1, 1), BattleScene.ConflictToChoose());
 		GameHost.Tap(BattleScene.Cell(1, 3));
 		Assert.Null(BattleScene.ConflictToChoose());
@@ -298,7 +354,249 @@ public class BattleTests
 		Assert.True(BattleScene.Until(BattleScene.PlayerMayPlay));
 		Slot[] cards = SlotManager.Instance.Slots.Cast<Slot>().Where(s => s.State == Slot.eStatus.CARD).ToArray();
 		Assert.Equal(4, cards.Length);
-		Assert.Equal(cards.Count(s => s.PlayerOwn).ToString(), GameObject.Find("PlayerScore1").GetComponent<tk2dTextMesh>().ShownText);
-		Assert.Equal(cards.Count(s => !s.PlayerOwn).ToString(), GameObject.Find("PlayerScore2").GetComponent<tk2dTextMesh>().ShownText);
+		Assert.Equal(cards.Count(s => s.PlayerOwn).ToString(), Score(1));
+		Assert.Equal(cards.Count(s => !s.PlayerOwn).ToString(), Score(2));
+	}
+
+	static string Score(int player) { return GameObject.Find("PlayerScore" + player).GetComponent<tk2dTextMesh>().ShownText; }
+
+	[Fact]
+	public void J6_HomeInABattleAsksFirstNoStaysAndYesLeavesWithoutRewards()
+	{
+		GameHost.Launch();
+		BattleScene.OpenGame(true);
+		GameHost.Tap(GameObject.Find("HomeButton"));
+		GameHost.Frames(1);
+		Assert.True(RunTimeData.InPopup);
+		Assert.Equal("Are you sure you want to\nquit the current game?", GameObject.Find("YesNoPopup(Clone)").transform.FindChild("Text").GetComponent<tk2dTextMesh>().ShownText);
+		GameHost.Tap(new Vector3(1200, 80, 0));
+		GameHost.Frames(1);
+		Assert.False(RunTimeData.InPopup);
+		Assert.Null(GameObject.Find("YesNoPopup(Clone)"));
+		Assert.Equal("Game", Application.loadedLevelName);
+		GameHost.Tap(GameObject.Find("HomeButton"));
+		GameHost.Tap(new Vector3(800, 80, 0));
+		GameHost.Frames(2);
+		Assert.Equal("Unload", Application.loadedLevelName);
+		Assert.Equal(new object[] { false, -1, 0u, 0 }, new object[] { RunTimeData.RoundManagerExist, RunTimeData.CurrentBoardResource, RunTimeData.Money, RunTimeData.TotalBattle });
+	}
+
+	/// <summary>The result screen after a battle against five level-10 cards (card 5).</summary>
+	static void EndGame(bool win, float frameTime)
+	{
+		RunTimeData.PlayerWin = win;
+		RunTimeData.IADeck = Enumerable.Repeat(RunTimeData.CardData[5], 5).ToArray();
+		EngineHost.Scenes["BattleParameters"] = () => { };
+		GameHost.Open("EndGame", BattleScene.EndGame);
+		GameHost.Frames(150, frameTime);
+	}
+
+	[Fact]
+	public void J7_TheResultScreenGivesXpAndCoinsThatAreSavedAndContinuesToTheBattleParameters()
+	{
+		string save = GameHost.NewSaveFolder();
+		GameHost.Launch(save);
+		EndGame(true, 1f / 30f);
+		Assert.Equal("Victory", GameObject.Find("TextBar").GetComponent<tk2dTextMesh>().ShownText);
+		uint money = RunTimeData.Money;
+		Assert.InRange(money, 144u, 176u);
+		Assert.Equal("+" + money, GameObject.Find("Coin_ToAdd").GetComponent<tk2dTextMesh>().ShownText);
+		int level = RunTimeData.GetPlayerCardFromCardData(0).Level;
+		Assert.True(level > 1);
+		GameHost.Tap(GameObject.Find("Continue"));
+		GameHost.Frames(2);
+		Assert.Equal("BattleParameters", Application.loadedLevelName);
+		GameHost.Launch(save);
+		Assert.Equal(money, RunTimeData.Money);
+		Assert.Equal(level, RunTimeData.GetPlayerCardFromCardData(0).Level);
+	}
+
+	/// <summary>Buys a paid item through the store, the test having marked it paid.</summary>
+	static void Buy(string sku)
+	{
+		foreach (string popup in new[] { "BasePopup", "RequestPopup" })
+			Resources.Register("Prefab/Popup/" + popup, new GameObject(popup));
+		GoogleIAB.MarkPaid(sku);
+		RunTimeData.ProductsManager.RequestBuy(sku);
+		GameHost.Frames(2);
+	}
+
+	[Theory]
+	[InlineData(1, true, false, 2, 0, 160)]
+	[InlineData(4, false, false, 5, 0, 100)]
+	[InlineData(9, true, false, 9, 200000, 160)]
+	[InlineData(9, true, true, 10, 0, 320)]
+	[InlineData(20, true, false, 20, 0, 160)]
+	public void XpLevelsUpOnceAtLevelTimesHalfLevelTimes10000AndCoinsFollowTheOpponentLevel(int level, bool win, bool items, int levelAfter, int xpAfter, int coins)
+	{
+		GameHost.Launch();
+		if (items)
+		{
+			Buy(ProductsManager.BrainStr);
+			Buy(ProductsManager.AlchemistStr);
+		}
+		sPlayerCard card = RunTimeData.GetPlayerCardFromCardData(0);
+		card.Level = level;
+		EndGame(win, 5f);
+		Assert.Equal(new[] { levelAfter, xpAfter }, new[] { card.Level, card.XP });
+		Assert.InRange(RunTimeData.Money, coins * 0.9, coins * 1.1);
+	}
+
+	// A card with its arrows (1 arrow, 2 double arrow, one digit a direction from Up clockwise), attack, defence and element.
+	static sCardData Card(string arrows, int attack, int defense, int elemType = 0, int elem = 2)
+	{
+		return BattleScene.Card(0, c =>
+		{
+			for (int i = 0; i < 8; i++)
+				c.directions[i] = new sDirection { id = i, attack = arrows[i] == '1', attackPlus = arrows[i] == '2' };
+			c.attack = attack;
+			c.defense = defense;
+			c.elem_type = elemType;
+			c.elem = elem;
+		});
+	}
+
+	static ConflictManager Battle()
+	{
+		GameHost.Launch();
+		BattleScene.OpenGame(true);
+		BattleScene.Clear();
+		return ConflictManager.Instance;
+	}
+
+	static readonly int[,] Delta = { { -1, 0 }, { -1, 1 }, { 0, 1 }, { 1, 1 }, { 1, 0 }, { 1, -1 }, { 0, -1 }, { -1, -1 } };
+
+	[Theory]
+	[InlineData(0, true)]
+	[InlineData(1, true)]
+	[InlineData(2, true)]
+	[InlineData(3, true)]
+	[InlineData(1, false)]
+	public void AnEnemyOnAnArrowIsAConflictWhenItPointsBackElseItIsCapturedFree(int d, bool back)
+	{
+		Battle();
+		char[] mine = "00000000".ToCharArray();
+		mine[d] = mine[d + 4] = '1';
+		Slot[] enemies = new Slot[2];
+		for (int k = 0; k < 2; k++)
+		{
+			int dir = d + 4 * k;
+			char[] arrows = "00000000".ToCharArray();
+			arrows[back ? (dir + 4) % 8 : dir] = '1';
+			enemies[k] = BattleScene.Place(1 + Delta[dir, 0], 1 + Delta[dir, 1], Card(new string(arrows), 4, 4), false);
+		}
+		BattleScene.Drag(BattleScene.Hand(Card(new string(mine), 4, 4)), BattleScene.Slot(1, 1));
+		GameHost.Frames(1);
+		if (back)
+		{
+			Assert.Equal(2, SlotManager.Instance.Slots.Cast<Slot>().Count(s => s._clicable));
+			Assert.All(enemies, e => Assert.True(e._clicable));
+		}
+		else
+		{
+			Assert.True(BattleScene.Until(() => !Game.playerTurn));
+			Assert.All(enemies, e => Assert.True(e.PlayerOwn));
+			Assert.Equal("3", Score(1));
+		}
+	}
+
+	[Theory]
+	[InlineData("00100000", "00000010", 4, 4, 0, 0, "50%")]
+	[InlineData("00200000", "00000010", 4, 4, 0, 0, "70%")]
+	[InlineData("00100000", "00000020", 4, 4, 0, 0, "29%")]
+	[InlineData("00100000", "00000010", 4, 4, 1, 4, "83%")]
+	[InlineData("00100000", "00000010", 4, 4, 2, 1, "83%")]
+	[InlineData("00100000", "00000010", 4, 4, 3, 2, "83%")]
+	[InlineData("00100000", "00000010", 4, 4, 4, 3, "83%")]
+	[InlineData("00100000", "00000010", 4, 4, 4, 1, "16%")]
+	[InlineData("00100000", "00000010", 4, 4, 2, 2, "50%")]
+	public void TheOddsShownFollowDoubleArrowsAndTheElementCycle(string mine, string theirs, int attack, int defense, int myElem, int theirElem, string odds)
+	{
+		Battle();
+		BattleScene.Place(1, 2, Card(theirs, 4, defense, theirElem), false);
+		Assert.Equal(new[] { odds }, BattleScene.Hover(BattleScene.Hand(Card(mine, attack, 4, myElem)), BattleScene.Cell(1, 1)));
+	}
+
+	[Theory]
+	[InlineData(Slot.eStatus.BONUS_ATT, 7, "11", "5")]
+	[InlineData(Slot.eStatus.BONUS_ATT, 8, "12", "5")]
+	[InlineData(Slot.eStatus.BONUS_DEF, 5, "5", "8")]
+	[InlineData(Slot.eStatus.BONUS_DEF, 4, "5", "6")]
+	public void ABonusCellAddsHalfTheStatRoundedUp(Slot.eStatus cell, int stat, string attack, string defense)
+	{
+		Battle();
+		Slot slot = BattleScene.Slot(2, 2);
+		slot.State = cell;
+		BattleScene.Drag(BattleScene.Hand(Card("00000000", cell == Slot.eStatus.BONUS_ATT ? stat : 5, cell == Slot.eStatus.BONUS_DEF ? stat : 5)), slot);
+		Assert.Equal(new[] { attack, defense }, new[] { slot.RealAttackVal.ToString(), slot.RealDefenseVal.ToString() });
+	}
+
+	[Fact]
+	public void DestroyingABlockFreesItAndGivesTheDestroyersCardsAQuarterRoundedUp()
+	{
+		Battle();
+		Slot other = BattleScene.Place(3, 3, Card("00000000", 6, 6), true);
+		BattleScene.Slot(0, 1).State = Slot.eStatus.DESTRU_BLOCK;
+		Slot mine = BattleScene.Slot(1, 1);
+		BattleScene.Drag(BattleScene.Hand(Card("10000000", 7, 5)), mine);
+		Assert.True(BattleScene.Until(() => !Game.playerTurn));
+		Assert.Equal(Slot.eStatus.FREE, BattleScene.Slot(0, 1).State);
+		Assert.Equal(new[] { 9, 7, 8, 8 }, new[] { mine.RealAttackVal, mine.RealDefenseVal, other.RealAttackVal, other.RealDefenseVal });
+	}
+
+	/// <summary>A seed whose next roll (0..100) is between 81 and 95.</summary>
+	static void RollBetween81And95()
+	{
+		for (int seed = 1; ; seed++)
+		{
+			UnityEngine.Random.seed = seed;
+			int roll = UnityEngine.Random.Range(0, 101);
+			if (roll > 80 && roll <= 95)
+			{
+				UnityEngine.Random.seed = seed;
+				return;
+			}
+		}
+	}
+
+	[Theory]
+	[InlineData(10, 7, false, false, true)]
+	[InlineData(7, 5, false, false, false)]
+	[InlineData(4, 3, true, false, true)]
+	[InlineData(4, 3, false, false, false)]
+	[InlineData(5, 4, false, true, true)]
+	[InlineData(4, 4, false, true, false)]
+	public void AFightAt80OrMoreIsWon75WithTheLuckyCharmAndNoRollMakesItAllOrNothing(int attack, int defense, bool charm, bool noRoll, bool won)
+	{
+		GameHost.Launch();
+		if (charm)
+			Buy(ProductsManager.LuckyStr);
+		RunTimeData.BattleParam = new sBattleParam { lvlDeck = 5, gameMod = noRoll ? 1 : 0 };
+		BattleScene.OpenGame(true);
+		BattleScene.Clear();
+		Slot enemy = BattleScene.Place(1, 2, Card("00000010", 1, defense), false);
+		Assert.Equal(noRoll ? 0 : 1, BattleScene.Hover(BattleScene.Hand(Card("00100000", attack, 1)), BattleScene.Cell(1, 1)).Length);
+		RollBetween81And95();
+		BattleScene.Release();
+		Assert.True(BattleScene.Until(() => !Game.playerTurn));
+		Assert.Equal(new[] { won, won }, new[] { enemy.PlayerOwn, BattleScene.Slot(1, 1).PlayerOwn });
+	}
+
+	[Theory]
+	[InlineData(1, true)]
+	[InlineData(40, false)]
+	public void AWonFightStartsAOneLevelComboAndALostOneEndsTheMove(int firstDefense, bool won)
+	{
+		Battle();
+		Slot first = BattleScene.Place(1, 2, Card("00111010", 3, firstDefense), false);
+		Slot free = BattleScene.Place(1, 3, Card("00000000", 1, 1), false);
+		Slot beaten = BattleScene.Place(2, 2, Card("10001000", 1, 1), false);
+		Slot deep = BattleScene.Place(3, 2, Card("00000000", 1, 1), false);
+		Slot under = BattleScene.Place(2, 1, Card("00000000", 1, 1), false);
+		BattleScene.Hover(BattleScene.Hand(Card("00101000", 10, 1)), BattleScene.Cell(1, 1));
+		RollBetween81And95();
+		BattleScene.Release();
+		Assert.True(BattleScene.Until(() => !Game.playerTurn));
+		Assert.Equal(new[] { won, won, won, false, won, won }, new[] { first, free, beaten, deep, under, BattleScene.Slot(1, 1) }.Select(s => s.PlayerOwn));
 	}
 }
