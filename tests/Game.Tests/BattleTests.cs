@@ -599,4 +599,114 @@ public class BattleTests
 		Assert.True(BattleScene.Until(() => !Game.playerTurn));
 		Assert.Equal(new[] { won, won, won, false, won, won }, new[] { first, free, beaten, deep, under, BattleScene.Slot(1, 1) }.Select(s => s.PlayerOwn));
 	}
+
+	[Fact]
+	public void AnOrdinaryCaptureAfterAnElementPreviewPlaysTheCardsOwnFightAnimation()
+	{
+		Battle();
+		BattleScene.Place(1, 2, Card("00000010", 1, 4, 4), false);
+		BattleScene.Place(3, 2, Card("00000000", 1, 4, 1), false);
+		Assert.Equal(new[] { "83%" }, BattleScene.Hover(BattleScene.Hand(Card("00100000", 4, 4, 1)), BattleScene.Cell(1, 1)));
+		Input.mousePosition = BattleScene.Cell(3, 1);
+		GameHost.Frames(1);
+		BattleScene.Release();
+		Assert.True(BattleScene.Until(() => !Game.playerTurn));
+		Assert.Contains("crack", AudioController.Played);
+		Assert.DoesNotContain("vague", AudioController.Played);
+	}
+
+	[Theory]
+	[InlineData("6,7", true)]
+	[InlineData("4,6,3", false)]
+	[InlineData("5,6,4,7", true)]
+	[InlineData("3,5,2", false)]
+	public void ARoundGoesToTheHigherScoreOfTenADrawIsReplayedAndTwoRoundsWinTheMatch(string rounds, bool win)
+	{
+		Battle();
+		RoundManager match = RoundManager.Instance;
+		int[] scores = rounds.Split(',').Select(int.Parse).ToArray();
+		for (int r = 0; r < scores.Length; r++)
+		{
+			for (int i = 0; i < 10; i++)
+			{
+				Assert.False(match.isRoundEnd());
+				if (i < scores[r])
+					match.putCardJ1();
+				else
+					match.putCardJ2();
+			}
+			Assert.True(match.isRoundEnd());
+			match.roundFinished();
+			Assert.Equal(r == scores.Length - 1, match.isGameEnd());
+		}
+		Assert.Equal(win, match.playerWin());
+	}
+
+	[Theory]
+	[InlineData(0, 5, 1)]
+	[InlineData(3, 10, 3)]
+	[InlineData(5, 30, 6)]
+	public void WinningTheMatchAgainstTheTopUnlockedOpponentUnlocksTheNext(int unlocked, int deckLevel, int unlockedAfter)
+	{
+		Battle();
+		RunTimeData.OppUnlocked = unlocked;
+		RunTimeData.BattleParam = new sBattleParam { lvlDeck = deckLevel };
+		RoundManager match = RoundManager.Instance;
+		for (int i = 0; i < 10; i++)
+			match.putCardJ1();
+		match.roundFinished();
+		for (int i = 0; i < 9; i++)
+			match.putCardJ1();
+		BattleScene.Drag(BattleScene.Hand(Card("00000000", 1, 1)), BattleScene.Slot(0, 0));
+		Assert.True(BattleScene.Until(() => RunTimeData.LevelToLoad == "EndGame"));
+		Assert.True(RunTimeData.PlayerWin);
+		Assert.Equal(unlockedAfter, RunTimeData.OppUnlocked);
+	}
+
+	/// <summary>
+	/// The computer to move in a battle's second round (it keeps its deck: five water cards, all
+	/// arrows, attack 6, element 10) on a board: '#' a block, and the player's cards with all arrows:
+	/// 'A' defence 4, 'B' the same on a bonus-defence cell, 'S' defence 40, 'E' a fire card of
+	/// defence 11; 'N' a card without arrows.
+	/// </summary>
+	static sCardData ComputerToMove(string board, int difficulty = 0)
+	{
+		GameHost.Launch();
+		RunTimeData.BattleParam = new sBattleParam { lvlDeck = 5, difficulty = difficulty };
+		BattleScene.OpenGame(false);
+		RoundManager.Instance.roundFinished();
+		RunTimeData.RoundManagerSave = RoundManager.Instance;
+		RunTimeData.RoundManagerExist = true;
+		sCardData ai = Card("11111111", 6, 1, 1, 10);
+		RunTimeData.IADeck = Enumerable.Repeat(ai, 5).ToArray();
+		BattleScene.OpenGame(false);
+		BattleScene.Clear();
+		for (int i = 0; i < 16; i++)
+		{
+			char c = board[i];
+			Slot slot = BattleScene.Slot(i / 4, i % 4);
+			slot.State = c == '#' ? Slot.eStatus.BLOCK : c == 'B' ? Slot.eStatus.BONUS_DEF : Slot.eStatus.FREE;
+			if (c != '.' && c != '#')
+				BattleScene.Place(i / 4, i % 4, Card(c == 'N' ? "00000000" : "11111111", 1, c == 'S' ? 40 : c == 'E' ? 11 : 4, c == 'E' ? 4 : 0), true);
+		}
+		Assert.True(BattleScene.Until(BattleScene.PlayerMayPlay));
+		return ai;
+	}
+
+	[Theory]
+	[InlineData("...............B", 0, 2, 3)]
+	[InlineData("A..............N", 0, 2, 3)]
+	[InlineData("A..............N", 1, 0, 1)]
+	public void TheComputerAttacksWhereItsOddsAreBestOrALikelyWinWhenHarder(string board, int difficulty, int row, int col)
+	{
+		Assert.Same(ComputerToMove(board, difficulty), BattleScene.Slot(row, col).Card);
+	}
+
+	[Fact]
+	public void WithoutGoodOddsTheComputerCoversItselfAndOnColumnZeroFightsTheCardBesideItFirst()
+	{
+		sCardData ai = ComputerToMove("S###.E##########");
+		Assert.Same(ai, BattleScene.Slot(1, 0).Card);
+		Assert.Equal(new[] { false, true }, new[] { BattleScene.Slot(1, 1).PlayerOwn, BattleScene.Slot(1, 0).PlayerOwn });
+	}
 }
