@@ -709,4 +709,28 @@ public class BattleTests
 		Assert.Same(ai, BattleScene.Slot(1, 0).Card);
 		Assert.Equal(new[] { false, true }, new[] { BattleScene.Slot(1, 1).PlayerOwn, BattleScene.Slot(1, 0).PlayerOwn });
 	}
+
+	[Fact]
+	public void FromMission12TheComputerHoldsItsStrongestCardUntilTwoCardsAreLeft()
+	{
+		GameHost.Launch();
+		RunTimeData.InMission = true;
+		RunTimeData.NumMission = 12;
+		BattleScene.OpenGame(false);
+		BattleScene.Clear();
+		foreach (Slot slot in SlotManager.Instance.Slots)
+			slot.State = slot.Position.x == 3 || slot.Position.x + slot.Position.y == 1 ? Slot.eStatus.FREE : Slot.eStatus.BLOCK;
+		// Only card 12, held back, has the arrow that reaches this card from the free cell above right.
+		BattleScene.Place(1, 0, Card("00000000", 1, 1), true);
+		for (int move = 0; move < 3; move++)
+		{
+			Assert.True(BattleScene.Until(BattleScene.PlayerMayPlay));
+			Assert.Equal(move < 2, BattleScene.Slot(0, 1).State == Slot.eStatus.FREE);
+			if (move < 2)
+				BattleScene.Drag(BattleScene.Hand(Card("11111111", 1, 40)), SlotManager.Instance.Slots.Cast<Slot>().Last(s => s.State == Slot.eStatus.FREE));
+			if (BattleScene.ConflictToChoose() != null)
+				GameHost.Tap(BattleScene.ConflictToChoose().gameObject);
+		}
+		Assert.Equal(12, BattleScene.Slot(0, 1).Card.id);
+	}
 }
