@@ -292,7 +292,7 @@ internal static class BattleScene
 public class BattleTests
 {
 	/// <summary>A deck of five copies of card 12 at level 60, that wins its fights.</summary>
-	static void StrongDeck()
+	internal static void StrongDeck()
 	{
 		sCardData card = RunTimeData.CardData[12];
 		RunTimeData.PlayerCollection.Add(new sPlayerCard { Card = card, Level = 60, Nb = 5 });

@@ -1,0 +1,142 @@
+using System;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+public class MissionTests
+{
+	/// <summary>The Missions_2 scene: the chapter books (daily, 0, 1), the mission panel with its twelve rows and pages, the home/back button.</summary>
+	static void Missions2()
+	{
+		GameObject chapters = new GameObject("Chapters"), panel = new GameObject("MissionPanel");
+		GameObject pages = BattleScene.Child(panel, "Pages", typeof(SpringPanel), typeof(FocusOnMission));
+		GameObject grid = BattleScene.Child(pages, "Grid", typeof(UIGrid));
+		for (int i = 0; i < 12; i++)
+		{
+			GameObject row = BattleScene.Child(grid, "Row" + i);
+			BattleScene.Child(row, "Label_title", typeof(UILabel), typeof(ApplyTitle));
+			BattleScene.Child(row, "Label_missionDescription", typeof(UILabel), typeof(ApplyDescription));
+			BattleScene.Child(row, "char", typeof(UISprite));
+			BattleScene.Child(row, "icon", typeof(UISprite));
+			CreateMissionPhaseButton r = row.AddComponent<CreateMissionPhaseButton>();
+			r.RewardSprite = BattleScene.Child(row, "Reward", typeof(UISprite)).GetComponent<UISprite>();
+			r.RewardNumber = BattleScene.Child(row, "RewardNumber", typeof(UILabel)).GetComponent<UILabel>();
+		}
+		panel.SetActive(false);
+		GameObject home = new GameObject("Home");
+		BattleScene.Child(home, "logo", typeof(UISprite));
+		HomeOrReturnMission back = home.AddComponent<HomeOrReturnMission>();
+		InstantiateBook books = chapters.AddComponent<InstantiateBook>();
+		back._startPanel = chapters;
+		back._missionPanel = books.panelMissions = panel;
+		back._grid = books.grid = grid.transform;
+		back._bookInitializator = books;
+		books.homeButton = back;
+		books.books = new[] { -1, 0, 1 }.Select(n =>
+		{
+			GameObject b = BattleScene.Child(chapters, n < 0 ? "Daily" : "Book" + n, typeof(Book));
+			BattleScene.Child(b, "Label");
+			BattleScene.Child(b, "Lock");
+			b.GetComponent<Book>()._numChapter = n;
+			b.GetComponent<Book>()._focus = pages.GetComponent<FocusOnMission>();
+			return b;
+		}).ToArray();
+	}
+
+	/// <summary>The MissionDial scene: five lines and the speaker's head and name.</summary>
+	static void MissionDial()
+	{
+		GameObject dial = new GameObject("Dial");
+		for (int i = 1; i <= 5; i++)
+			BattleScene.Child(dial, "Line" + i, typeof(tk2dTextMesh));
+		GameObject head = new GameObject("SpeakerHead");
+		BattleScene.Child(head, "Head", typeof(tk2dSprite));
+		BattleScene.Child(BattleScene.Child(head, "NameBox"), "Name", typeof(tk2dTextMesh));
+		dial.AddComponent<MissionDial>();
+	}
+
+	/// <summary>The Game scene with the tutorial's dialogue box lines.</summary>
+	static void Game()
+	{
+		BattleScene.Build();
+		foreach (string line in new[] { "Line1", "Line2", "Line3", "Line4", "Line5", "LineMini" })
+			BattleScene.Child(GameObject.Find("DialBox"), line, typeof(tk2dTextMesh));
+	}
+
+	/// <summary>Launches, registers the scenes of a mission and opens Missions_2 on the given progress.</summary>
+	static void Launch(string save, int mission, int phase = 0, int daily = 0)
+	{
+		GameHost.Launch(save);
+		// The first mission and daily achievements done, so the result screen goes straight on.
+		AchievementManager.MissionDone[0] = AchievementManager.MissionDone[1] = -2;
+		RunTimeData.CurrentMissionIndex = mission;
+		RunTimeData.CurrentPhaseIndex = phase;
+		RunTimeData.DailyPhase = daily;
+		EngineHost.Scenes["MissionDial"] = MissionDial;
+		EngineHost.Scenes["Game"] = Game;
+		EngineHost.Scenes["EndGame"] = BattleScene.EndGame;
+		GameHost.Open("Missions_2", Missions2);
+	}
+
+	static Transform Row(int i) { return GameObject.Find("Grid").transform.GetChild(i); }
+
+	/// <summary>A row's stage buttons: L locked, P playable, D done.</summary>
+	static string Stages(int row)
+	{
+		string s = "";
+		for (Transform b; (b = Row(row).FindChild("Button" + s.Length)) != null;)
+			s += "LPD"["vps".IndexOf(b.FindChild("Background").GetComponent<UISprite>().spriteName[10])];
+		return s;
+	}
+
+	static void Stage(int row, int phase)
+	{
+		Row(row).FindChild("Button" + phase).gameObject.SendMessage("OnClick");
+		GameHost.Frames(3);
+	}
+
+	static string Line(int i) { return GameObject.Find("Line" + i).GetComponent<tk2dTextMesh>().ShownText; }
+
+	static void Click()
+	{
+		GameHost.Tap(new Vector3(1000, 20, 0));
+		GameHost.Frames(3);
+	}
+
+	/// <summary>The result screen run out, then its continue button.</summary>
+	static void Continue()
+	{
+		GameHost.Frames(150);
+		GameHost.Tap(GameObject.Find("Continue"));
+		GameHost.Frames(3);
+	}
+
+	[Fact]
+	public void J8_AStageOpensItsLinesAndBattleAndAWinSavesTheNextStageAndReopensTheChapter()
+	{
+		string save = GameHost.NewSaveFolder();
+		Launch(save, 1);
+		BattleTests.StrongDeck();
+		Assert.NotNull(GameObject.Find("Book1").transform.FindChild("Lock"));
+		BattleScene.Click("Book1");
+		Assert.Null(GameObject.Find("MissionPanel"));
+		BattleScene.Click("Book0");
+		Assert.Equal(new[] { "DD", "PL" }, new[] { Stages(0), Stages(1) });
+		Assert.False(Row(2).gameObject.activeSelf);
+		Stage(1, 1);
+		Assert.Equal("Missions_2", Application.loadedLevelName);
+		Stage(1, 0);
+		Assert.Equal(new[] { "MissionDial", "Hello.", "Let us fight." }, new[] { Application.loadedLevelName, Line(1), Line(2) });
+		Click();
+		Assert.Equal("Game", Application.loadedLevelName);
+		BattleScene.PlayMatch();
+		Assert.Equal(new[] { "MissionDial", "Well done." }, new[] { Application.loadedLevelName, Line(1) });
+		Click();
+		Assert.Equal("EndGame", Application.loadedLevelName);
+		Continue();
+		Assert.Equal("Missions_2", Application.loadedLevelName);
+		Assert.Equal(new[] { "DD", "DP" }, new[] { Stages(0), Stages(1) });
+		GameHost.Launch(save);
+		Assert.Equal(new[] { 1, 1 }, new[] { RunTimeData.CurrentMissionIndex, RunTimeData.CurrentPhaseIndex });
+	}
+}
