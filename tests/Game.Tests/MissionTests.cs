@@ -139,4 +139,65 @@ public class MissionTests
 		GameHost.Launch(save);
 		Assert.Equal(new[] { 1, 1 }, new[] { RunTimeData.CurrentMissionIndex, RunTimeData.CurrentPhaseIndex });
 	}
+
+	static bool DialShows(string line) { return BattleScene.Until(() => GameObject.Find("DialBox") != null && Line(1) == line); }
+
+	[Fact]
+	public void J2_TheFirstStageIsTheScriptedTutorialAndCompletesAsAStage()
+	{
+		Launch(null, 0);
+		BattleScene.Click("Book0");
+		Assert.Equal("PL", Stages(0));
+		Stage(0, 0);
+		Click();
+		Assert.True(RunTimeData.InTuto);
+		Assert.Equal(Slot.eStatus.BLOCK, BattleScene.Slot(0, 3).State);
+		Assert.True(DialShows("Welcome."));
+		Click();
+		Assert.True(DialShows("Drop the glowing card on the glowing cell."));
+		Assert.False(BattleScene.Slot(1, 1).PlayerOwn);
+		Assert.Equal(1, BattleScene.Slot(1, 1).Card.id);
+		Click();
+		Assert.True(BattleScene.Until(BattleScene.PlayerMayPlay));
+		Assert.Equal(Slot.eStatus.GLOW, BattleScene.Slot(1, 2).State);
+		GameObject card = GameObject.Find("DeckCard1");
+		BattleScene.Drag(card, BattleScene.Slot(2, 2));
+		Assert.Equal(Slot.eStatus.FREE, BattleScene.Slot(2, 2).State);
+		BattleScene.Drag(card, BattleScene.Slot(1, 2));
+		Assert.Equal(0, BattleScene.Slot(1, 2).Card.id);
+		Assert.True(DialShows("Your card attacks along its arrows."));
+		Click();
+		Assert.True(DialShows("Board cleared."));
+		Assert.Equal(Slot.eStatus.FREE, BattleScene.Slot(1, 2).State);
+		Click();
+		Assert.True(BattleScene.Until(() => Application.loadedLevelName == "MissionDial"));
+		Assert.Equal("Well done.", Line(1));
+		Click();
+		Assert.Equal("Missions_2", Application.loadedLevelName);
+		Assert.False(RunTimeData.InTuto);
+		Assert.Equal("DP", Stages(0));
+	}
+
+	[Fact]
+	public void J9_TheThirdDailyWinPays1500AndLocksTheDailyBookForTheDay()
+	{
+		string save = GameHost.NewSaveFolder();
+		Launch(save, 0, 0, 2);
+		BattleTests.StrongDeck();
+		BattleScene.Click("Daily");
+		Assert.Equal("DDP", Stages(0));
+		Assert.Equal(new[] { "Daily Quest", "1500" }, new[] { Row(0).FindChild("Label_title").GetComponent<UILabel>().text, Row(0).GetComponent<CreateMissionPhaseButton>().RewardNumber.text });
+		Assert.False(Row(1).gameObject.activeSelf);
+		Stage(0, 2);
+		Assert.Equal("Game", Application.loadedLevelName);
+		BattleScene.PlayMatch();
+		Assert.Equal(new object[] { "EndGame", 4, 45 }, new object[] { Application.loadedLevelName, RunTimeData.DailyPhase, RunTimeData.BattleParam.lvlDeck });
+		Continue();
+		Assert.InRange(RunTimeData.Money, 1500u + 720 * 9 / 10, 1500u + 720 * 11 / 10);
+		Assert.Equal("Missions_2", Application.loadedLevelName);
+		Assert.NotNull(GameObject.Find("Daily").transform.FindChild("Lock"));
+		Assert.Null(GameObject.Find("MissionPanel"));
+		GameHost.Launch(save);
+		Assert.Equal(4, RunTimeData.DailyPhase);
+	}
 }
