@@ -63,8 +63,8 @@ public class Book : MonoBehaviour
 
     void Update()
     {
-        // After a battle, a chapter reopens itself. Every chapter whose first mission is at or
-        // below NumMission qualifies; the first Book to update clears the flag, so only one opens.
+        // After a battle, a chapter reopens itself. Only the chapter whose range holds NumMission
+        // qualifies; it clears the flag.
         if (RunTimeData.BattleToMission)
         {
             if (_numChapter == -1)
@@ -77,7 +77,7 @@ public class Book : MonoBehaviour
             }
             else
             {
-                if (RunTimeData.NumMission >= getPastMission(_numChapter))
+                if (RunTimeData.NumMission >= getPastMission(_numChapter) && RunTimeData.NumMission < getPastMission(_numChapter + 1))
                 {
                     RunTimeData.BattleToMission = false;
                     OnClick();

@@ -141,13 +141,16 @@ public class CreateMissionPhaseButton : MonoBehaviour
     }
 
     /// <summary>
-    /// Restores the reward sprite and removes Button0 up to nbButton-1, stopping at the first one
+    /// Restores the reward sprite, only for rows that were set up, and removes Button0 up to nbButton-1, stopping at the first one
     /// missing. Any child named "Sprite", such as the current-stage marker, is removed too.
     /// </summary>
     public void DestroyButton()
     {
-        RewardSprite.transform.localPosition = rewardPosition;
-        RewardSprite.transform.localScale = rewardScale;
+        if (rewardScale != Vector3.zero)
+        {
+            RewardSprite.transform.localPosition = rewardPosition;
+            RewardSprite.transform.localScale = rewardScale;
+        }
         for (int i = 0; i < nbButton; ++i)
         {
             Transform tmp = transform.FindChild("Button" + i);

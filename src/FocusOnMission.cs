@@ -10,11 +10,11 @@ public class FocusOnMission : MonoBehaviour
 			currentMissionConsidered = 0;
 		else
 		{
-			// Makes the global mission index relative to this book, capped at the book's mission
-			// count.
+			// Makes the global mission index relative to this book, capped at the book's last
+			// mission.
 			currentMissionConsidered -= Book.getPastMission(book);
-			if (currentMissionConsidered > Book.getNumberMission(book))
-				currentMissionConsidered = Book.getNumberMission(book);
+			if (currentMissionConsidered >= Book.getNumberMission(book))
+				currentMissionConsidered = Book.getNumberMission(book) - 1;
 		}
 
 		// Each mission page is 1680 units wide, so mission 3 gives a target of -5040; the index is

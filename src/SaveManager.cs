@@ -93,13 +93,15 @@ public class SaveManager : ILoader
 	private static void loadDaily()
 	{
 		// Saved daily progress is kept only while no reset is due; otherwise the daily clock
-		// restarts now and is saved at once.
+		// restarts now, the phase goes back to 0, and both are saved at once.
 		if (!RunTimeData.dateManager.dailyResetNeeded() && ES2.Exists("Daily"))
 			RunTimeData.DailyPhase = ES2.Load<int>("Daily");
 		else
 		{
 			RunTimeData.dateManager.LastDaily = DateTime.Now.Ticks;
 			SaveTimers();
+			RunTimeData.DailyPhase = 0;
+			saveDaily();
 		}
 	}
 	

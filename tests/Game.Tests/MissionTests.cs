@@ -200,4 +200,97 @@ public class MissionTests
 		GameHost.Launch(save);
 		Assert.Equal(4, RunTimeData.DailyPhase);
 	}
+
+	[Theory]
+	[InlineData(0, 0, 0, "PL", true)]
+	[InlineData(3, 2, 2, "DDD", true)]
+	[InlineData(3, 2, 3, "DDPL", true)]
+	[InlineData(12, 0, 11, "DDD", false)]
+	public void StagesShowDoneUpToTheSavedStageAndChaptersOpenFromTheirFirstMission(int mission, int phase, int row, string stages, bool chapter1Locked)
+	{
+		Launch(null, mission, phase);
+		Assert.Equal(chapter1Locked, GameObject.Find("Book1").transform.FindChild("Lock") != null);
+		BattleScene.Click("Book0");
+		Assert.Equal(stages, Stages(row));
+	}
+
+	[Theory]
+	[InlineData(1, 0, 1, 0, 1, 1, 0, 3, 1)]
+	[InlineData(0, 1, 0, 1, 1, 0, 500, 3, 1)]
+	[InlineData(2, 2, 2, 2, 3, 0, 0, 3, 2)]
+	[InlineData(4, 1, 4, 1, 5, 0, 0, 5, 1)]
+	[InlineData(3, 2, 1, 0, 3, 2, 0, 3, 1)]
+	[InlineData(12, 2, 12, 2, 12, 3, 0, 3, 1)]
+	public void AWonStageMovesTheSavedProgressOnlyFromTheFrontierAndTheLastStagePaysTheReward(int mission, int phase, int played, int playedPhase, int missionAfter, int phaseAfter, int coins, int tokens, int card5)
+	{
+		string save = GameHost.NewSaveFolder();
+		GameHost.Launch(save);
+		RunTimeData.CurrentMissionIndex = mission;
+		RunTimeData.CurrentPhaseIndex = phase;
+		SaveManager.SaveCurrentMission();
+		RunTimeData.NumMission = played;
+		RunTimeData.NumPhase = playedPhase;
+		RunTimeData.IncrementMission();
+		GameHost.Launch(save);
+		Assert.Equal(new[] { missionAfter, phaseAfter, coins, tokens, card5 }, new[] { RunTimeData.CurrentMissionIndex, RunTimeData.CurrentPhaseIndex, (int)RunTimeData.Money, (int)RunTimeData.Token, RunTimeData.GetPlayerCardFromCardData(5).Nb });
+	}
+
+	/// <summary>The Game scene of a mission stage.</summary>
+	static void OpenStage(int mission, int phase, bool playerFirst = true)
+	{
+		GameHost.Launch();
+		RunTimeData.InMission = true;
+		RunTimeData.NumMission = mission;
+		RunTimeData.NumPhase = phase;
+		BattleScene.OpenGame(playerFirst);
+	}
+
+	[Theory]
+	[InlineData(1, 0, 2, 0, 0)]
+	[InlineData(1, 1, 0, 1, 12)]
+	[InlineData(2, 2, 0, 4, 12)]
+	public void AStageBeforeTheLastIsOneDecidingRoundAndAPredefinedBoardIsLaidAsWritten(int mission, int phase, int rounds, int theme, int free)
+	{
+		OpenStage(mission, phase);
+		Assert.Equal(new[] { rounds, theme }, new[] { RoundManager.Instance.NbRoundDone, SlotManager.Instance.iRessources });
+		if (free > 0)
+			Assert.Equal(free, SlotManager.Instance.Slots.Cast<Slot>().Count(s => s.State == Slot.eStatus.FREE));
+		if (mission == 1 && phase == 1)
+			Assert.Equal(new[] { Slot.eStatus.BLOCK, Slot.eStatus.BONUS_ATT, Slot.eStatus.BONUS_DEF }, new[] { BattleScene.Slot(0, 1).State, BattleScene.Slot(1, 1).State, BattleScene.Slot(2, 2).State });
+	}
+
+	[Theory]
+	[InlineData(1, 0, "EndGame", 0)]
+	[InlineData(12, 2, "MissionDial", 3)]
+	public void ALostStageOffersARetryOfItsLinesButMission12Stage2AdvancesAnyway(int mission, int phase, string scene, int phaseAfter)
+	{
+		OpenStage(mission, phase, false);
+		BattleScene.Clear();
+		Assert.True(BattleScene.Until(BattleScene.PlayerMayPlay));
+		EngineHost.Scenes["MissionDial"] = MissionDial;
+		EngineHost.Scenes["EndGame"] = BattleScene.EndGame;
+		RunTimeData.CurrentMissionIndex = mission;
+		RunTimeData.CurrentPhaseIndex = phase;
+		// The computer's first card counts; in a best of three its first round is lost at once.
+		RoundManager match = RoundManager.Instance;
+		int left = 8;
+		if (match.NbRoundDone == 0)
+		{
+			for (int i = 0; i < 9; i++)
+				match.putCardJ2();
+			match.roundFinished();
+			left = 9;
+		}
+		for (int i = 0; i < left; i++)
+			match.putCardJ2();
+		BattleScene.Drag(BattleScene.Hand(BattleScene.Card(0)), SlotManager.Instance.Slots.Cast<Slot>().First(s => s.State == Slot.eStatus.FREE));
+		Assert.True(BattleScene.Until(() => Application.loadedLevelName != "Game"));
+		GameHost.Frames(3);
+		Assert.Equal(new object[] { scene, false, phaseAfter }, new object[] { Application.loadedLevelName, RunTimeData.PlayerWin, RunTimeData.CurrentPhaseIndex });
+		if (scene == "EndGame")
+		{
+			Continue();
+			Assert.Equal(new[] { "MissionDial", "Hello." }, new[] { Application.loadedLevelName, Line(1) });
+		}
+	}
 }
