@@ -293,4 +293,82 @@ public class MissionTests
 			Assert.Equal(new[] { "MissionDial", "Hello." }, new[] { Application.loadedLevelName, Line(1) });
 		}
 	}
+
+	[Fact]
+	public void TheSecondTutorialStageRefusesCard203AsTheFightChosenWinsItAndPaysMission0sReward()
+	{
+		string save = GameHost.NewSaveFolder();
+		Launch(save, 0, 1);
+		BattleScene.Click("Book0");
+		Stage(0, 1);
+		Click();
+		Assert.Equal(new[] { 203, 2 }, new[] { BattleScene.Slot(0, 1).Card.id, BattleScene.Slot(1, 2).Card.id });
+		Assert.True(DialShows("Several enemies: pick the one to fight."));
+		Click();
+		Assert.True(BattleScene.Until(BattleScene.PlayerMayPlay));
+		BattleScene.Drag(GameObject.Find("DeckCard3"), BattleScene.Slot(1, 1));
+		Assert.True(BattleScene.Until(() => BattleScene.ConflictToChoose() != null));
+		GameHost.Tap(BattleScene.Cell(0, 1));
+		Assert.NotNull(BattleScene.ConflictToChoose());
+		GameHost.Tap(BattleScene.Cell(1, 2));
+		Assert.True(DialShows("The tutorial is over."));
+		Assert.True(BattleScene.Slot(1, 2).PlayerOwn && BattleScene.Slot(0, 1).PlayerOwn);
+		Click();
+		Assert.True(BattleScene.Until(() => Application.loadedLevelName == "MissionDial"));
+		Click();
+		Assert.Equal("DD", Stages(0));
+		GameHost.Launch(save);
+		Assert.Equal(new[] { 1, 0, 500 }, new[] { RunTimeData.CurrentMissionIndex, RunTimeData.CurrentPhaseIndex, (int)RunTimeData.Money });
+	}
+
+	[Theory]
+	[InlineData(0, 2)]
+	[InlineData(1, 0)]
+	[InlineData(400, 0)]
+	public void TheDailyPhaseIsKeptOnTheSameCalendarDayAndStartsAgainOnAnotherDay(int daysAgo, int phase)
+	{
+		string save = GameHost.NewSaveFolder();
+		GameHost.Launch(save);
+		RunTimeData.DailyPhase = 2;
+		SaveManager.saveDaily();
+		RunTimeData.dateManager.LastDaily = DateTime.Now.AddDays(-daysAgo).Ticks;
+		for (int i = 0; i < 2; i++)
+		{
+			GameHost.Launch(save);
+			Assert.Equal(phase, RunTimeData.DailyPhase);
+		}
+	}
+
+	[Theory]
+	[InlineData(20, 0, 15)]
+	[InlineData(20, 1, 20)]
+	[InlineData(20, 2, 22)]
+	[InlineData(2, 1, 5)]
+	[InlineData(50, 2, 45)]
+	public void ADailyOpponentIsBuiltAroundThePlayersDeckLevel(int level, int stage, int opponent)
+	{
+		OpenStage(-1, stage, false);
+		foreach (sPlayerCard card in RunTimeData.PlayerCollection)
+			card.Level = level;
+		Assert.True(BattleScene.Until(BattleScene.PlayerMayPlay));
+		Assert.Equal(opponent, RunTimeData.BattleParam.lvlDeck);
+	}
+
+	[Theory]
+	[InlineData(2, 2, 0)]
+	[InlineData(3, 4, 1500)]
+	public void OnlyTheThirdDailyWinPaysTheBonus(int phase, int phaseAfter, int bonus)
+	{
+		string save = GameHost.NewSaveFolder();
+		GameHost.Launch(save);
+		RunTimeData.DailyPhase = phase;
+		SaveManager.saveDaily();
+		RunTimeData.PlayerWin = true;
+		RunTimeData.IADeck = Enumerable.Repeat(RunTimeData.CardData[5], 5).ToArray();
+		GameHost.Open("EndGame", BattleScene.EndGame);
+		GameHost.Frames(150);
+		GameHost.Launch(save);
+		Assert.Equal(phaseAfter, RunTimeData.DailyPhase);
+		Assert.InRange(RunTimeData.Money, bonus + 144u, bonus + 176u);
+	}
 }
