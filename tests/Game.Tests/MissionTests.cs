@@ -371,4 +371,44 @@ public class MissionTests
 		Assert.Equal(phaseAfter, RunTimeData.DailyPhase);
 		Assert.InRange(RunTimeData.Money, bonus + 144u, bonus + 176u);
 	}
+
+	[Theory]
+	[InlineData(5, "Mission 1")]
+	[InlineData(12, "Mission 13")]
+	[InlineData(-1, "Daily Quest")]
+	public void BackFromABattleTheChapterHoldingThePlayedMissionReopens(int played, string title)
+	{
+		Launch(null, 12);
+		RunTimeData.BattleToMission = true;
+		RunTimeData.NumMission = played;
+		GameHost.Open("Missions_2", Missions2);
+		Assert.Equal(title, Row(0).FindChild("Label_title").GetComponent<UILabel>().text);
+	}
+
+	[Theory]
+	[InlineData(0, 5, 5)]
+	[InlineData(0, 30, 11)]
+	[InlineData(1, 20, 7)]
+	[InlineData(-1, 5, 0)]
+	public void AChapterScrollsToThePageOfTheCurrentMissionOrItsLast(int book, int mission, int page)
+	{
+		GameHost.Launch();
+		RunTimeData.CurrentMissionIndex = mission;
+		GameObject pages = BattleScene.Child(null, "Pages", typeof(SpringPanel));
+		pages.AddComponent<FocusOnMission>().init(book);
+		Assert.Equal(-1680 * page, pages.GetComponent<SpringPanel>().target.x);
+	}
+
+	[Fact]
+	public void TheListShowsEachMissionsRewardAgainAfterAnotherChapter()
+	{
+		Launch(null, 12);
+		BattleScene.Click("Book1");
+		BattleScene.Click("Home");
+		BattleScene.Click("Book0");
+		Func<int, CreateMissionPhaseButton> row = i => Row(i).GetComponent<CreateMissionPhaseButton>();
+		Assert.Equal(new[] { "coin", "jeton_gold", "ressource-carte-reward" }, new[] { 0, 4, 8 }.Select(i => row(i).RewardSprite.spriteName));
+		Assert.Equal(new[] { "500", "", "" }, new[] { 0, 4, 8 }.Select(i => row(i).RewardNumber.text));
+		Assert.Equal(new[] { 0.6f, 1f, 1f }, new[] { 0, 4, 8 }.Select(i => row(i).RewardSprite.transform.localScale.x));
+	}
 }
