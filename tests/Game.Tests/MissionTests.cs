@@ -220,7 +220,7 @@ public class MissionTests
 	[InlineData(2, 2, 2, 2, 3, 0, 0, 3, 2)]
 	[InlineData(4, 1, 4, 1, 5, 0, 0, 5, 1)]
 	[InlineData(3, 2, 1, 0, 3, 2, 0, 3, 1)]
-	[InlineData(12, 2, 12, 2, 12, 3, 0, 3, 1)]
+	[InlineData(19, 1, 19, 1, 19, 2, 2500, 3, 1)]
 	public void AWonStageMovesTheSavedProgressOnlyFromTheFrontierAndTheLastStagePaysTheReward(int mission, int phase, int played, int playedPhase, int missionAfter, int phaseAfter, int coins, int tokens, int card5)
 	{
 		string save = GameHost.NewSaveFolder();
@@ -260,9 +260,9 @@ public class MissionTests
 	}
 
 	[Theory]
-	[InlineData(1, 0, "EndGame", 0)]
-	[InlineData(12, 2, "MissionDial", 3)]
-	public void ALostStageOffersARetryOfItsLinesButMission12Stage2AdvancesAnyway(int mission, int phase, string scene, int phaseAfter)
+	[InlineData(1, 0, "EndGame", 10)]
+	[InlineData(12, 2, "MissionDial", 130)]
+	public void ALostStageOffersARetryOfItsLinesButMission12Stage2AdvancesAnyway(int mission, int phase, string scene, int progressAfter)
 	{
 		OpenStage(mission, phase, false);
 		BattleScene.Clear();
@@ -286,7 +286,7 @@ public class MissionTests
 		BattleScene.Drag(BattleScene.Hand(BattleScene.Card(0)), SlotManager.Instance.Slots.Cast<Slot>().First(s => s.State == Slot.eStatus.FREE));
 		Assert.True(BattleScene.Until(() => Application.loadedLevelName != "Game"));
 		GameHost.Frames(3);
-		Assert.Equal(new object[] { scene, false, phaseAfter }, new object[] { Application.loadedLevelName, RunTimeData.PlayerWin, RunTimeData.CurrentPhaseIndex });
+		Assert.Equal(new object[] { scene, false, progressAfter }, new object[] { Application.loadedLevelName, RunTimeData.PlayerWin, RunTimeData.CurrentMissionIndex * 10 + RunTimeData.CurrentPhaseIndex });
 		if (scene == "EndGame")
 		{
 			Continue();
