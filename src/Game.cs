@@ -628,7 +628,10 @@ public class Game : Entity {
                         RunTimeData.NextScene = "Missions_2";
                     }
                     else if (RunTimeData.NetworkGame || RunTimeData.FakeIA)
+                    {
                         RunTimeData.MultiGame += RunTimeData.PlayerWin ? 8 : 5;
+                        SaveManager.saveMultiGame();
+                    }
                     else if (RunTimeData.PlayerWin && RunTimeData.BattleParam != null && RunTimeData.OppUnlocked == returnOppLvlDeck())
                     {
                         RunTimeData.OppUnlocked++;

@@ -443,7 +443,7 @@ public class BattleTests
 	}
 
 	// A card with its arrows (1 arrow, 2 double arrow, one digit a direction from Up clockwise), attack, defence and element.
-	static sCardData Card(string arrows, int attack, int defense, int elemType = 0, int elem = 2)
+	internal static sCardData Card(string arrows, int attack, int defense, int elemType = 0, int elem = 2)
 	{
 		return BattleScene.Card(0, c =>
 		{
