@@ -79,7 +79,7 @@ public class PhotonConnection : Photon.MonoBehaviour {
       if (RunTimeData.NetworkGame == false) {
         _timerTimeOut += Time.deltaTime;
         // After 30 seconds without a network game, random mode loads a game against the computer;
-        // friend mode only stops and disconnects.
+        // friend mode only stops. Both stay disconnected: the connection below is not run again.
         if (_timerTimeOut > _timeBeforeTimeOut) {
           Destroy(_popupToDestroy);
           _init = false;
@@ -90,9 +90,7 @@ public class PhotonConnection : Photon.MonoBehaviour {
             Debug.Log("Fake IA");
             RunTimeData.LoadLevel("Game");
           }
-          else {
-            return ;
-          }
+          return ;
         }
       }
 	    if (PhotonNetwork.connectionState == ConnectionState.Disconnected)

@@ -12,7 +12,7 @@ using Xunit;
 public class OnlineTests
 {
 	static readonly List<PhotonRpc> Sent = new List<PhotonRpc>();
-	static bool toPlay;
+	static bool toPlay, idle;
 	static int played;
 
 	static GameObject Prefab(string name)
@@ -53,6 +53,7 @@ public class OnlineTests
 			launch._boxName = name.transform;
 			launch._clicable = true;
 		}
+		new GameObject("Disconnect").AddComponent<DisconnectNetwork>();
 		new GameObject("Error").AddComponent<tk2dTextMesh>().gameObject.AddComponent<ApplyLastNetworkErrorToTextMesh>();
 	}
 
@@ -64,7 +65,7 @@ public class OnlineTests
 			RunTimeData.GetPlayerCardFromCardData(card).Level = 10;
 		RunTimeData.PublicName = "Me";
 		Sent.Clear();
-		toPlay = false;
+		toPlay = idle = false;
 		EngineHost.Scenes["Game"] = () => { BattleScene.Build(); GameObject.Find("GameCore").AddComponent<PhotonView>(); };
 		EngineHost.Scenes["EndGame"] = BattleScene.EndGame;
 		GameHost.Open("MultiplayerLobby", Lobby);
@@ -104,7 +105,7 @@ public class OnlineTests
 			if (rpc.Method == "Network_DistantAnimationSync")
 				PhotonHost.DeliverRpc(rpc.Method, true);
 		}
-		if (toPlay && !Game.playerTurn && played < 5 && Application.loadedLevelName == "Game")
+		if (toPlay && !idle && !Game.playerTurn && played < 5 && Application.loadedLevelName == "Game")
 		{
 			Slot free = SlotManager.Instance.Slots.Cast<Slot>().First(s => s.State == Slot.eStatus.FREE);
 			Vector2 at = free.Position;
@@ -128,10 +129,11 @@ public class OnlineTests
 		GameHost.Frames(3);
 	}
 
-	/// <summary>Joins the other player's room from the lobby and runs the first seconds of the match with it.</summary>
-	static void JoinMatch(bool playerFirst, string save = null)
+	/// <summary>Joins the other player's room from the lobby and runs the first seconds of the match with it (idle: it plays no card).</summary>
+	static void JoinMatch(bool playerFirst, string save = null, bool idle = false)
 	{
 		OpenLobby(save, ("Rival", Level(10), 1));
+		OnlineTests.idle = idle;
 		GameHost.Tap(GameObject.Find("RANDOM"));
 		Assert.True(BattleScene.Until(() => Application.loadedLevelName == "Game", 100));
 		for (int f = 0; f < 100; f++)
@@ -179,5 +181,138 @@ public class OnlineTests
 		PlayOnline(false);
 		Assert.Equal("EndGame", Application.loadedLevelName);
 		Assert.Equal(RunTimeData.PlayerWin ? 8 : 5, RunTimeData.MultiGame);
+	}
+
+	static Hashtable Room(string spec)
+	{
+		Hashtable props = Level(int.Parse(spec.TrimEnd('f', 'x')));
+		if (spec.EndsWith("f"))
+			props.Add("friend", "me");
+		return props;
+	}
+
+	[Theory]
+	[InlineData("13,8", "8")]
+	[InlineData("10f,10x,25", "25")]
+	[InlineData("10f,10x,26", "Me")]
+	public void TheRandomSearchJoinsTheNearestLevelWithinFifteenAmongRoomsWithOneWaitingPlayerElseHostsItsOwnAfterTenSeconds(string rooms, string joined)
+	{
+		OpenLobby(null, rooms.Split(',').Select(r => (r, Room(r), r.EndsWith("x") ? 2 : 1)).ToArray());
+		GameHost.Tap(GameObject.Find("RANDOM"));
+		GameHost.Frames(270);
+		Assert.Equal(joined == "Me" ? null : joined, PhotonHost.LocalRoom?.name);
+		GameHost.Frames(60);
+		Assert.Equal(joined, PhotonHost.LocalRoom.name);
+		Assert.Equal(joined == "Me" ? 10 : int.Parse(joined), PhotonHost.LocalRoom.customProperties["level"]);
+		Assert.Equal(joined == "Me", RunTimeData.IsMaster);
+	}
+
+	[Theory]
+	[InlineData("Bob", "bob", "bob")]
+	[InlineData("Tom", "Me", "me")]
+	[InlineData(" ", null, null)]
+	public void TheFriendSearchJoinsTheRoomCarryingTheTypedNameElseHostsOneCarryingThePlayersOwnAndABlankNameStartsNothing(string typed, string joined, string friend)
+	{
+		OpenLobby(null, ("Level", Level(10), 1), ("bob", new Hashtable { { "friend", "bob" } }, 1));
+		GameObject.Find("Name").GetComponent<UIInput>().text = typed;
+		GameHost.Tap(GameObject.Find("FRIEND"));
+		GameHost.Frames(330);
+		Assert.Equal(joined, PhotonHost.LocalRoom?.name);
+		Assert.Equal(friend, PhotonHost.LocalRoom?.customProperties["friend"]);
+		Assert.Equal(joined != null, PhotonNetwork.connected);
+	}
+
+	[Theory]
+	[InlineData("00100000", "1:2:1:0;", 0)]
+	[InlineData("00100010", "1:0:1:0;1:2:1:0;", 6)]
+	public void AMoveIsSentAsCardLevelAndCellThenEachFightsCellOutcomeAndCardThenTheChosenDirection(string arrows, string fights, int direction)
+	{
+		JoinMatch(true);
+		BattleScene.Place(1, 0, BattleTests.Card("00100000", 1, 1), false);
+		BattleScene.Place(1, 2, BattleTests.Card("00000010", 1, 1), false);
+		BattleScene.Drag(BattleScene.Hand(BattleTests.Card(arrows, 10, 1)), BattleScene.Slot(1, 1));
+		if (BattleScene.ConflictToChoose() != null)
+			GameHost.Tap(BattleScene.Cell(1, 0));
+		Assert.True(BattleScene.Until(() => { Other(true); return Sent.Any(r => r.Method == "Network_DistantPlayerPlayed"); }, 30));
+		Assert.Equal(new object[] { "0:10:1:1", fights, direction }, Sent.Single(r => r.Method == "Network_DistantPlayerPlayed").Args);
+	}
+
+	[Theory]
+	[InlineData("1:{0}:1:1", "{1}:{2}:1:{3};", true, false)]
+	[InlineData("1:{0}:1:1", "{1}:{2}:0:{3};", true, true)]
+	[InlineData("1:{0}:4:1", "", false, true)]
+	[InlineData("1:{0}:1", "", false, true)]
+	[InlineData("999:{0}:1:1", "", false, true)]
+	[InlineData("1:{0}:1:1", "{1}:{2}:1;", false, true)]
+	public void AReceivedMoveIsReplayedWithTheSendersOutcomesAndAMalformedOneIsIgnored(string card, string fights, bool placed, bool kept)
+	{
+		JoinMatch(false, null, true);
+		sCardData other = RunTimeData.CardData[1];
+		int d = Enumerable.Range(0, 8).First(i => other.directions[i].attack);
+		Slot mine = BattleScene.Place(1 + new[] { -1, -1, 0, 1, 1, 1, 0, -1 }[d], 1 + new[] { 0, 1, 1, 1, 0, -1, -1, -1 }[d], BattleTests.Card("11111111", 1, other.attack, other.elem_type, other.elem), true);
+		object[] values = { other.level_min, mine.Position.x, mine.Position.y, mine.Card.id };
+		PhotonHost.DeliverRpc("Network_DistantPlayerPlayed", string.Format(card, values), string.Format(fights, values), d);
+		GameHost.Frames(2);
+		Slot played = BattleScene.Slot(1, 1);
+		Assert.Equal(new[] { placed, kept, placed && kept }, new[] { played.State == Slot.eStatus.CARD, mine.PlayerOwn, played.State == Slot.eStatus.CARD && played.PlayerOwn });
+	}
+
+	[Theory]
+	[InlineData("RANDOM", true)]
+	[InlineData("FRIEND", false)]
+	public void WithNoOpponentAfterThirtySecondsTheRandomSearchPlaysTheComputerAsAnOnlineMatchAndTheFriendSearchStops(string button, bool computer)
+	{
+		string save = GameHost.NewSaveFolder();
+		OpenLobby(save);
+		GameObject.Find("Name").GetComponent<UIInput>().text = "bob";
+		GameHost.Tap(GameObject.Find(button));
+		GameHost.Frames(29, 1f);
+		Assert.NotNull(GameObject.Find("Searching" + (computer ? "Oppenent" : "Friend") + "Popup(Clone)"));
+		GameHost.Frames(5, 1f);
+		Assert.Null(GameObject.Find("Searching" + (computer ? "Oppenent" : "Friend") + "Popup(Clone)"));
+		Assert.False(PhotonNetwork.connected);
+		Assert.Equal(computer ? "Game" : "MultiplayerLobby", Application.loadedLevelName);
+		if (!computer)
+			return;
+		Assert.True(RunTimeData.FakeIA && !RunTimeData.NetworkGame);
+		BattleScene.PlayMatch();
+		Assert.Equal("EndGame", Application.loadedLevelName);
+		int points = RunTimeData.PlayerWin ? 8 : 5;
+		GameHost.Launch(save);
+		Assert.Equal(points, RunTimeData.MultiGame);
+	}
+
+	[Theory]
+	[InlineData(false, "Sorry, your opponent\ndoes not respond")]
+	[InlineData(true, "Your opponent has left")]
+	public void ASilentOpponentFor55SecondsOrOneWhoLeavesEndsTheMatchInTheLobbyWithItsError(bool leaves, string error)
+	{
+		JoinMatch(false, null, true);
+		if (leaves)
+			PhotonHost.OtherPlayerLeaves();
+		else
+		{
+			GameHost.Frames(1500);
+			Assert.Equal("Game", Application.loadedLevelName);
+		}
+		Assert.True(BattleScene.Until(() => Application.loadedLevelName == "MultiplayerLobby", 200));
+		Assert.Equal(error, ErrorLine());
+		Assert.False(PhotonNetwork.connected || RunTimeData.NetworkGame);
+	}
+
+	[Fact]
+	public void CancellingTheSearchDisconnectsAndReopensTheLobbyWithNoComputerGameAfter()
+	{
+		OpenLobby();
+		GameHost.Tap(GameObject.Find("RANDOM"));
+		GameHost.Frames(3);
+		Assert.True(PhotonNetwork.connected);
+		GameHost.Tap(GameObject.Find("Cancel"));
+		GameHost.Frames(3);
+		Assert.Equal("MultiplayerLobby", Application.loadedLevelName);
+		Assert.False(PhotonNetwork.connected);
+		GameHost.Frames(35, 1f);
+		Assert.Equal("MultiplayerLobby", Application.loadedLevelName);
+		Assert.Null(PhotonHost.LocalRoom);
 	}
 }
