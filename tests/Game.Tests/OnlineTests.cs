@@ -25,7 +25,8 @@ public class OnlineTests
 	/// <summary>
 	/// The MultiplayerLobby scene: the network logic (tag "Network") and its popups (a searching
 	/// popup marks the super popup and holds the cancel button), the random and friend buttons, the
-	/// friend's name, the error line.
+	/// friend's name, the error line, and DisconnectNetwork, that ends the session a match leaves open
+	/// when it comes back here (ContinueMission, the time-out).
 	/// </summary>
 	static void Lobby()
 	{
@@ -80,13 +81,11 @@ public class OnlineTests
 	/// room, the empty board and the roll), each animation sync with a sync, and on its turn plays
 	/// card 1 on the first free cell, winning each fight (a block is sent as the sender sends it).
 	/// </summary>
-	static void Other(bool playerFirst, bool silent = false)
+	static void Other(bool playerFirst)
 	{
 		foreach (PhotonRpc rpc in PhotonHost.TakeOutbox())
 		{
 			Sent.Add(rpc);
-			if (silent)
-				continue;
 			if (rpc.Method == "Network_Ready")
 			{
 				PhotonHost.DeliverRpc("Network_Ready");
