@@ -39,6 +39,7 @@ public class AddXp : Entity {
 	// Use this for initialization
 	protected override void Start () {
         RunTimeData.TotalBattle++;
+        SaveManager.SaveTotalBattle();
         // Random delay within the animation before the interstitial is shown.
         _randomAd = Random.Range(0.5f, AnimationDuration);
         if (RunTimeData.ProductsManager.Visuallifter)

@@ -409,6 +409,7 @@ public class BattleTests
 		GameHost.Launch(save);
 		Assert.Equal(money, RunTimeData.Money);
 		Assert.Equal(level, RunTimeData.GetPlayerCardFromCardData(0).Level);
+		Assert.Equal(1, RunTimeData.TotalBattle);
 	}
 
 	/// <summary>Buys a paid item through the store, the test having marked it paid.</summary>
