@@ -8,14 +8,6 @@ public class AchievementTests
 {
 	static readonly Vector3 P = new Vector3(100, 100, 0);
 
-	static T Btn<T>(string name, Vector3 pos, GameObject parent = null) where T : Button
-	{
-		GameObject go = GameHost.Object(name, pos, parent);
-		go.AddComponent<tk2dSprite>();
-		T b = go.AddComponent<T>();
-		b._clicable = true;
-		return b;
-	}
 
 	static T Child<T>(GameObject parent, string name) where T : Component
 	{
@@ -29,7 +21,7 @@ public class AchievementTests
 	// A screen with one button at P, tapped.
 	static void TapOn<T>(string scene, System.Action<T> set = null) where T : Button
 	{
-		GameHost.Open(scene, () => { T b = Btn<T>("B", P); set?.Invoke(b); });
+		GameHost.Open(scene, () => { T b = GameHost.Button<T>("B", P); set?.Invoke(b); });
 		GameHost.Tap(P);
 		GameHost.Frames(3);
 	}
@@ -42,9 +34,9 @@ public class AchievementTests
 			GameObject d = new GameObject("Unlock");
 			foreach (string n in new[] { "Name", "Reward", "Description" })
 				Child<tk2dTextMesh>(d, n);
-			Btn<FacebookPostButton>("FBPost", new Vector3(300, 100, 0), d);
+			GameHost.Button<FacebookPostButton>("FBPost", new Vector3(300, 100, 0), d);
 			d.AddComponent<DynamicAchievementDisplay>();
-			Btn<ToNextAchievement>("Next", P);
+			GameHost.Button<ToNextAchievement>("Next", P);
 		};
 	}
 
@@ -282,7 +274,7 @@ public class AchievementTests
 	{
 		GameHost.Launch();
 		GainPopup();
-		GameHost.Open("MyProfile", () => { Btn<FacebookLikeButton>("Like", P); Btn<FacebookPostButton>("Post", new Vector3(300, 100, 0)); });
+		GameHost.Open("MyProfile", () => { GameHost.Button<FacebookLikeButton>("Like", P); GameHost.Button<FacebookPostButton>("Post", new Vector3(300, 100, 0)); });
 		GameHost.Tap(P);
 		Assert.Equal(new[] { FacebookPage }, Application.OpenedURLs);
 		Assert.Equal(-2, A(C.SOCIAL, 2).resolved);
@@ -297,7 +289,7 @@ public class AchievementTests
 	{
 		GameHost.Launch();
 		GainPopup();
-		GameHost.Open("MyProfile", () => Btn<FacebookPostButton>("Post", P));
+		GameHost.Open("MyProfile", () => GameHost.Button<FacebookPostButton>("Post", P));
 		GameHost.Tap(P);
 		Assert.Equal(new[] { FacebookPage }, Application.OpenedURLs);
 		Assert.Equal(-2, A(C.SOCIAL, 2).resolved);
@@ -407,11 +399,11 @@ public class AchievementTests
 		ES2.Save(1, "BattleReviewSave");
 		GameHost.Open("EndGame", () =>
 		{
-			ContinueMission c = Btn<ContinueMission>("Continue", P);
+			ContinueMission c = GameHost.Button<ContinueMission>("Continue", P);
 			c._next = c;
 			c.ReviewPanel = new GameObject("ReviewPanel");
-			Btn<DoReviewButton>("Do", new Vector3(300, 100, 0), c.ReviewPanel).ReviewPanel = c.ReviewPanel;
-			Btn<NoReviewButton>("No", new Vector3(500, 100, 0), c.ReviewPanel).ReviewPanel = c.ReviewPanel;
+			GameHost.Button<DoReviewButton>("Do", new Vector3(300, 100, 0), c.ReviewPanel).ReviewPanel = c.ReviewPanel;
+			GameHost.Button<NoReviewButton>("No", new Vector3(500, 100, 0), c.ReviewPanel).ReviewPanel = c.ReviewPanel;
 			c.ReviewPanel.SetActive(false);
 		});
 		GameHost.Tap(P);
@@ -428,7 +420,7 @@ public class AchievementTests
 	public void ReviewManagerAsksAtStartAndReviewNowCountsOnlyTheFirst()
 	{
 		GameHost.Launch();
-		GameHost.Open("MyProfile", () => { new GameObject("R").AddComponent<ReviewManager>(); Btn<ReviewNowButton>("B", P); });
+		GameHost.Open("MyProfile", () => { new GameObject("R").AddComponent<ReviewManager>(); GameHost.Button<ReviewNowButton>("B", P); });
 		GameHost.Tap(P);
 		Assert.Equal(-2, A(C.SOCIAL, 3).resolved);
 		GameHost.Tap(P);

@@ -25,15 +25,6 @@ public class CardsTests
 		return g;
 	}
 
-	static T Button<T>(string name, Vector3 at, GameObject parent = null) where T : Button
-	{
-		GameObject g = GameHost.Object(name, at, parent);
-		g.AddComponent<tk2dSprite>();
-		T b = g.AddComponent<T>();
-		b._clicable = true;
-		return b;
-	}
-
 	/// <summary>A card view as the scenes hold it (CardButton, CardDragableBoard, CardDragableScroller).</summary>
 	static T Card<T>(string name, Vector3 at, GameObject parent) where T : Button
 	{
@@ -56,8 +47,8 @@ public class CardsTests
 	static void Popup<T>(string name, string part = "Value") where T : Component
 	{
 		GameObject p = GameHost.Object(name, new Vector3(1024, 600, 0), null, 1);
-		Button<Button>("YES", YesAt, p);
-		Button<Button>("NO", NoAt, p);
+		GameHost.Button<Button>("YES", YesAt, p);
+		GameHost.Button<Button>("NO", NoAt, p);
 		Text(part, p);
 		Text("Text", p);
 		p.AddComponent<T>();
@@ -72,8 +63,8 @@ public class CardsTests
 				Card<CardDragableBoard>("Card" + (i + 1), Slot(i), sel)._otherCard = true;
 			else
 				Card<CardButton>("Card" + (i + 1), Slot(i), sel);
-		Button<PageMove>("ToRight", RightAt);
-		Button<PageMove>("ToLeft", LeftAt)._direction = PageMove.eType.LEFT;
+		GameHost.Button<PageMove>("ToRight", RightAt);
+		GameHost.Button<PageMove>("ToLeft", LeftAt)._direction = PageMove.eType.LEFT;
 		Text("NumPage");
 		sel.AddComponent<CardsSelector>()._dragableType = drag;
 	}
@@ -86,9 +77,9 @@ public class CardsTests
 			Text(t, panel);
 		foreach (string s in "Star Special ElemSymbol".Split(' '))
 			Sprite(s, panel);
-		Text("Text", Button<EvolutionButton>("EvolutionButton", EvolveAt, panel).gameObject);
+		Text("Text", GameHost.Button<EvolutionButton>("EvolutionButton", EvolveAt, panel).gameObject);
 		panel.AddComponent<LeftPanel>();
-		Button<SellButton>("SellButton", SellAt);
+		GameHost.Button<SellButton>("SellButton", SellAt);
 		GameHost.Object("XP", Vector3.zero, null, 100);
 		GameHost.Object("Jauge", Vector3.zero, null, 400);
 		Sprite("SlotOverlay");
@@ -121,7 +112,7 @@ public class CardsTests
 		GameObject value = GameHost.Object("ValueFond", Vector3.zero, panel);
 		value.AddComponent<Entity>();
 		Text("Value", value);
-		Text("Text", Button<LaunchEvolutionButton>("EvolutionButton", EvolveAt).gameObject);
+		Text("Text", GameHost.Button<LaunchEvolutionButton>("EvolutionButton", EvolveAt).gameObject);
 		panel.AddComponent<EvolutionPanel>()._finishParticle = new GameObject("Particle");
 		Popup<ConfirmPopUp>("ConfirmPopUp");
 		Popup<NeedMoreCoinPopup>("NeedMoreCoinsPopup");

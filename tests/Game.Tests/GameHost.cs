@@ -92,4 +92,14 @@ public static class GameHost
 		go.AddComponent<Renderer>().size = new Vector3(size, size, 1);
 		return go;
 	}
+
+	/// <summary>A Button-based control of a scene: a sprite with a renderer to hit, clickable as set in the inspector.</summary>
+	public static T Button<T>(string name, Vector3 position, GameObject parent = null) where T : global::Button
+	{
+		GameObject go = Object(name, position, parent);
+		go.AddComponent<tk2dSprite>();
+		T button = go.AddComponent<T>();
+		button._clicable = true;
+		return button;
+	}
 }

@@ -9,16 +9,6 @@ using Xunit;
 /// <summary>How-to-play slides, rank, profile statistics, encyclopedia link, music, credits.</summary>
 public class SmallScreensTests
 {
-	// A Button-based control of the scene: a sprite, a renderer to hit, clickable as set in the inspector.
-	private static T Control<T>(string name, Vector3 position) where T : Button
-	{
-		GameObject go = GameHost.Object(name, position);
-		go.AddComponent<tk2dSprite>();
-		T button = go.AddComponent<T>();
-		button._clicable = true;
-		return button;
-	}
-
 	private static tk2dTextMesh Text(string name, GameObject parent, string text = "")
 	{
 		tk2dTextMesh mesh = GameHost.Object(name, Vector3.zero, parent).AddComponent<tk2dTextMesh>();
@@ -225,12 +215,12 @@ public class SmallScreensTests
 		GameHost.Launch();
 		GameObject popup = new GameObject("YesNoPopup");
 		Text("Text", popup);
-		Control<Button>("YES", new Vector3(800, 300, 0)).transform.parent = popup.transform;
-		Control<Button>("NO", new Vector3(1200, 300, 0)).transform.parent = popup.transform;
+		GameHost.Button<Button>("YES", new Vector3(800, 300, 0)).transform.parent = popup.transform;
+		GameHost.Button<Button>("NO", new Vector3(1200, 300, 0)).transform.parent = popup.transform;
 		popup.AddComponent<YesNoPopup>();
 		Resources.Register("Prefab/Popup/YesNoPopup", popup);
 		Shogipedia button = null;
-		GameHost.Open("MyProfile", () => button = Control<Shogipedia>("Shogipedia", new Vector3(500, 1000, 0)));
+		GameHost.Open("MyProfile", () => button = GameHost.Button<Shogipedia>("Shogipedia", new Vector3(500, 1000, 0)));
 
 		foreach (string answer in new[] { "NO", "YES" })
 		{
@@ -305,7 +295,7 @@ public class SmallScreensTests
 			{
 				new GameObject("Sound").AddComponent<MainMenuSoundControl>();
 				if (legacyMenu)
-					Control<MainMenuButton>("SoundButton", new Vector3(500, 500, 0))._type = MainMenuButton.eType.SOUND;
+					GameHost.Button<MainMenuButton>("SoundButton", new Vector3(500, 500, 0))._type = MainMenuButton.eType.SOUND;
 				else
 					new GameObject("SoundButton").AddComponent<NMMMusicButton>().Cross = new GameObject("Cross").AddComponent<UISprite>();
 				switcher = GameObject.Find("SoundButton");
