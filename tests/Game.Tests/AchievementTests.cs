@@ -8,7 +8,6 @@ public class AchievementTests
 {
 	static readonly Vector3 P = new Vector3(100, 100, 0);
 
-
 	static T Child<T>(GameObject parent, string name) where T : Component
 	{
 		return GameHost.Object(name, Vector3.zero, parent, 1).AddComponent<T>();
