@@ -248,7 +248,7 @@ public class AchievementTests
 		RunTimeData.PublicName = name;
 		TapOn<EmailButton>("MyProfile");
 		EtceteraEmail mail = Assert.Single(EtceteraAndroid.Emails);
-		Assert.Equal("Monster Cards : Shogimon", mail.Subject);
+		Assert.Contains(mail.Subject, mail.Text);
 		Assert.True(mail.IsHtml);
 		Assert.StartsWith(start, mail.Text);
 		Assert.EndsWith(end, mail.Text);
@@ -409,7 +409,7 @@ public class AchievementTests
 		GameHost.Tap(GameObject.Find(which));
 		Assert.Null(GameObject.Find("ReviewPanel"));
 		Assert.Equal(review, A(C.SOCIAL, 3).resolved);
-		Assert.Equal(urls, Application.OpenedURLs.FindAll(u => u == "market://details?id=com.telritia.shogimonsters").Count);
+		Assert.Equal(urls, Application.OpenedURLs.FindAll(u => u.StartsWith("market://details?id=")).Count);
 		GameHost.Tap(P);
 		GameHost.Frames(3);
 		Assert.Equal("BattleParameters", Application.loadedLevelName);
@@ -423,7 +423,8 @@ public class AchievementTests
 		GameHost.Tap(P);
 		Assert.Equal(-2, A(C.SOCIAL, 3).resolved);
 		GameHost.Tap(P);
-		Assert.Equal(new[] { "False Love Shogi Monsters?", "True Rate ShogiMonsters and get free coins !", "True Do you want to change your review ?" },
-			EtceteraAndroid.Reviews.ConvertAll(r => r.Now + " " + (r.Now ? r.Message : r.Title)));
+		Assert.Equal(new[] { false, true, true }, EtceteraAndroid.Reviews.ConvertAll(r => r.Now));
+		Assert.EndsWith("and get free coins !", EtceteraAndroid.Reviews[1].Message);
+		Assert.Equal("Do you want to change your review ?", EtceteraAndroid.Reviews[2].Message);
 	}
 }

@@ -3,7 +3,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Boosters (J17), the hourly market (J18), the Shogi Wheel (J22) and the mascots (J23).</summary>
+/// <summary>Boosters (J17), the hourly market (J18), the wheel (J22) and the mascots (J23).</summary>
 public class ShopTests
 {
 	static readonly Vector3 Yes = new Vector3(300, 1500, 0), No = new Vector3(600, 1500, 0), Booster = new Vector3(1024, 700, 0);
