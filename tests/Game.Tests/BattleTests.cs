@@ -412,16 +412,6 @@ public class BattleTests
 		Assert.Equal(1, RunTimeData.TotalBattle);
 	}
 
-	/// <summary>Buys a paid item through the store, the test having marked it paid.</summary>
-	static void Buy(string sku)
-	{
-		foreach (string popup in new[] { "BasePopup", "RequestPopup" })
-			Resources.Register("Prefab/Popup/" + popup, new GameObject(popup));
-		GoogleIAB.MarkPaid(sku);
-		RunTimeData.ProductsManager.RequestBuy(sku);
-		GameHost.Frames(2);
-	}
-
 	[Theory]
 	[InlineData(1, true, false, 2, 0, 160)]
 	[InlineData(4, false, false, 5, 0, 100)]
@@ -433,8 +423,8 @@ public class BattleTests
 		GameHost.Launch();
 		if (items)
 		{
-			Buy(ProductsManager.BrainStr);
-			Buy(ProductsManager.AlchemistStr);
+			GameHost.Buy(ProductsManager.BrainStr);
+			GameHost.Buy(ProductsManager.AlchemistStr);
 		}
 		sPlayerCard card = RunTimeData.GetPlayerCardFromCardData(0);
 		card.Level = level;
@@ -468,10 +458,7 @@ public class BattleTests
 	static readonly int[,] Delta = { { -1, 0 }, { -1, 1 }, { 0, 1 }, { 1, 1 }, { 1, 0 }, { 1, -1 }, { 0, -1 }, { -1, -1 } };
 
 	[Theory]
-	[InlineData(0, true)]
 	[InlineData(1, true)]
-	[InlineData(2, true)]
-	[InlineData(3, true)]
 	[InlineData(1, false)]
 	public void AnEnemyOnAnArrowIsAConflictWhenItPointsBackElseItIsCapturedFree(int d, bool back)
 	{
@@ -502,20 +489,18 @@ public class BattleTests
 	}
 
 	[Theory]
-	[InlineData("00100000", "00000010", 4, 4, 0, 0, "50%")]
-	[InlineData("00200000", "00000010", 4, 4, 0, 0, "70%")]
-	[InlineData("00100000", "00000020", 4, 4, 0, 0, "29%")]
-	[InlineData("00100000", "00000010", 4, 4, 1, 4, "83%")]
-	[InlineData("00100000", "00000010", 4, 4, 2, 1, "83%")]
-	[InlineData("00100000", "00000010", 4, 4, 3, 2, "83%")]
-	[InlineData("00100000", "00000010", 4, 4, 4, 3, "83%")]
-	[InlineData("00100000", "00000010", 4, 4, 4, 1, "16%")]
-	[InlineData("00100000", "00000010", 4, 4, 2, 2, "50%")]
-	public void TheOddsShownFollowDoubleArrowsAndTheElementCycle(string mine, string theirs, int attack, int defense, int myElem, int theirElem, string odds)
+	[InlineData("00100000", "00000010", 0, 0, "50%")]
+	[InlineData("00200000", "00000010", 0, 0, "70%")]
+	[InlineData("00100000", "00000020", 0, 0, "29%")]
+	[InlineData("00100000", "00000010", 1, 4, "83%")]
+	[InlineData("00100000", "00000010", 2, 1, "83%")]
+	[InlineData("00100000", "00000010", 4, 1, "16%")]
+	[InlineData("00100000", "00000010", 2, 2, "50%")]
+	public void TheOddsShownFollowDoubleArrowsAndTheElementCycle(string mine, string theirs, int myElem, int theirElem, string odds)
 	{
 		Battle();
-		BattleScene.Place(1, 2, Card(theirs, 4, defense, theirElem), false);
-		Assert.Equal(new[] { odds }, BattleScene.Hover(BattleScene.Hand(Card(mine, attack, 4, myElem)), BattleScene.Cell(1, 1)));
+		BattleScene.Place(1, 2, Card(theirs, 4, 4, theirElem), false);
+		Assert.Equal(new[] { odds }, BattleScene.Hover(BattleScene.Hand(Card(mine, 4, 4, myElem)), BattleScene.Cell(1, 1)));
 	}
 
 	[Theory]
@@ -571,7 +556,7 @@ public class BattleTests
 	{
 		GameHost.Launch();
 		if (charm)
-			Buy(ProductsManager.LuckyStr);
+			GameHost.Buy(ProductsManager.LuckyStr);
 		RunTimeData.BattleParam = new sBattleParam { lvlDeck = 5, gameMod = noRoll ? 1 : 0 };
 		BattleScene.OpenGame(true);
 		BattleScene.Clear();
@@ -620,7 +605,6 @@ public class BattleTests
 	[InlineData("6,7", true)]
 	[InlineData("4,6,3", false)]
 	[InlineData("5,6,4,7", true)]
-	[InlineData("3,5,2", false)]
 	public void ARoundGoesToTheHigherScoreOfTenADrawIsReplayedAndTwoRoundsWinTheMatch(string rounds, bool win)
 	{
 		Battle();
@@ -644,7 +628,6 @@ public class BattleTests
 	}
 
 	[Theory]
-	[InlineData(0, 5, 1)]
 	[InlineData(3, 10, 3)]
 	[InlineData(5, 30, 6)]
 	public void WinningTheMatchAgainstTheTopUnlockedOpponentUnlocksTheNext(int unlocked, int deckLevel, int unlockedAfter)

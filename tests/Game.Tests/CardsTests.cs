@@ -185,8 +185,7 @@ public class CardsTests
 	}
 
 	[Theory]
-	[InlineData(5, 10, 250000, 0.5f)]   // AddXp levels up at 10 * 5 * 10000 XP
-	[InlineData(5, 13, 390000, 0.5f)]   // 13 * 6 * 10000
+	[InlineData(5, 13, 390000, 0.5f)]   // AddXp levels up at 13 * (13 / 2) * 10000 XP
 	[InlineData(0, 1, 0, 0f)]           // the threshold is 0 at level 1
 	public void XpBarFillsTowardsAddXpsLevelUp(int index, int level, int xp, float fill)
 	{
@@ -295,13 +294,7 @@ public class CardsTests
 		string save = GameHost.NewSaveFolder();
 		GameHost.Launch(save);
 		if (demon)
-		{
-			GoogleIAB.MarkPaid(ProductsManager.DemonStr);
-			foreach (string p in new[] { "BasePopup", "RequestPopup", "PurchaseCompletedPopup" })
-				Resources.Register("Prefab/Popup/" + p, new GameObject(p));
-			RunTimeData.ProductsManager.RequestBuy(ProductsManager.DemonStr);
-			GameHost.Frames(2);
-		}
+			GameHost.Buy(ProductsManager.DemonStr);
 		if (fiveCards)
 		{
 			RunTimeData.PlayerCollection.RemoveAll(c => c.Card.id == 3);

@@ -82,6 +82,16 @@ public static class GameHost
 		Tap(target.transform.position);
 	}
 
+	/// <summary>Buys an item through the store as the player would, the test having marked it paid.</summary>
+	public static void Buy(string sku)
+	{
+		foreach (string popup in new[] { "BasePopup", "RequestPopup" })
+			Resources.Register("Prefab/Popup/" + popup, new GameObject(popup));
+		GoogleIAB.MarkPaid(sku);
+		RunTimeData.ProductsManager.RequestBuy(sku);
+		Frames(2);
+	}
+
 	/// <summary>A scene object with a renderer of the given size, so that the game's hit tests find it.</summary>
 	public static GameObject Object(string name, Vector3 position, GameObject parent = null, float size = 100)
 	{

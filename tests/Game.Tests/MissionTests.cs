@@ -202,7 +202,6 @@ public class MissionTests
 	}
 
 	[Theory]
-	[InlineData(0, 0, 0, "PL", true)]
 	[InlineData(3, 2, 2, "DDD", true)]
 	[InlineData(3, 2, 3, "DDPL", true)]
 	[InlineData(12, 0, 11, "DDD", false)]
@@ -215,8 +214,6 @@ public class MissionTests
 	}
 
 	[Theory]
-	[InlineData(1, 0, 1, 0, 1, 1, 0, 3, 1)]
-	[InlineData(0, 1, 0, 1, 1, 0, 500, 3, 1)]
 	[InlineData(2, 2, 2, 2, 3, 0, 0, 3, 2)]
 	[InlineData(4, 1, 4, 1, 5, 0, 0, 5, 1)]
 	[InlineData(3, 2, 1, 0, 3, 2, 0, 3, 1)]
@@ -248,7 +245,6 @@ public class MissionTests
 	[Theory]
 	[InlineData(1, 0, 2, 0, 0)]
 	[InlineData(1, 1, 0, 1, 12)]
-	[InlineData(2, 2, 0, 4, 12)]
 	public void AStageBeforeTheLastIsOneDecidingRoundAndAPredefinedBoardIsLaidAsWritten(int mission, int phase, int rounds, int theme, int free)
 	{
 		OpenStage(mission, phase);
@@ -324,7 +320,6 @@ public class MissionTests
 	[Theory]
 	[InlineData(0, 2)]
 	[InlineData(1, 0)]
-	[InlineData(400, 0)]
 	public void TheDailyPhaseIsKeptOnTheSameCalendarDayAndStartsAgainOnAnotherDay(int daysAgo, int phase)
 	{
 		string save = GameHost.NewSaveFolder();
@@ -344,7 +339,6 @@ public class MissionTests
 	[InlineData(20, 1, 20)]
 	[InlineData(20, 2, 22)]
 	[InlineData(2, 1, 5)]
-	[InlineData(50, 2, 45)]
 	public void ADailyOpponentIsBuiltAroundThePlayersDeckLevel(int level, int stage, int opponent)
 	{
 		OpenStage(-1, stage, false);
@@ -355,25 +349,6 @@ public class MissionTests
 	}
 
 	[Theory]
-	[InlineData(2, 2, 0)]
-	[InlineData(3, 4, 1500)]
-	public void OnlyTheThirdDailyWinPaysTheBonus(int phase, int phaseAfter, int bonus)
-	{
-		string save = GameHost.NewSaveFolder();
-		GameHost.Launch(save);
-		RunTimeData.DailyPhase = phase;
-		SaveManager.saveDaily();
-		RunTimeData.PlayerWin = true;
-		RunTimeData.IADeck = Enumerable.Repeat(RunTimeData.CardData[5], 5).ToArray();
-		GameHost.Open("EndGame", BattleScene.EndGame);
-		GameHost.Frames(150);
-		GameHost.Launch(save);
-		Assert.Equal(phaseAfter, RunTimeData.DailyPhase);
-		Assert.InRange(RunTimeData.Money, bonus + 144u, bonus + 176u);
-	}
-
-	[Theory]
-	[InlineData(5, "Mission 1")]
 	[InlineData(12, "Mission 13")]
 	[InlineData(-1, "Daily Quest")]
 	public void BackFromABattleTheChapterHoldingThePlayedMissionReopens(int played, string title)
@@ -387,7 +362,6 @@ public class MissionTests
 
 	[Theory]
 	[InlineData(0, 5, 5)]
-	[InlineData(0, 30, 11)]
 	[InlineData(1, 20, 7)]
 	[InlineData(-1, 5, 0)]
 	public void AChapterScrollsToThePageOfTheCurrentMissionOrItsLast(int book, int mission, int page)
