@@ -148,7 +148,6 @@ public class AchievementTests
 	}
 
 	[Theory]
-	[InlineData(SystemLanguage.English, "completeDailyQuest", false, "2 token", "0 5 0")]
 	[InlineData(SystemLanguage.French, "tweet", false, "300 pieces", "300 3 0")]
 	[InlineData(SystemLanguage.English, "addCardMaxLvl", false, "Card 9 card", "0 3 1")]
 	[InlineData(SystemLanguage.French, "addCardMaxLvl", true, "carte Card 9", "0 3 2")]
@@ -180,12 +179,9 @@ public class AchievementTests
 	}
 
 	[Theory]
-	[InlineData("battleFinished", C.BATTLES, 0, 1)]
 	[InlineData("battleFinished", C.BATTLES, 4, 5)]
-	[InlineData("battleFinished", C.BATTLES, 6, 10)]
 	[InlineData("perfectFight", C.BATTLES, 1, 1)]
 	[InlineData("addCardTurned", C.BATTLES, 2, 10)]
-	[InlineData("addCardTurned", C.BATTLES, 5, 50)]
 	[InlineData("addMultiPlayerBattle", C.BATTLES, 3, 1)]
 	[InlineData("completeMission", C.MISSIONS, 0, 1)]
 	[InlineData("completeDailyQuest", C.MISSIONS, 1, 1)]

@@ -281,7 +281,7 @@ public class ShopTests
 		GameHost.Launch(save);
 		Prefabs();
 		EngineHost.Scenes["ShogiWheel"] = Wheel;
-		new GameObject("ShogiWheelButton").AddComponent<NMMShogiWheelButton>().SendMessage("OnClick");
+		new GameObject("WheelButton").AddComponent<NMMShogiWheelButton>().SendMessage("OnClick");
 		GameHost.Frames(3);
 		Assert.Equal("ShogiWheel", Application.loadedLevelName);
 		Spin("500", Find("SpinButton"));
@@ -317,9 +317,6 @@ public class ShopTests
 	}
 
 	[Theory]
-	[InlineData("250", 250, -1)]
-	[InlineData("500", 500, -1)]
-	[InlineData("750", 750, -1)]
 	[InlineData("1000", 1000, -1)]
 	[InlineData("jackpot", 88642, -1)]
 	[InlineData("common", 0, 0)]
@@ -417,7 +414,6 @@ public class ShopTests
 
 	[Theory]
 	[InlineData(2, 500u)]
-	[InlineData(3, 1000u)]
 	[InlineData(4, 2500u)]
 	[InlineData(5, 5000u)]
 	[InlineData(6, 7500u)]

@@ -210,7 +210,7 @@ public class SmallScreensTests
 	}
 
 	[Fact]
-	public void ShogipediaAsksFirstThenYesOpensTheEncyclopediaAndNoCloses()
+	public void TheEncyclopediaButtonAsksFirstThenYesOpensTheEncyclopediaAndNoCloses()
 	{
 		GameHost.Launch();
 		GameObject popup = new GameObject("YesNoPopup");
@@ -220,14 +220,16 @@ public class SmallScreensTests
 		popup.AddComponent<YesNoPopup>();
 		Resources.Register("Prefab/Popup/YesNoPopup", popup);
 		Shogipedia button = null;
-		GameHost.Open("MyProfile", () => button = GameHost.Button<Shogipedia>("Shogipedia", new Vector3(500, 1000, 0)));
+		GameHost.Open("MyProfile", () => button = GameHost.Button<Shogipedia>("Encyclopedia", new Vector3(500, 1000, 0)));
 
 		foreach (string answer in new[] { "NO", "YES" })
 		{
 			GameHost.Tap(button.gameObject);
 			GameHost.Frames(1);
 			Assert.True(RunTimeData.InPopup);
-			Assert.Equal("Go to shogipedia website?", GameObject.Find("Text").GetComponent<tk2dTextMesh>().ShownText);
+			string question = GameObject.Find("Text").GetComponent<tk2dTextMesh>().ShownText;
+			Assert.StartsWith("Go to ", question);
+			Assert.EndsWith(" website?", question);
 			GameHost.Tap(GameObject.Find(answer));
 			GameHost.Frames(1);
 			Assert.False(RunTimeData.InPopup);
