@@ -10,8 +10,6 @@ using Xunit;
 /// </summary>
 internal static class BattleScene
 {
-	static readonly string[] Arrows = { "Up", "UpRight", "Right", "DownRight", "Down", "DownLeft", "Left", "UpLeft" };
-
 	internal static GameObject Child(GameObject parent, string name, params Type[] components)
 	{
 		GameObject go = new GameObject(name);
@@ -27,15 +25,6 @@ internal static class BattleScene
 	{
 		foreach (string n in names)
 			Child(parent, n, typeof(tk2dTextMesh));
-	}
-
-	// A card face: the monster image with its eight arrows (DirectionDisplay).
-	static void Monster(GameObject parent, Type sprite)
-	{
-		GameObject img = Child(parent, "MonsterImg", sprite);
-		foreach (string a in Arrows)
-			Child(img, a, typeof(tk2dSprite));
-		img.AddComponent<DirectionDisplay>();
 	}
 
 	static GameObject Prefab(string path, GameObject go)
@@ -56,7 +45,7 @@ internal static class BattleScene
 		{
 			GameObject card = GameHost.Object("DeckCard" + k, new Vector3(1850, 1500 - 280 * k, 0), cards, 240);
 			card.AddComponent<tk2dClippedSpriteSample>();
-			Monster(card, typeof(tk2dClippedSpriteSample));
+			GameHost.Picture(card, typeof(tk2dClippedSpriteSample));
 			Texts(card, "AttackValue", "DefenseValue", "Elemvalue");
 			card.AddComponent<InGameDragableCard>().PercentTextPrefab = Prefab("Prefab/PercentText", Child(null, "PercentText", typeof(tk2dTextMesh))).transform;
 		}
@@ -69,7 +58,7 @@ internal static class BattleScene
 				slot.AddComponent<tk2dSprite>();
 				Child(slot, "Conflict");
 				Texts(slot, "AttackValue", "DefenseValue", "ElemValue");
-				Monster(Child(slot, "CardBG", typeof(tk2dSprite)), typeof(tk2dSprite));
+				GameHost.Picture(Child(slot, "CardBG", typeof(tk2dSprite)), typeof(tk2dSprite));
 				slot.AddComponent<Slot>();
 			}
 		GameObject guetto = Child(null, "GuettoGround", typeof(tk2dSprite), typeof(Slot));

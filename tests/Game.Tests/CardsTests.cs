@@ -31,11 +31,7 @@ public class CardsTests
 		GameObject c = GameHost.Object(name, at, parent, 200);
 		c.AddComponent<tk2dSprite>();
 		c.AddComponent<tk2dClippedSpriteSample>();
-		GameObject img = Sprite("MonsterImg", c);
-		img.AddComponent<tk2dClippedSpriteSample>();
-		foreach (string d in "Up UpRight Right DownRight Down DownLeft Left UpLeft".Split(' '))
-			Sprite(d, img);
-		img.AddComponent<DirectionDisplay>();
+		GameHost.Picture(c, typeof(tk2dSprite), typeof(tk2dClippedSpriteSample));
 		foreach (string t in "AttackValue DefenseValue Elemvalue Name".Split(' '))
 			Text(t, c);
 		Text("Value", GameHost.Object("NbCard", at, c, 1));

@@ -19,9 +19,7 @@ public class CommunityTests
 		EngineHost.Scenes["Community"] = BuildCommunity;
 		GameObject gain = new GameObject("GainPopup");
 		GameObject card = Child(gain, "Card", typeof(tk2dSprite), typeof(CardButton));
-		GameObject img = Child(card, "MonsterImg", typeof(tk2dSprite), typeof(DirectionDisplay));
-		foreach (string arrow in new[] { "Up", "UpRight", "Right", "DownRight", "Down", "DownLeft", "Left", "UpLeft" })
-			Child(img, arrow, typeof(tk2dSprite));
+		GameHost.Picture(card, typeof(tk2dSprite));
 		foreach (string value in new[] { "AttackValue", "DefenseValue", "Elemvalue" })
 			Child(card, value, typeof(tk2dTextMesh));
 		Child(gain, "Label", typeof(tk2dTextMesh), typeof(Entity));

@@ -103,6 +103,18 @@ public static class GameHost
 		return go;
 	}
 
+	/// <summary>A card's picture as the card prefabs hold it: MonsterImg, with the given sprite components, and the eight arrows DirectionDisplay shows.</summary>
+	public static GameObject Picture(GameObject card, params Type[] sprites)
+	{
+		GameObject img = Object("MonsterImg", Vector3.zero, card, 0);
+		foreach (Type sprite in sprites)
+			img.AddComponent(sprite);
+		foreach (string arrow in new[] { "Up", "UpRight", "Right", "DownRight", "Down", "DownLeft", "Left", "UpLeft" })
+			Object(arrow, Vector3.zero, img, 0).AddComponent<tk2dSprite>();
+		img.AddComponent<DirectionDisplay>();
+		return img;
+	}
+
 	/// <summary>A Button-based control of a scene: a sprite with a renderer to hit, clickable as set in the inspector.</summary>
 	public static T Button<T>(string name, Vector3 position, GameObject parent = null) where T : global::Button
 	{

@@ -30,21 +30,11 @@ public class ShopTests
 	static void Tap(GameObject go) { GameHost.Tap(go); GameHost.Frames(1); }
 	static void Tap(Vector3 point) { GameHost.Tap(point); GameHost.Frames(1); }
 
-	// A card face as the scenes and the prefabs hold it (CardButton, or BoosterCard's picture).
-	static GameObject Picture(GameObject parent)
-	{
-		GameObject img = O("MonsterImg", parent, 0, 0, 0);
-		img.AddComponent<tk2dSprite>();
-		Kids<tk2dSprite>(img, "Up UpRight Right DownRight Down DownLeft Left UpLeft");
-		img.AddComponent<DirectionDisplay>();
-		return img;
-	}
-
 	static GameObject Card(string name, GameObject parent, float x, float y)
 	{
 		GameObject go = O(name, parent, x, y);
 		go.AddComponent<tk2dSprite>();
-		Picture(go);
+		GameHost.Picture(go, typeof(tk2dSprite));
 		Kids<tk2dTextMesh>(go, "AttackValue DefenseValue Elemvalue");
 		Kids<tk2dTextMesh>(O("NbCard", go, 0, 0, 0), "Value");
 		go.AddComponent<CardButton>()._clicable = true;
@@ -76,7 +66,7 @@ public class ShopTests
 		GameObject booster = O("BoosterCardPrefab", null, 1024, 700, 0);
 		GameObject card = O("Card", booster);
 		card.AddComponent<tk2dSprite>();
-		Picture(card);
+		GameHost.Picture(card, typeof(tk2dSprite));
 		card.AddComponent<BoosterCard>()._clicable = true;
 		O("ReturnAnim", booster, 0, 0, 0).AddComponent<tk2dAnimatedSprite>();
 		O("Reveal", booster, 0, 0, 0);
