@@ -253,22 +253,11 @@ public class AchievementTests
 
 	const string FacebookPage = "http://www.facebook.com/pages/Example-Page/000000000000000";
 
-	// The post result popup: the label and the parts GainPopup looks up.
-	static void GainPopup()
-	{
-		GameObject p = new GameObject("GainPopup");
-		p.AddComponent<GainPopup>();
-		Child<tk2dTextMesh>(p, "Label").gameObject.AddComponent<Entity>();
-		foreach (string n in new[] { "Card", "RightBox", "LeftBox" })
-			Child<tk2dSprite>(p, n);
-		Resources.Register("Prefab/Popup/GainPopup", p);
-	}
-
 	[Fact]
 	public void J34_LikeOpensThePageAndCountsThenAPostPaysAndItsErrorShowsFailed()
 	{
 		GameHost.Launch();
-		GainPopup();
+		GameHost.GainPopup();
 		GameHost.Open("MyProfile", () => { GameHost.Button<FacebookLikeButton>("Like", P); GameHost.Button<FacebookPostButton>("Post", new Vector3(300, 100, 0)); });
 		GameHost.Tap(P);
 		Assert.Equal(new[] { FacebookPage }, Application.OpenedURLs);
@@ -283,7 +272,7 @@ public class AchievementTests
 	public void PostLikesUntilTheFacebookAchievementIsDoneThenPaysOncePerButton()
 	{
 		GameHost.Launch();
-		GainPopup();
+		GameHost.GainPopup();
 		GameHost.Open("MyProfile", () => GameHost.Button<FacebookPostButton>("Post", P));
 		GameHost.Tap(P);
 		Assert.Equal(new[] { FacebookPage }, Application.OpenedURLs);

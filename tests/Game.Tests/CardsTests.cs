@@ -112,13 +112,7 @@ public class CardsTests
 		panel.AddComponent<EvolutionPanel>()._finishParticle = new GameObject("Particle");
 		Popup<ConfirmPopUp>("ConfirmPopUp");
 		Popup<NeedMoreCoinPopup>("NeedMoreCoinsPopup");
-		GameObject gain = GameHost.Object("GainPopup", Vector3.zero, null, 1);
-		Sprite("RightBox", gain);
-		Sprite("LeftBox", gain);
-		Text("Label", gain);
-		Card<CardButton>("Card", new Vector3(0, 1500, 0), gain);
-		gain.AddComponent<GainPopup>();
-		Resources.Register("Prefab/Popup/GainPopup", gain);
+		GameHost.GainPopup();
 	}
 
 	static string Shown(string name, string child = null)

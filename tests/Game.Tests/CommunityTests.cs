@@ -17,16 +17,7 @@ public class CommunityTests
 		Resources.Register("Settings/Server", new TextAsset(server.Url));
 		EngineHost.Scenes["Login"] = BuildLogin;
 		EngineHost.Scenes["Community"] = BuildCommunity;
-		GameObject gain = new GameObject("GainPopup");
-		GameObject card = Child(gain, "Card", typeof(tk2dSprite), typeof(CardButton));
-		GameHost.Picture(card, typeof(tk2dSprite));
-		foreach (string value in new[] { "AttackValue", "DefenseValue", "Elemvalue" })
-			Child(card, value, typeof(tk2dTextMesh));
-		Child(gain, "Label", typeof(tk2dTextMesh), typeof(Entity));
-		Child(gain, "RightBox", typeof(tk2dSprite));
-		Child(gain, "LeftBox", typeof(tk2dSprite));
-		gain.AddComponent<GainPopup>();
-		Resources.Register("Prefab/Popup/GainPopup", gain);
+		GameHost.GainPopup();
 		GameObject pw = new GameObject("PwPopupPrefab");
 		Child(pw, "Old", typeof(UIInput));
 		Child(pw, "New", typeof(UIInput));

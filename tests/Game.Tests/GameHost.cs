@@ -115,6 +115,25 @@ public static class GameHost
 		return img;
 	}
 
+	/// <summary>The reward popup's prefab, as the game instantiates it: its two boxes, its label and the card it shows.</summary>
+	public static void GainPopup()
+	{
+		GameObject gain = new GameObject("GainPopup");
+		GameObject card = Object("Card", Vector3.zero, gain, 0);
+		card.AddComponent<tk2dSprite>();
+		Picture(card, typeof(tk2dSprite));
+		foreach (string value in new[] { "AttackValue", "DefenseValue", "Elemvalue" })
+			Object(value, Vector3.zero, card, 0).AddComponent<tk2dTextMesh>();
+		card.AddComponent<CardButton>();
+		GameObject label = Object("Label", Vector3.zero, gain, 0);
+		label.AddComponent<tk2dTextMesh>();
+		label.AddComponent<Entity>();
+		Object("RightBox", Vector3.zero, gain, 0).AddComponent<tk2dSprite>();
+		Object("LeftBox", Vector3.zero, gain, 0).AddComponent<tk2dSprite>();
+		gain.AddComponent<GainPopup>();
+		Resources.Register("Prefab/Popup/GainPopup", gain);
+	}
+
 	/// <summary>A Button-based control of a scene: a sprite with a renderer to hit, clickable as set in the inspector.</summary>
 	public static T Button<T>(string name, Vector3 position, GameObject parent = null) where T : global::Button
 	{

@@ -56,13 +56,7 @@ public class ShopTests
 	{
 		Popup<ConfirmPopUp>("ConfirmPopUp");
 		Popup<NeedMoreCoinPopup>("NeedMoreCoinsPopup");
-		GameObject gain = O("GainPopup", null, 0, 0, 0);
-		Kids<tk2dSprite>(gain, "RightBox LeftBox");
-		Kids<tk2dTextMesh>(gain, "Label");
-		gain.transform.Find("Label").gameObject.AddComponent<Entity>();
-		Card("Card", gain, 1024, 1200).GetComponent<CardButton>()._clicable = false;
-		gain.AddComponent<GainPopup>();
-		Resources.Register("Prefab/Popup/GainPopup", gain);
+		GameHost.GainPopup();
 		GameObject booster = O("BoosterCardPrefab", null, 1024, 700, 0);
 		GameObject card = O("Card", booster);
 		card.AddComponent<tk2dSprite>();
