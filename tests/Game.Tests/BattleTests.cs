@@ -93,9 +93,7 @@ internal static class BattleScene
 		GameHost.Object("NO", new Vector3(1200, 80, 0), popup).AddComponent<Button>();
 		Texts(popup, "Text");
 		popup.AddComponent<YesNoPopup>();
-		GameObject home = GameHost.Object("HomeButton", new Vector3(100, 1450, 0));
-		home.AddComponent<tk2dSprite>();
-		home.AddComponent<HomeButton>()._clicable = true;
+		GameHost.Button<HomeButton>("HomeButton", new Vector3(100, 1450, 0));
 		GameObject core = new GameObject("GameCore");
 		core.tag = "GameCore";
 		core.AddComponent<Game>()._cacheMisere = guetto.transform;

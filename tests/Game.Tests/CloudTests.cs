@@ -10,14 +10,11 @@ public class CloudTests
 
 	static GameObject Btn<T>(string name, float x, float y, GameObject parent, Action<T> set = null) where T : Button
 	{
-		GameObject go = GameHost.Object(name, new Vector3(x, y, 0), parent);
-		go.AddComponent<tk2dSprite>();
-		T b = go.AddComponent<T>();
-		b._clicable = true;
+		T b = GameHost.Button<T>(name, new Vector3(x, y, 0), parent);
 		b._superPopupButton = true;
 		if (set != null)
 			set(b);
-		return go;
+		return b.gameObject;
 	}
 
 	// The save and load popups: their card and Cancel, as the prefabs hold them.

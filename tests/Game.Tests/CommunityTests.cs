@@ -62,8 +62,7 @@ public class CommunityTests
 		for (int i = 2; i < 8; i++)
 			Child(parts, i.ToString(), typeof(tk2dSprite)).GetComponent<tk2dSprite>().color = Color.black;
 		parts.AddComponent<GetCardPart>();
-		GameHost.Object("ChangePW", new Vector3(500, 500, 0)).AddComponent<tk2dSprite>();
-		GameObject.Find("ChangePW").AddComponent<ChangePWButton>()._clicable = true;
+		GameHost.Button<ChangePWButton>("ChangePW", new Vector3(500, 500, 0));
 	}
 
 	static void Type(string input, string text) { GameObject.Find(input).transform.FindChild("Label").GetComponent<UILabel>().text = text; }

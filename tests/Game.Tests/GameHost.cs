@@ -10,7 +10,8 @@ using UnityEngine;
 
 /// <summary>
 /// Plays Unity's part for the tests: a fresh process (engine and the game's static state), a save
-/// folder, the loading scene, the start object, frames and taps.
+/// folder, the loading scene, the start object, frames and taps; and the scene objects, prefabs and
+/// purchase that several test files share.
 /// </summary>
 public static class GameHost
 {

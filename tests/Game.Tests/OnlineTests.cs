@@ -47,12 +47,9 @@ public class OnlineTests
 		name.AddComponent<UIInput>();
 		foreach (LaunchOnlineGame.eType type in new[] { LaunchOnlineGame.eType.RANDOM, LaunchOnlineGame.eType.FRIEND })
 		{
-			GameObject button = GameHost.Object(type.ToString(), new Vector3(500 + 500 * (int)type, 800, 0));
-			button.AddComponent<tk2dSprite>();
-			LaunchOnlineGame launch = button.AddComponent<LaunchOnlineGame>();
+			LaunchOnlineGame launch = GameHost.Button<LaunchOnlineGame>(type.ToString(), new Vector3(500 + 500 * (int)type, 800, 0));
 			launch._type = type;
 			launch._boxName = name.transform;
-			launch._clicable = true;
 		}
 		new GameObject("Disconnect").AddComponent<DisconnectNetwork>();
 		new GameObject("Error").AddComponent<tk2dTextMesh>().gameObject.AddComponent<ApplyLastNetworkErrorToTextMesh>();

@@ -18,9 +18,7 @@ public class PurchaseTests
 
 	static T Btn<T>(string name, Vector3 pos, GameObject parent = null, bool clicable = true) where T : Button
 	{
-		GameObject go = GameHost.Object(name, pos, parent);
-		go.AddComponent<tk2dSprite>();
-		T b = go.AddComponent<T>();
+		T b = GameHost.Button<T>(name, pos, parent);
 		b._clicable = clicable;
 		b._popupButton = true;
 		return b;

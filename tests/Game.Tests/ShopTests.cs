@@ -72,10 +72,7 @@ public class ShopTests
 	static void Market(BoosterButton.eType type)
 	{
 		new GameObject("LockBooster").AddComponent<LockBooster>();
-		GameObject go = O("Booster", null, Booster.x, Booster.y);
-		go.AddComponent<tk2dSprite>();
-		BoosterButton button = go.AddComponent<BoosterButton>();
-		button._clicable = true;
+		BoosterButton button = GameHost.Button<BoosterButton>("Booster", Booster);
 		button._type = type;
 		button._boosterPanel = new GameObject("BoosterPanel").transform;
 		EngineHost.Scenes["BoosterOpened"] = () => new GameObject("BoosterCreation").AddComponent<BoosterCreation>();
@@ -95,9 +92,7 @@ public class ShopTests
 		left.AddComponent<LeftPanel>();
 		O("XP");
 		O("Jauge");
-		GameObject buy = O("BuyCardButton", null, 1024, 200);
-		buy.AddComponent<tk2dSprite>();
-		buy.AddComponent<BuyCardButton>()._clicable = true;
+		GameHost.Button<BuyCardButton>("BuyCardButton", new Vector3(1024, 200, 0));
 		new GameObject("MarketTimer").AddComponent<MarketTimer>().TimerLabel = O("Timer", null, 0, 0, 0).AddComponent<tk2dTextMesh>();
 	}
 
@@ -107,10 +102,7 @@ public class ShopTests
 		WheelSpin spin = wheel.AddComponent<WheelSpin>();
 		spin.CoinNb = O("CoinNb", null, 0, 0, 0).AddComponent<tk2dTextMesh>();
 		spin.HomeSymbol = O("HomeSymbol", null, 0, 0, 0).AddComponent<tk2dSprite>();
-		GameObject home = O("Home", null, 100, 1400);
-		home.AddComponent<tk2dSprite>();
-		spin.HomeButton = home.AddComponent<ShogiWheelBackButton>();
-		spin.HomeButton._clicable = true;
+		spin.HomeButton = GameHost.Button<ShogiWheelBackButton>("Home", new Vector3(100, 1400, 0));
 		GameObject arrow = O("WheelArrow", null, 0, 0, 50);
 		arrow.AddComponent<WheelArrow>();
 		arrow.AddComponent<PlaceArrow>().Wheel = wheel.AddComponent<tk2dSprite>();
@@ -143,11 +135,9 @@ public class ShopTests
 		halo.AddComponent<Allaux>();
 		for (int id = 0; id < 8; id++)
 		{
-			GameObject go = O("Mascotte" + id, null, 200 + id * 200, 600);
-			go.AddComponent<tk2dSprite>();
-			SelectMascotte m = go.AddComponent<SelectMascotte>();
+			SelectMascotte m = GameHost.Button<SelectMascotte>("Mascotte" + id, new Vector3(200 + id * 200, 600, 0));
+			GameObject go = m.gameObject;
 			m._mascotteID = id;
-			m._clicable = true;
 			m._allaux = halo;
 			m._fond = O("Fond", go, 0, 0, 0);
 			m._price = O("Price", go, 0, 0, 0);
@@ -285,12 +275,7 @@ public class ShopTests
 	public void TheWheelReachedByTheCoinsGiftReturnsToItsSceneOnEscape()
 	{
 		GameHost.Launch();
-		GameHost.Open("Market", () =>
-		{
-			GameObject gift = O("Gift", null, 500, 500);
-			gift.AddComponent<tk2dSprite>();
-			gift.AddComponent<CoinsButton>()._clicable = true;
-		});
+		GameHost.Open("Market", () => GameHost.Button<CoinsButton>("Gift", new Vector3(500, 500, 0)));
 		EngineHost.Scenes["ShogiWheel"] = Wheel;
 		Tap(Find("Gift"));
 		GameHost.Frames(2);
