@@ -129,7 +129,7 @@ public static class RunTimeData
 
 	public static sPlayerCard GetPlayerCardFromCardData(int id)
 	{
-		return PlayerCollection.Find(p => p.Card.id == id);
+		return ConfirmPopUp.findCardInPlayerCollection(id);
 	}
 
 	public static void sortCollection()
