@@ -13,24 +13,20 @@ namespace UnityEngine
         public WaitForSeconds(float seconds) { this.seconds = seconds; }
     }
 
-    public class AsyncOperation : YieldInstruction
-    {
-        public bool isDone { get { return true; } }
-    }
+    public class AsyncOperation : YieldInstruction { }
 
     public sealed class Coroutine : YieldInstruction
     {
         internal readonly MonoBehaviour owner;
-        internal readonly string method;
         readonly IEnumerator routine;
         internal bool done;
         object wait;
         float waitUntil;
         int lastFrame;
 
-        internal Coroutine(MonoBehaviour owner, IEnumerator routine, string method)
+        internal Coroutine(MonoBehaviour owner, IEnumerator routine)
         {
-            this.owner = owner; this.routine = routine; this.method = method;
+            this.owner = owner; this.routine = routine;
             EngineHost.coroutines.Add(this);
             Step();
         }
@@ -64,29 +60,20 @@ namespace UnityEngine
             }
             wait = routine.Current;
             if (wait is WaitForSeconds s) waitUntil = Time.time + s.seconds;
-            else if (wait is IEnumerator e) wait = new Coroutine(owner, e, null);
+            else if (wait is IEnumerator e) wait = new Coroutine(owner, e);
         }
     }
 
     public partial class MonoBehaviour
     {
-        public Coroutine StartCoroutine(IEnumerator routine) { return new Coroutine(this, routine, null); }
+        public Coroutine StartCoroutine(IEnumerator routine) { return new Coroutine(this, routine); }
         public Coroutine StartCoroutine(string methodName) { return StartCoroutine(methodName, null); }
         public Coroutine StartCoroutine(string methodName, object value)
         {
             MethodInfo m = Messages.Find(GetType(), methodName, value == null ? 0 : 1);
             if (m == null) { Debug.LogError("Coroutine '" + methodName + "' couldn't be started!"); return null; }
             var routine = (IEnumerator)m.Invoke(this, m.GetParameters().Length == 0 ? null : new[] { value });
-            return new Coroutine(this, routine, methodName);
-        }
-
-        public void StopCoroutine(string methodName)
-        {
-            foreach (var c in EngineHost.coroutines) if (c.owner == this && c.method == methodName) c.done = true;
-        }
-        public void StopAllCoroutines()
-        {
-            foreach (var c in EngineHost.coroutines) if (c.owner == this) c.done = true;
+            return new Coroutine(this, routine);
         }
     }
 }

@@ -52,11 +52,6 @@ namespace UnityEngine
             Input.EndFrame();
         }
 
-        public static void RunFrames(int n, float deltaTime = 1f / 30f)
-        {
-            for (int i = 0; i < n; i++) Frame(deltaTime);
-        }
-
         // Sleeps a millisecond between frames so that HTTP answers (WWW) can arrive.
         public static bool RunUntil(Func<bool> condition, int maxFrames = 1000, float deltaTime = 1f / 30f)
         {

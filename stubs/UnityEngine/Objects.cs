@@ -51,7 +51,6 @@ namespace UnityEngine
             if (type == typeof(GameObject)) return live.ToArray();
             return live.SelectMany(g => g.components).Where(c => !c.destroyed && type.IsInstanceOfType(c)).ToArray();
         }
-        public static Object FindObjectOfType(Type type) { return FindObjectsOfType(type).FirstOrDefault(); }
     }
 
     public sealed class GameObject : Object
@@ -93,8 +92,7 @@ namespace UnityEngine
         {
             if (type == typeof(Transform)) return transform;
             foreach (RequireComponent r in type.GetCustomAttributes(typeof(RequireComponent), true))
-                foreach (Type t in new[] { r.m_Type0, r.m_Type1, r.m_Type2 })
-                    if (t != null && GetComponent(t) == null) AddComponent(t);
+                if (GetComponent(r.m_Type0) == null) AddComponent(r.m_Type0);
             var c = (Component)Activator.CreateInstance(type, true);
             c.go = this;
             components.Add(c);
@@ -112,19 +110,17 @@ namespace UnityEngine
         {
             return components.Where(c => !c.destroyed).OfType<T>().ToArray();
         }
-        public T GetComponentInChildren<T>() where T : Component { return GetComponentsInChildren<T>().FirstOrDefault(); }
-        public T[] GetComponentsInChildren<T>() where T : Component { return GetComponentsInChildren<T>(false); }
-        public T[] GetComponentsInChildren<T>(bool includeInactive) where T : Component
+        public T[] GetComponentsInChildren<T>() where T : Component
         {
             var list = new List<T>();
-            Collect(this, includeInactive, list);
+            Collect(this, list);
             return list.ToArray();
         }
-        static void Collect<T>(GameObject g, bool inactive, List<T> list) where T : Component
+        static void Collect<T>(GameObject g, List<T> list) where T : Component
         {
-            if (!inactive && !g.activeInHierarchy) return;
+            if (!g.activeInHierarchy) return;
             list.AddRange(g.GetComponents<T>());
-            foreach (var t in g.transform.children) Collect(t.gameObject, inactive, list);
+            foreach (var t in g.transform.children) Collect(t.gameObject, list);
         }
 
         public void SendMessage(string methodName) { SendMessage(methodName, null, SendMessageOptions.RequireReceiver); }
@@ -149,7 +145,6 @@ namespace UnityEngine
             return EngineHost.objects.Where(g => !g.destroyed && g.tag == tag && g.InScene && g.activeInHierarchy).ToArray();
         }
         public static GameObject FindGameObjectWithTag(string tag) { return FindGameObjectsWithTag(tag).FirstOrDefault(); }
-        public static GameObject FindWithTag(string tag) { return FindGameObjectWithTag(tag); }
     }
 
     public class Component : Object
@@ -163,13 +158,8 @@ namespace UnityEngine
         public Component GetComponent(Type type) { return go.GetComponent(type); }
         public T GetComponent<T>() where T : Component { return go.GetComponent<T>(); }
         public T[] GetComponents<T>() where T : Component { return go.GetComponents<T>(); }
-        public T GetComponentInChildren<T>() where T : Component { return go.GetComponentInChildren<T>(); }
         public T[] GetComponentsInChildren<T>() where T : Component { return go.GetComponentsInChildren<T>(); }
-        public T[] GetComponentsInChildren<T>(bool includeInactive) where T : Component { return go.GetComponentsInChildren<T>(includeInactive); }
         public void SendMessage(string methodName) { go.SendMessage(methodName); }
-        public void SendMessage(string methodName, object value) { go.SendMessage(methodName, value); }
-        public void SendMessage(string methodName, SendMessageOptions options) { go.SendMessage(methodName, options); }
-        public void SendMessage(string methodName, object value, SendMessageOptions options) { go.SendMessage(methodName, value, options); }
     }
 
     public class Behaviour : Component
@@ -207,8 +197,6 @@ namespace UnityEngine
             set { localPosition = parentT == null ? value : value - parentT.position; }
         }
         public Quaternion rotation { get { return localRotation; } set { localRotation = value; } }
-        public Vector3 eulerAngles { get { return localRotation.eulerAngles; } set { localRotation = Quaternion.Euler(value); } }
-        public Vector3 localEulerAngles { get { return eulerAngles; } set { eulerAngles = value; } }
 
         public Transform parent
         {
