@@ -42,7 +42,6 @@ namespace UnityEngine
             foreach (var b in snapshot)
                 if (b.live && !b.started) { b.started = true; Messages.Call(b, "Start"); }
             foreach (var b in snapshot) if (b.live && b.started) Messages.Call(b, "Update");
-            foreach (var b in snapshot) if (b.live && b.started) Messages.Call(b, "LateUpdate");
             foreach (var c in coroutines.ToArray()) c.Tick();
             coroutines.RemoveAll(c => c.done);
             ProcessDestroys();
