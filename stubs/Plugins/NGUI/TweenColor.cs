@@ -10,6 +10,6 @@ public class TweenColor : UITweener
 	{
 		UIWidget w = GetComponent<UIWidget>();
 		if (w != null)
-			w.color = new Color(from.r + (to.r - from.r) * f, from.g + (to.g - from.g) * f, from.b + (to.b - from.b) * f, from.a + (to.a - from.a) * f);
+			w.color = Color.Lerp(from, to, f);
 	}
 }

@@ -8,6 +8,6 @@ public class TweenPosition : UITweener
 
 	protected override void OnUpdate(float f)
 	{
-		transform.localPosition = Lerp(from, to, f);
+		transform.localPosition = Vector3.Lerp(from, to, f);
 	}
 }

@@ -8,6 +8,6 @@ public class TweenRotation : UITweener
 
 	protected override void OnUpdate(float f)
 	{
-		transform.localRotation = Quaternion.Euler(Lerp(from, to, f));
+		transform.localRotation = Quaternion.Euler(Vector3.Lerp(from, to, f));
 	}
 }

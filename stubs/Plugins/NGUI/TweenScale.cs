@@ -8,6 +8,6 @@ public class TweenScale : UITweener
 
 	protected override void OnUpdate(float f)
 	{
-		transform.localScale = Lerp(from, to, f);
+		transform.localScale = Vector3.Lerp(from, to, f);
 	}
 }

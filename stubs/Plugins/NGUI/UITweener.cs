@@ -41,9 +41,4 @@ public abstract class UITweener : MonoBehaviour
 	}
 
 	protected abstract void OnUpdate(float factor);
-
-	protected static Vector3 Lerp(Vector3 a, Vector3 b, float f)
-	{
-		return a + (b - a) * f;
-	}
 }
