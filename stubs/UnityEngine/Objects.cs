@@ -196,7 +196,6 @@ namespace UnityEngine
             get { return parentT == null ? localPosition : parentT.position + localPosition; }
             set { localPosition = parentT == null ? value : value - parentT.position; }
         }
-        public Quaternion rotation { get { return localRotation; } set { localRotation = value; } }
 
         public Transform parent
         {
