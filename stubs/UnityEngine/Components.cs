@@ -23,7 +23,6 @@ namespace UnityEngine
 
     public class BoxCollider : Collider
     {
-        public Vector3 size;
     }
 
     public class TextAsset : Object
