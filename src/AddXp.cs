@@ -17,6 +17,14 @@ public class AddXp : Entity {
 	
 	//xp multiplicator to avoid too short module value
 	public static int XpSmoothMultiplier = 1000;
+
+	/// <summary>
+	/// Level-up threshold is Level * (Level / 2) * 10 * XpSmoothMultiplier with integer halving, so
+	/// level 1 gives 0 and levels up at once; level 4 needs 4*2*10000 = 80000.
+	/// </summary>
+	public static float LevelUpXp(int level) {
+		return (level * (level / 2)) * (10f * XpSmoothMultiplier);
+	}
 	
 	private tk2dTextMesh[] _levels = new tk2dTextMesh[5];
 	private tk2dTextMesh[] _attacks = new tk2dTextMesh[5];
@@ -159,9 +167,7 @@ public class AddXp : Entity {
 			// Cards already at their maximum level keep their XP unchanged.
 			if (_cards[i].Level >= _cards[i].Card.level_max) {continue;}
 			_cards[i].XP += xp;
-			// Level-up threshold is Level * (Level / 2) * 10 * XpSmoothMultiplier with integer
-			// halving, so level 1 gives 0 and levels up at once; level 4 needs 4*2*10000 = 80000.
-			if (_cards[i].XP >= (_cards[i].Level * (_cards[i].Level / 2)) * (10f * XpSmoothMultiplier)) {
+			if (_cards[i].XP >= LevelUpXp(_cards[i].Level)) {
 				_cards[i].XP = 0;
 				_attacks[i].color = Color.green;
 				_defenses[i].color = Color.green;
@@ -214,7 +220,7 @@ public class AddXp : Entity {
 			go.transform.FindChild("max").renderer.enabled = false;
 			// Same threshold as UpdateXP; at level 1 it is zero, so this divides by zero and
 			// yields infinity or NaN for the gauge scale.
-			float pourcentXP = _cards[i].XP / ((_cards[i].Level * (_cards[i].Level / 2)) * (10f * XpSmoothMultiplier));
+			float pourcentXP = _cards[i].XP / LevelUpXp(_cards[i].Level);
 			_jauges[i].transform.localScale = new Vector3(pourcentXP, _jauges[i].transform.localScale.y, _jauges[i].transform.localScale.z);
 			_jauges[i].transform.position = go.transform.position;
 			float leftPosBg = go.transform.position.x - go.renderer.bounds.size.x/ 2;
