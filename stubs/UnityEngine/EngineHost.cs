@@ -42,7 +42,6 @@ namespace UnityEngine
             foreach (var b in snapshot)
                 if (b.live && !b.started) { b.started = true; Messages.Call(b, "Start"); }
             foreach (var b in snapshot) if (b.live && b.started) Messages.Call(b, "Update");
-            foreach (var b in snapshot) if (b.live && b.started) Messages.Call(b, "LateUpdate");
             foreach (var c in coroutines.ToArray()) c.Tick();
             coroutines.RemoveAll(c => c.done);
             ProcessDestroys();
@@ -50,11 +49,6 @@ namespace UnityEngine
             objects.RemoveAll(g => g.destroyed);
             behaviours.RemoveAll(b => b.destroyed);
             Input.EndFrame();
-        }
-
-        public static void RunFrames(int n, float deltaTime = 1f / 30f)
-        {
-            for (int i = 0; i < n; i++) Frame(deltaTime);
         }
 
         // Sleeps a millisecond between frames so that HTTP answers (WWW) can arrive.
