@@ -605,6 +605,8 @@ public class Game : Entity {
                     // Mission 12 phase 2 advances even on a loss.
                     if (RunTimeData.InMission && (RunTimeData.PlayerWin || (RunTimeData.NumMission == 12 && RunTimeData.NumPhase == 2)))
                     {
+                        RunTimeData.InMission = false;
+                        RunTimeData.CurrentBoardResource = -1;
                         // NumMission -1 marks the daily challenge.
                         if (RunTimeData.NumMission == -1) // is daily
                         {
@@ -616,7 +618,6 @@ public class Game : Entity {
                         else
                         {
                             RunTimeData.IncrementMission();
-                            RunTimeData.CurrentBoardResource = -1;
                             RunTimeData.LoadLevel("MissionDial");
                         }
                         return;

@@ -34,6 +34,7 @@ public class YesNoPopup : Entity {
 				RunTimeData.InMission = false;
 				RunTimeData.CurrentBoardResource = -1;
 				RunTimeData.InPopup = false;
+				RunTimeData.FakeIA = false;
 				RunTimeData.LoadLevel("Unload");
 			}
 			else {

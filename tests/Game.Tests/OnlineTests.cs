@@ -278,6 +278,25 @@ public class OnlineTests
 		Assert.Equal(points, RunTimeData.MultiGame);
 	}
 
+	[Fact]
+	public void AfterQuittingTheComputerGameTheNextBattleHasNoTurnTimer()
+	{
+		OpenLobby();
+		GameHost.Tap(GameObject.Find("RANDOM"));
+		GameHost.Frames(35, 1f);
+		GameHost.Tap(GameObject.Find("HomeButton"));
+		GameHost.Tap(new Vector3(800, 80, 0));
+		GameHost.Frames(2);
+		GameHost.Open("BattleParameters", BattleScene.BattleParameters);
+		BattleScene.Click("Play");
+		GameHost.Frames(3);
+		Assert.True(BattleScene.Until(BattleScene.PlayerMayPlay));
+		Func<int> cards = () => SlotManager.Instance.Slots.Cast<Slot>().Count(s => s.State == Slot.eStatus.CARD);
+		int before = cards();
+		GameHost.Frames(35, 1f);
+		Assert.Equal(before, cards());
+	}
+
 	[Theory]
 	[InlineData(false, "Sorry, your opponent\ndoes not respond")]
 	[InlineData(true, "Your opponent has left")]
