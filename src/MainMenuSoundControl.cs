@@ -14,6 +14,8 @@ public class MainMenuSoundControl : Entity
         }
         else
         {
+            // With sound off this only records the menu's track, for restartMusic.
+            SoundManager.Instance.playMusic("MenuMusic");
             SoundManager.Instance.stopMusic();
         }
     }

@@ -307,7 +307,7 @@ public class SmallScreensTests
 				GameHost.Tap(switcher);
 			else
 				Click(switcher);
-			Assert.Equal(on, RunTimeData.SoundActivate);
+			Assert.Equal(new[] { on, on }, new[] { RunTimeData.SoundActivate, AudioController.IsPlaying("MenuMusic") });
 
 			GameHost.Launch(save);
 			Assert.Equal(on, RunTimeData.SoundActivate);
