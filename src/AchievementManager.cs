@@ -1,13 +1,15 @@
-using System.Collections.Generic;
-
 /// <summary>
 /// Achievement progress: one array per category, one entry per achievement in the XML order, that
 /// holds its progress toward its val, or -2 once done. Each event advances its achievements and
-/// saves their category; those done since the start wait to be shown on the unlock screen.
+/// saves their category; one it completes is saved as Unshown until the unlock screen shows it,
+/// so that it is still shown, and paid, after a restart.
 /// </summary>
 public static class AchievementManager
 {
 	public const string UnlockScene = "AchievementUnlocked";
+
+	// Done but not shown yet; the achievement list reads it as -2.
+	private const int Unshown = -3;
 
 	// The indexes, in its category's XML list, of the achievements each event advances; the data
 	// files follow them. BATTLES:
@@ -40,8 +42,6 @@ public static class AchievementManager
 	public static int[] ShopDone = new int[0];
 	public static int[] SocialDone = new int[0];
 
-	private static List<KeyValuePair<sAchievementCategory.eCategory, int>> _unshown = new List<KeyValuePair<sAchievementCategory.eCategory, int>>();
-
 	/// <summary>
 	/// Sizes the arrays from the loaded XML, before the saved progress is copied into them.
 	/// </summary>
@@ -52,7 +52,6 @@ public static class AchievementManager
 		MissionDone = new int[count(sAchievementCategory.eCategory.MISSIONS)];
 		ShopDone = new int[count(sAchievementCategory.eCategory.SHOP)];
 		SocialDone = new int[count(sAchievementCategory.eCategory.SOCIAL)];
-		_unshown.Clear();
 	}
 
 	public static void copyToRunTimeData()
@@ -61,7 +60,7 @@ public static class AchievementManager
 		{
 			int[] done = getDone(category.category);
 			for (int i = 0; i < done.Length && i < category.achievementList.Count; ++i)
-				category.achievementList[i].resolved = done[i];
+				category.achievementList[i].resolved = done[i] == Unshown ? -2 : done[i];
 		}
 	}
 
@@ -71,24 +70,26 @@ public static class AchievementManager
 	}
 
 	/// <summary>
-	/// When an achievement of the category was done and not shown yet, opens the unlock screen on
-	/// it and returns true; the caller then leaves the scene change to that screen.
+	/// When an achievement of the category was done and not shown yet, saves it as shown, opens the
+	/// unlock screen on it and returns true; the caller then leaves the scene change to that screen.
 	/// </summary>
 	public static bool checkAchievementChange(sAchievementCategory.eCategory category)
 	{
-		int i = _unshown.FindIndex(a => a.Key == category);
+		int[] done = getDone(category);
+		int i = System.Array.IndexOf(done, Unshown);
 		if (i < 0)
 			return false;
+		done[i] = -2;
+		SaveManager.saveAchievement(category);
 		RunTimeData.CategoryUnlock = category;
-		RunTimeData.IdUnlock = _unshown[i].Value;
-		_unshown.RemoveAt(i);
+		RunTimeData.IdUnlock = i;
 		RunTimeData.LoadLevel(UnlockScene);
 		return true;
 	}
 
 	public static bool isReviewUnlocked()
 	{
-		return SocialDone.Length > Review[0] && SocialDone[Review[0]] == -2;
+		return SocialDone.Length > Review[0] && SocialDone[Review[0]] < 0;
 	}
 
 	public static void battleFinished() { advance(sAchievementCategory.eCategory.BATTLES, BattleWon, 1); }
@@ -134,16 +135,16 @@ public static class AchievementManager
 		int[] done = getDone(category);
 		foreach (int i in ids)
 		{
-			if (i >= done.Length || done[i] == -2)
+			if (i >= done.Length || done[i] < 0)
 				continue;
 			sAchievement achievement = getThisCategory(category).achievementList[i];
 			done[i] = absolute ? System.Math.Max(done[i], amount) : done[i] + amount;
+			achievement.resolved = done[i];
 			if (done[i] >= achievement.val)
 			{
-				done[i] = -2;
-				_unshown.Add(new KeyValuePair<sAchievementCategory.eCategory, int>(category, i));
+				done[i] = Unshown;
+				achievement.resolved = -2;
 			}
-			achievement.resolved = done[i];
 		}
 		SaveManager.saveAchievement(category);
 	}

@@ -327,7 +327,7 @@ public static class iCloudShogi
 			if(ShogiiCloudManager.Exists("battleAch"+i))
 			{
 				int t = ShogiiCloudManager.GetInt("battleAch"+i);
-				if(t==-2)
+				if(t==-2 && AchievementManager.BattleDone[i]>=0)
 					AchievementManager.BattleDone[i] = t;
 			}
 		}
@@ -337,7 +337,7 @@ public static class iCloudShogi
 			if(ShogiiCloudManager.Exists("cardAch"+i))
 			{
 				int t = ShogiiCloudManager.GetInt("cardAch"+i);
-				if(t==-2)
+				if(t==-2 && AchievementManager.CardDone[i]>=0)
 					AchievementManager.CardDone[i] = t;
 			}
 		}
@@ -347,7 +347,7 @@ public static class iCloudShogi
 			if(ShogiiCloudManager.Exists("missionAch"+i))
 			{
 				int t = ShogiiCloudManager.GetInt("missionAch"+i);
-				if(t==-2)
+				if(t==-2 && AchievementManager.MissionDone[i]>=0)
 					AchievementManager.MissionDone[i] = t;
 			}
 		}
@@ -357,7 +357,7 @@ public static class iCloudShogi
 			if(ShogiiCloudManager.Exists("shopAch"+i))
 			{
 				int t = ShogiiCloudManager.GetInt("shopAch"+i);
-				if(t==-2)
+				if(t==-2 && AchievementManager.ShopDone[i]>=0)
 					AchievementManager.ShopDone[i] = t;
 			}
 		}
@@ -367,7 +367,7 @@ public static class iCloudShogi
 			if(ShogiiCloudManager.Exists("socialAch"+i))
 			{
 				int t = ShogiiCloudManager.GetInt("socialAch"+i);
-				if(t==-2)
+				if(t==-2 && AchievementManager.SocialDone[i]>=0)
 					AchievementManager.SocialDone[i] = t;
 			}
 		}
@@ -420,7 +420,7 @@ public static class iCloudShogi
 		
 		for(int i=0;i<AchievementManager.BattleDone.Length; i++)
 		{
-			if(AchievementManager.BattleDone[i]==-2)
+			if(AchievementManager.BattleDone[i]<0)
 			{
 				ShogiiCloudManager.SetInt(-2, "battleAch"+i);
 			}
@@ -428,7 +428,7 @@ public static class iCloudShogi
 		
 		for(int i=0;i<AchievementManager.CardDone.Length; i++)
 		{
-			if(AchievementManager.CardDone[i]==-2)
+			if(AchievementManager.CardDone[i]<0)
 			{
 				ShogiiCloudManager.SetInt(-2, "cardAch"+i);
 			}
@@ -436,7 +436,7 @@ public static class iCloudShogi
 		
 		for(int i=0;i<AchievementManager.MissionDone.Length; i++)
 		{
-			if(AchievementManager.MissionDone[i]==-2)
+			if(AchievementManager.MissionDone[i]<0)
 			{
 				ShogiiCloudManager.SetInt(-2, "missionAch"+i);
 			}
@@ -444,7 +444,7 @@ public static class iCloudShogi
 		
 		for(int i=0;i<AchievementManager.ShopDone.Length; i++)
 		{
-			if(AchievementManager.ShopDone[i]==-2)
+			if(AchievementManager.ShopDone[i]<0)
 			{
 				ShogiiCloudManager.SetInt(-2, "shopAch"+i);
 			}
@@ -453,7 +453,7 @@ public static class iCloudShogi
 		for(int i=0;i<AchievementManager.SocialDone.Length; i++)
 		{
 			GhettoDebug.Log("socialAch"+i+"$>:"+AchievementManager.SocialDone[i], 10f);
-			if(AchievementManager.SocialDone[i]==-2)
+			if(AchievementManager.SocialDone[i]<0)
 			{
 				ShogiiCloudManager.SetInt(-2, "socialAch"+i);
 			}

@@ -111,30 +111,31 @@ public class AchievementTests
 	}
 
 	[Fact]
-	public void J27_LeavingShowsEachUnlockPaysItAndTheProgressIsReadBackAtTheNextStart()
+	public void J27_UnlocksDoneBeforeARestartShowWhenLeavingArePaidOnceAndTheProgressIsReadBack()
 	{
 		string save = GameHost.NewSaveFolder();
 		GameHost.Launch(save);
 		AchievementManager.battleFinished();
 		AchievementManager.completeDailyQuest();
 		AchievementManager.addCardTurned();
+		GameHost.Launch(save);
+		Assert.Equal(new[] { -2, 1 }, new[] { A(C.BATTLES, 0).resolved, A(C.BATTLES, 2).resolved });
+		Assert.Equal(-2, A(C.MISSIONS, 1).resolved);
 		Leave("Home");
 		Assert.Equal("\"First win\": 300 coins, \"Daily done\": 2 token, Unload", Unlocks());
 
 		GameHost.Launch(save);
 		Assert.Equal(300u, RunTimeData.Money);
 		Assert.Equal(5u, RunTimeData.Token);
-		Assert.Equal(new[] { -2, 1 }, new[] { A(C.BATTLES, 0).resolved, A(C.BATTLES, 2).resolved });
-		Assert.Equal(-2, A(C.MISSIONS, 1).resolved);
 		Leave("Home");
 		Assert.Equal("Unload", Unlocks());
 	}
 
 	[Theory]
-	[InlineData("Home", "New card, Perfect, First win, Daily done, Booster, Tweet, Unload")]
-	[InlineData("Continue", "Daily done, Perfect, First win, New card, Booster, Tweet, BattleParameters")]
-	[InlineData("Wheel", "New card, Perfect, First win, Daily done, Booster, Tweet, MyProfile")]
-	public void UnlocksShowInTheLeavingScreensCategoryOrderThenInOrderDoneWithinOne(string via, string expected)
+	[InlineData("Home", "New card, First win, Perfect, Daily done, Booster, Tweet, Unload")]
+	[InlineData("Continue", "Daily done, First win, Perfect, New card, Booster, Tweet, BattleParameters")]
+	[InlineData("Wheel", "New card, First win, Perfect, Daily done, Booster, Tweet, MyProfile")]
+	public void UnlocksShowInTheLeavingScreensCategoryOrderThenInListOrderWithinOne(string via, string expected)
 	{
 		GameHost.Launch();
 		AchievementManager.tweet();

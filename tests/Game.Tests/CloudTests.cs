@@ -150,7 +150,8 @@ public class CloudTests
 		RunTimeData.Promocode.Add("UP");
 		RunTimeData.MascotteState[3] = 1;
 		RunTimeData.MultiGame = 5;
-		AchievementManager.BattleDone[0] = -2;
+		AchievementManager.battleFinished();
+		AchievementManager.perfectFight();
 		AchievementManager.SocialDone[1] = -2;
 		AchievementManager.ShopDone[0] = 3;
 		Assert.Equal("icSendToCloud", Press("Save"));
@@ -160,6 +161,7 @@ public class CloudTests
 		RunTimeData.MascotteState[5] = 1;
 		RunTimeData.MultiGame = 9;
 		AchievementManager.BattleDone[2] = -2;
+		AchievementManager.perfectFight();
 		Assert.Equal("icOk", Press("Load"));
 		GameHost.Launch(other);
 		Assert.Equal(new[] { "DOWN", "UP" }, RunTimeData.Promocode.OrderBy(s => s));
@@ -168,5 +170,7 @@ public class CloudTests
 		Assert.Equal(new[] { -2, -2 }, new[] { AchievementManager.BattleDone[0], AchievementManager.BattleDone[2] });
 		Assert.Equal(-2, AchievementManager.SocialDone[1]);
 		Assert.Equal(0, AchievementManager.ShopDone[0]);
+		Assert.True(AchievementManager.checkAchievementChange(sAchievementCategory.eCategory.BATTLES));
+		Assert.Equal(1, RunTimeData.IdUnlock);
 	}
 }
