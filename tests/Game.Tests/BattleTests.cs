@@ -164,6 +164,17 @@ internal static class BattleScene
 		}
 	}
 
+	/// <summary>A battle against the first opponent on the board the given clicks of BoardRight choose, from BattleParameters; gives the rounds already done and the board's theme.</summary>
+	internal static int[] FreeBattle(int boardClicks)
+	{
+		GameHost.Open("BattleParameters", BattleParameters);
+		for (int i = 0; i < boardClicks; i++)
+			Click("BoardRight");
+		Click("Play");
+		GameHost.Frames(3);
+		return new[] { RoundManager.Instance.NbRoundDone, SlotManager.Instance.iRessources };
+	}
+
 	/// <summary>Opens the Game scene, again with another seed until the wanted side starts.</summary>
 	internal static void OpenGame(bool playerFirst)
 	{

@@ -111,17 +111,6 @@ public class MissionTests
 		GameHost.Frames(3);
 	}
 
-	/// <summary>A battle against the first opponent on the board the given clicks of BoardRight choose, from BattleParameters; gives the rounds already done and the board's theme.</summary>
-	static int[] FreeBattle(int boardClicks)
-	{
-		GameHost.Open("BattleParameters", BattleScene.BattleParameters);
-		for (int i = 0; i < boardClicks; i++)
-			BattleScene.Click("BoardRight");
-		BattleScene.Click("Play");
-		GameHost.Frames(3);
-		return new[] { RoundManager.Instance.NbRoundDone, SlotManager.Instance.iRessources };
-	}
-
 	[Fact]
 	public void J8_AStageOpensItsLinesAndBattleAndAWinSavesTheNextStageAndReopensTheChapter()
 	{
@@ -147,7 +136,7 @@ public class MissionTests
 		Continue();
 		Assert.Equal("Missions_2", Application.loadedLevelName);
 		Assert.Equal(new[] { "DD", "DP" }, new[] { Stages(0), Stages(1) });
-		Assert.Equal(new[] { 0, 1 }, FreeBattle(2));
+		Assert.Equal(new[] { 0, 1 }, BattleScene.FreeBattle(2));
 		GameHost.Launch(save);
 		Assert.Equal(new[] { 1, 1 }, new[] { RunTimeData.CurrentMissionIndex, RunTimeData.CurrentPhaseIndex });
 	}
@@ -209,7 +198,7 @@ public class MissionTests
 		Assert.Equal("Missions_2", Application.loadedLevelName);
 		Assert.NotNull(GameObject.Find("Daily").transform.FindChild("Lock"));
 		Assert.Null(GameObject.Find("MissionPanel"));
-		Assert.Equal(new[] { 0, 4 }, FreeBattle(5));
+		Assert.Equal(new[] { 0, 4 }, BattleScene.FreeBattle(5));
 		GameHost.Launch(save);
 		Assert.Equal(4, RunTimeData.DailyPhase);
 	}

@@ -287,9 +287,7 @@ public class OnlineTests
 		GameHost.Tap(GameObject.Find("HomeButton"));
 		GameHost.Tap(new Vector3(800, 80, 0));
 		GameHost.Frames(2);
-		GameHost.Open("BattleParameters", BattleScene.BattleParameters);
-		BattleScene.Click("Play");
-		GameHost.Frames(3);
+		BattleScene.FreeBattle(0);
 		Assert.True(BattleScene.Until(BattleScene.PlayerMayPlay));
 		Func<int> cards = () => SlotManager.Instance.Slots.Cast<Slot>().Count(s => s.State == Slot.eStatus.CARD);
 		int before = cards();
