@@ -626,20 +626,21 @@ public class AnimationManager
 		}
 
 		// Except in the local mode where gameMod is 1, the final values are rolled so the loser
-		// ends strictly lower. Example, attacker wins with 8 against 6: attack falls in 3..8, then
-		// defense in 1..min(attack, 6)-1. In that mode the base values are kept.
+		// ends strictly lower. Example, attacker wins with 8 against 6: attack falls in 3..8 (a
+		// winner below 3 keeps its value), then defense in 1..min(attack, 6)-1. In that mode the
+		// base values are kept.
 		if (RunTimeData.NetworkGame || RunTimeData.InMission || RunTimeData.BattleParam == null || RunTimeData.BattleParam.gameMod != 1)
 		{
 			if (_listAnimation[_indexAnimation].loose)
 			{
 				// Range(int, int) leaves out the upper bound, hence the + 1. When the lower bound
 				// is not below the upper bound, Range returns the lower bound.
-				_randDefense = Random.Range(3, _randDefense + 1);
+				_randDefense = Random.Range(_randDefense < 3 ? _randDefense : 3, _randDefense + 1);
 				_randAttack = Random.Range(1, _randDefense > _randAttack ? _randAttack : _randDefense);
 			}
 			else
 			{
-				_randAttack = Random.Range(3, _randAttack + 1);
+				_randAttack = Random.Range(_randAttack < 3 ? _randAttack : 3, _randAttack + 1);
 				_randDefense = Random.Range(1, _randAttack > _randDefense ? _randDefense : _randAttack);
 			}
 		}

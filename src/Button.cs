@@ -102,7 +102,7 @@ public class Button : Entity {
     //Fonction to enable or disable permanently the button gray color
     public void ForceDarken(bool enable) {
         _dark = enable;
-        
+        DarkenButton(_isClicked);
     }
 
     public bool IsMouseOver() {
@@ -143,6 +143,6 @@ public class Button : Entity {
     }
 
     protected virtual void mouseUp() {
-        GetComponent<tk2dSprite>().color = color;
+        GetComponent<tk2dSprite>().color = _dark ? gray : color;
     }
 }

@@ -229,9 +229,10 @@ public class ConflictManager
             {
                 if (NetworkConflicts.ContainsKey(tmp.Position))
                 {
-                    // A replayed move forces the received outcome: 0 always wins, 100 always
-                    // loses.
-                    rand = NetworkConflicts[tmp.Position].Key ? 0 : 100;
+                    // A replayed move forces the received outcome: 0 always wins, 101 always
+                    // loses, even where valOfWin was raised to 100. A block's flag is its bonus
+                    // roll, not an outcome: 100 still destroys it.
+                    rand = NetworkConflicts[tmp.Position].Key ? 0 : Slot.eStatus.DESTRU_BLOCK == tmp.State ? 100 : 101;
                 }
             }
             catch
@@ -490,12 +491,12 @@ public class ConflictManager
 	
 	public static int conflictCompare(conflictData one, conflictData two)
 	{
-		// Not symmetric: two entries both marked choose, or both 100, each rank before the other.
-		if (one.choose == true)
-			return -1;
+		// On whichever side it is passed, the chosen one ranks first and a value of 100 last.
+		if (one.choose != two.choose)
+			return one.choose ? -1 : 1;
 		
-		if(one.defense == 100)
-			return 1;
+		if((one.defense == 100) != (two.defense == 100))
+			return one.defense == 100 ? 1 : -1;
 		else
 			return two.defense - one.defense;
 	}
@@ -683,8 +684,8 @@ public class ConflictManager
     }
 
     /// <summary>
-    /// Chance = a^2 / (a^2 + d^2) * 100 after simplifying, e.g. attack 6 and defence 3 give 36/45 =
-    /// 80. A zero on both sides gives NaN, and a zero on one side gives a division by zero.
+    /// Chance = a^4 / (a^4 + d^4) * 100 after simplifying, e.g. attack 6 and defence 3 give
+    /// 1296/1377 = 94. A zero on both sides gives NaN, and a zero on one side gives a division by zero.
     /// </summary>
     public static int getPourcentOfWin(int attack, int defense)
     {

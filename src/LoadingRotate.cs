@@ -28,9 +28,10 @@ public class LoadingRotate : MonoBehaviour {
         if (_disable)
             return;
         _timer += Time.deltaTime;
-        // The timer is never reset, so once past 30 s this check fires again on every later frame.
+        // The timer restarts when it fires, so a spinner still shown gives up again 30 s later.
         if (_timer > _timeOut)
         {
+            _timer = 0f;
             foreach (var i in GameObject.FindGameObjectsWithTag("SuperPopup"))
             {
                 Destroy(i);

@@ -61,8 +61,8 @@ public class Offensive : Attitude
     }
     
     /// <summary>
-    /// Targets the neighbour of the best possibility. If none is found, it uses the cell below, or
-    /// above when the card is on row y = 0.
+    /// Targets the neighbour of the possibility played. If none was played, it uses the cell below,
+    /// or above when the card is on row y = 0.
     /// </summary>
     public override void ChooseConflict()
     {
@@ -296,6 +296,8 @@ public class Offensive : Attitude
 
     void putCardForThisPossibility(sPossibility possibility)
     {
+        // ChooseConflict aims at the first possibility of this percent, which is the one played.
+        _bestPossibility = possibility.percent;
         possibility.slot.PlayerOwn = false;
         possibility.slot.setData(_deck[possibility.cardIndex]);
         _playedCards[possibility.cardIndex] = true;
@@ -389,6 +391,8 @@ public class Offensive : Attitude
     /// </summary>
     void cantAttack()
     {
+        // No possibility is played, so ChooseConflict takes its fallback.
+        _bestPossibility = -1;
         Slot mostCoveredSlot = null;
         int firstIndex = GetRandomCardIndex();
         mostCoveredSlot = GetMostCoveredSlot(firstIndex);

@@ -73,17 +73,18 @@ public class Tuto2 : MonoBehaviour
             _randTimer += Time.deltaTime;
 
             // Both values drop linearly over 1.5 seconds. For example 6 with 2 to subtract shows
-            // 6, then 5, ending near 4. The clamp keeps the text within 1 to 100.
+            // 6, then 5, ending at 4: the last frame's ratio is held at 1. The clamp keeps the
+            // text within 1 to 100.
             PlayerLabel.text = Mathf.Clamp(
                 (int)
                     (
-                        _playerRand - (_playerToSub * (_randTimer / 1.5f))
+                        _playerRand - (_playerToSub * Mathf.Clamp01(_randTimer / 1.5f))
                     ), 1, 100).ToString();
 
             EnemyLabel.text = Mathf.Clamp(
                 (int)
                     (
-                        _enemyRand - (_enemyToSub * (_randTimer / 1.5f))
+                        _enemyRand - (_enemyToSub * Mathf.Clamp01(_randTimer / 1.5f))
                     ), 1, 100).ToString();
 
         }

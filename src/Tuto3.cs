@@ -77,8 +77,8 @@ public class Tuto3 : MonoBehaviour {
         if (_randTimer < 1.5f)
 		{
 			_randTimer += Time.deltaTime;
-			PlayerLabel.text = (Mathf.Clamp((int)(_playerRand - _playerToSub * (_randTimer / 1.5f)),1,100)).ToString();
-			Enemy1Label.text = (Mathf.Clamp((int)(_enemyRand - _enemyToSub * (_randTimer / 1.5f)),1,100)).ToString();
+			PlayerLabel.text = (Mathf.Clamp((int)(_playerRand - _playerToSub * Mathf.Clamp01(_randTimer / 1.5f)),1,100)).ToString();
+			Enemy1Label.text = (Mathf.Clamp((int)(_enemyRand - _enemyToSub * Mathf.Clamp01(_randTimer / 1.5f)),1,100)).ToString();
 		}
 		// _6dot0 restarts at 0 in Reset, so At6dot0 fires once per loop, 6 s after the reset.
 		if (_6dot0 < 6f)

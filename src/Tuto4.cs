@@ -72,8 +72,8 @@ public class Tuto4 : MonoBehaviour {
         if (_randTimer < 1.5f)
 		{
 			_randTimer += Time.deltaTime;
-			PlayerLabel.text = (Mathf.Clamp((int)(_playerRand - _playerToSub * (_randTimer / 1.5f)),1,100)).ToString();
-			Enemy1Label.text = (Mathf.Clamp((int)(_enemyRand - _enemyToSub * (_randTimer / 1.5f)),1,100)).ToString();
+			PlayerLabel.text = (Mathf.Clamp((int)(_playerRand - _playerToSub * Mathf.Clamp01(_randTimer / 1.5f)),1,100)).ToString();
+			Enemy1Label.text = (Mathf.Clamp((int)(_enemyRand - _enemyToSub * Mathf.Clamp01(_randTimer / 1.5f)),1,100)).ToString();
 		}
 		// This scene waits 9 s instead of 6 because the tap adds time; it must match the enemy
 		// card's 9 s delay.

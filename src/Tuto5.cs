@@ -66,8 +66,8 @@ public class Tuto5 : MonoBehaviour
         if (_randTimer < 1.5f)
         {
             _randTimer += Time.deltaTime;
-            PlayerLabel.text = (Mathf.Clamp((int)(_playerRand - _playerToSub * (_randTimer / 1.5f)), 1, 100)).ToString();
-            EnemyLabel.text = (Mathf.Clamp((int)(_enemyRand - _enemyToSub * (_randTimer / 1.5f)), 1, 100)).ToString();
+            PlayerLabel.text = (Mathf.Clamp((int)(_playerRand - _playerToSub * Mathf.Clamp01(_randTimer / 1.5f)), 1, 100)).ToString();
+            EnemyLabel.text = (Mathf.Clamp((int)(_enemyRand - _enemyToSub * Mathf.Clamp01(_randTimer / 1.5f)), 1, 100)).ToString();
         }
         if (_6Dot0 < 6.0f)
         {

@@ -58,11 +58,11 @@ public class YesNoPopup : Entity {
 	private void setText() {
 		tk2dTextMesh text = transform.FindChild("Text").GetComponent<tk2dTextMesh>();
 		switch (Application.loadedLevelName.ToString()) {
-		case "MyProfile" :
-			text.text = getShogipediaLocalizedText();
+		case "Game" :
+			text.text = getIGLocalizedText();
 			break;
 		default:
-			text.text = getIGLocalizedText();
+			text.text = getShogipediaLocalizedText();
 			break;
 		}
 		text.Commit();

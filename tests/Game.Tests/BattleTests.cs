@@ -566,6 +566,29 @@ public class BattleTests
 		Assert.Equal(new[] { won, won }, new[] { enemy.PlayerOwn, BattleScene.Slot(1, 1).PlayerOwn });
 	}
 
+	[Fact]
+	public void AFightWonWithAValueBelowThreeEndsItsCountdown()
+	{
+		Battle();
+		Slot enemy = BattleScene.Place(1, 2, Card("00000010", 1, 1), false);
+		BattleScene.Drag(BattleScene.Hand(Card("00100000", 2, 1)), BattleScene.Slot(1, 1));
+		Assert.True(BattleScene.Until(() => !Game.playerTurn));
+		Assert.True(enemy.PlayerOwn);
+	}
+
+	[Fact]
+	public void TheChosenConflictIsFoughtFirstEvenAtWorseOdds()
+	{
+		Battle();
+		Slot[] weak = { BattleScene.Place(0, 1, Card("00001000", 1, 1), false), BattleScene.Place(1, 0, Card("00100000", 1, 1), false), BattleScene.Place(2, 1, Card("10000000", 1, 1), false) };
+		BattleScene.Place(1, 2, Card("00000010", 1, 40), false);
+		BattleScene.Drag(BattleScene.Hand(Card("10101010", 10, 1)), BattleScene.Slot(1, 1));
+		RollBetween81And95();
+		GameHost.Tap(BattleScene.Cell(1, 2));
+		Assert.True(BattleScene.Until(() => !Game.playerTurn));
+		Assert.Equal(new[] { false, false, false, false }, weak.Append(BattleScene.Slot(1, 1)).Select(s => s.PlayerOwn));
+	}
+
 	[Theory]
 	[InlineData(1, true)]
 	[InlineData(40, false)]
@@ -682,6 +705,13 @@ public class BattleTests
 	public void TheComputerAttacksWhereItsOddsAreBestOrALikelyWinWhenHarder(string board, int difficulty, int row, int col)
 	{
 		Assert.Same(ComputerToMove(board, difficulty), BattleScene.Slot(row, col).Card);
+	}
+
+	[Fact]
+	public void TheComputerFightsFirstTheCardItPlayedAgainstWhenItTakesTheLikelyWin()
+	{
+		ComputerToMove("#S##A.########.N", 1);
+		Assert.Equal(new[] { false, true }, new[] { BattleScene.Slot(1, 0).PlayerOwn, BattleScene.Slot(1, 1).PlayerOwn });
 	}
 
 	[Fact]

@@ -234,15 +234,19 @@ public class OnlineTests
 	}
 
 	[Theory]
-	[InlineData("1:{0}:1:1", "{1}:{2}:1:{3};", true, false)]
-	[InlineData("1:{0}:1:1", "{1}:{2}:0:{3};", true, true)]
-	[InlineData("1:{0}:4:1", "", false, true)]
-	[InlineData("1:{0}:1", "", false, true)]
-	[InlineData("999:{0}:1:1", "", false, true)]
-	[InlineData("1:{0}:1:1", "{1}:{2}:1;", false, true)]
-	public void AReceivedMoveIsReplayedWithTheSendersOutcomesAndAMalformedOneIsIgnored(string card, string fights, bool placed, bool kept)
+	[InlineData("1:{0}:1:1", "{1}:{2}:1:{3};", false, true, false)]
+	[InlineData("1:{0}:1:1", "{1}:{2}:0:{3};", false, true, true)]
+	[InlineData("1:2:1:1", "{1}:{2}:0:{3};", true, true, true)]
+	[InlineData("1:{0}:4:1", "", false, false, true)]
+	[InlineData("1:{0}:1", "", false, false, true)]
+	[InlineData("999:{0}:1:1", "", false, false, true)]
+	[InlineData("1:{0}:1:1", "{1}:{2}:1;", false, false, true)]
+	public void AReceivedMoveIsReplayedWithTheSendersOutcomesAndAMalformedOneIsIgnored(string card, string fights, bool charm, bool placed, bool kept)
 	{
 		JoinMatch(false, null, true);
+		// At level 2 the other player's card has 75% odds here: a fight the lucky charm makes sure locally.
+		if (charm)
+			GameHost.Buy(ProductsManager.LuckyStr);
 		sCardData other = RunTimeData.CardData[1];
 		int d = Enumerable.Range(0, 8).First(i => other.directions[i].attack);
 		Slot mine = BattleScene.Place(1 + new[] { -1, -1, 0, 1, 1, 1, 0, -1 }[d], 1 + new[] { 0, 1, 1, 1, 0, -1, -1, -1 }[d], BattleTests.Card("11111111", 1, other.attack, other.elem_type, other.elem), true);

@@ -103,6 +103,16 @@ public class PurchaseTests
 	}
 
 	[Fact]
+	public void ASpinnerStillWaitingAfterThirtySecondsShowsTheFailureOnce()
+	{
+		GameHost.Launch();
+		Resources.Register("Prefab/Popup/PurchaseFailPopup", new GameObject("PurchaseFailPopup") { tag = "Popup" });
+		GameHost.Open("Items", () => new GameObject("Spinner").AddComponent<LoadingRotate>());
+		GameHost.Frames(31 * 30);
+		Assert.Single(GameObject.FindGameObjectsWithTag("Popup"));
+	}
+
+	[Fact]
 	public void BeforeTheProductListArrivesTheProductIsUnavailable()
 	{
 		GameHost.Launch();

@@ -104,6 +104,7 @@ public class ShopTests
 		spin.HomeSymbol = O("HomeSymbol", null, 0, 0, 0).AddComponent<tk2dSprite>();
 		spin.HomeButton = GameHost.Button<ShogiWheelBackButton>("Home", new Vector3(100, 1400, 0));
 		GameObject arrow = O("WheelArrow", null, 0, 0, 50);
+		arrow.transform.localScale = new Vector3(2, 2, 1);
 		arrow.AddComponent<WheelArrow>();
 		arrow.AddComponent<PlaceArrow>().Wheel = wheel.AddComponent<tk2dSprite>();
 		TokenLogic tokens = new GameObject("Tokens").AddComponent<TokenLogic>();
@@ -258,6 +259,8 @@ public class ShopTests
 		new GameObject("WheelButton").AddComponent<NMMShogiWheelButton>().SendMessage("OnClick");
 		GameHost.Frames(3);
 		Assert.Equal("ShogiWheel", Application.loadedLevelName);
+		// The arrow (50 high on screen) stands on the wheel's top edge (600 high, centred at 768).
+		Assert.Equal(new Vector3(1024, 1093, 0), Find("WheelArrow").transform.position);
 		Spin("500", Find("SpinButton"));
 		Assert.Equal(2u, RunTimeData.Token);
 		Assert.Equal(500u, RunTimeData.Money);

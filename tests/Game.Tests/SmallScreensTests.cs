@@ -71,6 +71,7 @@ public class SmallScreensTests
 		StringWriter console = new StringWriter();
 		TextWriter stdout = Console.Out;
 		int[] rounds = new int[6];
+		int[] lowest = Enumerable.Repeat(int.MaxValue, 6).ToArray();
 		bool[] shown = { true, false, true, true, true, true };
 		Console.SetOut(console);
 		try
@@ -94,12 +95,16 @@ public class SmallScreensTests
 					if (on && !shown[i])
 						rounds[i]++;
 					shown[i] = on;
+					if (on && i > 1 && int.TryParse(Field<UILabel>(slides[i], "PlayerLabel").text, out int shownValue))
+						lowest[i] = Math.Min(lowest[i], shownValue);
 				}
 			}
 		}
 		finally { Console.SetOut(stdout); }
 		Assert.DoesNotContain("Error:", console.ToString());
 		Assert.True(rounds[1] >= 2 && rounds.Skip(2).All(n => n >= 1));
+		// Tuto2-5's player number counts down to the value drawn: 6 to 4 or 5, 5 to 4, 7 to 5 or 6, 8 to 6 or 7.
+		Assert.True(lowest[2] >= 4 && lowest[3] >= 4 && lowest[4] >= 5 && lowest[5] >= 6);
 		// Tuto0: wind, water, fire, earth, 3 s each, then wind again.
 		Assert.Equal(0f, Field<GameObject>(slides[0], "Earth").GetComponent<UISprite>().color.a);
 		Assert.Equal(1f, Field<GameObject>(slides[0], "Wind").GetComponent<UISprite>().color.a);
@@ -209,8 +214,10 @@ public class SmallScreensTests
 		Assert.Equal("Missions: 4/" + RunTimeData.MissionIndex.Count, stats.transform.FindChild("missions").GetComponent<tk2dTextMesh>().ShownText);
 	}
 
-	[Fact]
-	public void TheEncyclopediaButtonAsksFirstThenYesOpensTheEncyclopediaAndNoCloses()
+	[Theory]
+	[InlineData("MyProfile")]
+	[InlineData("Community")]
+	public void TheEncyclopediaButtonAsksFirstThenYesOpensTheEncyclopediaAndNoCloses(string scene)
 	{
 		GameHost.Launch();
 		GameObject popup = new GameObject("YesNoPopup");
@@ -220,7 +227,11 @@ public class SmallScreensTests
 		popup.AddComponent<YesNoPopup>();
 		Resources.Register("Prefab/Popup/YesNoPopup", popup);
 		Shogipedia button = null;
-		GameHost.Open("MyProfile", () => button = GameHost.Button<Shogipedia>("Encyclopedia", new Vector3(500, 1000, 0)));
+		GameHost.Open(scene, () =>
+		{
+			new GameObject("Camera").AddComponent<Camera>();
+			button = GameHost.Button<Shogipedia>("Encyclopedia", new Vector3(500, 1000, 0));
+		});
 
 		foreach (string answer in new[] { "NO", "YES" })
 		{
