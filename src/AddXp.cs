@@ -218,9 +218,9 @@ public class AddXp : Entity {
 			GameObject go = GameObject.Find("Jauge_" + (i+1));
 			if(_cards[i].Level == _cards[i].Card.level_max){continue;}
 			go.transform.FindChild("max").renderer.enabled = false;
-			// Same threshold as UpdateXP; at level 1 it is zero, so this divides by zero and
-			// yields infinity or NaN for the gauge scale.
-			float pourcentXP = _cards[i].XP / LevelUpXp(_cards[i].Level);
+			// Same threshold as UpdateXP; at level 1 it is zero, where the gauge is empty.
+			float need = LevelUpXp(_cards[i].Level);
+			float pourcentXP = need > 0 ? _cards[i].XP / need : 0f;
 			_jauges[i].transform.localScale = new Vector3(pourcentXP, _jauges[i].transform.localScale.y, _jauges[i].transform.localScale.z);
 			_jauges[i].transform.position = go.transform.position;
 			float leftPosBg = go.transform.position.x - go.renderer.bounds.size.x/ 2;

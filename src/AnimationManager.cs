@@ -426,7 +426,7 @@ public class AnimationManager
 			if (_listAnimation[_indexAnimation - 1].slot.transform.localRotation.y <= 0)
 			{
 				SlotManager.Instance.GuettoGround.renderer.enabled = false;
-				_listAnimation[_indexAnimation - 1].slot.transform.localRotation = new Quaternion(0, 0, 0, 0);
+				_listAnimation[_indexAnimation - 1].slot.transform.localRotation = Quaternion.identity;
 				_rotationCard = false;
 				_atEndofRotation = false;
 				modifyScore();

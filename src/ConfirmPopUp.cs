@@ -246,6 +246,7 @@ public class ConfirmPopUp : Entity {
 			addCardToPlayerCollection();
 			createWindow();
 			majMarketDisplayer();
+			AchievementManager.getNewCard();
 		}
 		else if(transform.FindChild("NO").GetComponent<Button>().Clicked())
 		{

@@ -29,7 +29,7 @@ public class DynamicAchievementDisplay : MonoBehaviour
                 name.Commit();
                 description.text = category.achievementList[RunTimeData.IdUnlock].descr;
                 description.Commit();
-                transform.FindChild("FBPost").GetComponent<FacebookPostButton>().MsgToPost = "I have just unlocked \"" + name.text + "\", can you do the same?";
+                transform.FindChild("FBPost").GetComponent<FacebookPostButton>().MsgToPost = "I have just unlocked " + name.text + ", can you do the same?";
 
                 // rewardValue must parse as an int, or int.Parse throws before any reward is
                 // granted. Every reward type other than CARD and TOKEN pays coins.

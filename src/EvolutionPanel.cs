@@ -139,7 +139,7 @@ public class EvolutionPanel : Entity {
 	private void animWait()
 	{
 		// First frame of the wait: spawns the particle and, when special, swaps the result card.
-		if (_timeToLoad < 0.01)
+		if (_timeToLoad == 0)
 		{
 			GameObject go = GameObject.Find("CardFinal");
 			sPlayerCard evolutedCard = new sPlayerCard();

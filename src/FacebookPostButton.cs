@@ -43,8 +43,8 @@ public class FacebookPostButton : Button
 
   void SocialFacebook_PostMessageCompletedEvent( string error, object obj )
   {
-    // error can be null on post
-    if (error != null && error.Contains("40"))
+    // error is null when the post succeeds
+    if (error != null)
     {
       Bad(error);
     }

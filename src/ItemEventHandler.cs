@@ -68,9 +68,10 @@ public class ItemEventHandler : MonoBehaviour
 
     /// <summary>
     /// RunTimeData.ProductsManager outlives this object, so the handlers are removed here to stop
-    /// them touching destroyed GameObjects after the scene unloads.
+    /// them touching destroyed GameObjects after the scene unloads. Start adds them only once, so
+    /// they stay while the object is merely disabled.
     /// </summary>
-    public void OnDisable()
+    public void OnDestroy()
     {
         RunTimeData.ProductsManager.Item1Bought -= ProductsManager_Item1Bought;
         RunTimeData.ProductsManager.Item2Bought -= ProductsManager_Item2Bought;

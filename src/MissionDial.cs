@@ -128,7 +128,7 @@ public class MissionDial : Entity
 
 			// The head alternates sides each dialogue, starting at the left x of 400.
 			_charHead.transform.position = Entity.adaptPosition(_atLeft ? _xRight : _xLeft, 1200.0f, _charHead.transform.position.z);
-			_charHead.transform.FindChild("Head").GetComponent<tk2dSprite>().FlipX = true;
+			_charHead.transform.FindChild("Head").GetComponent<tk2dSprite>().FlipX = !_atLeft;
 			sprite.spriteId = sprite.GetSpriteIdByName(_dial[_nDial].spriteName);
 			name.text = _dial[_nDial].characterName;
 			name.Commit();

@@ -132,14 +132,14 @@ public class Slider : Entity
 	{
 		for (int i = 0; i < _nbOnglet; i++)
 		{
-			// Opening a tab locks the slider; returning false still lets this same click start
-			// scrolling.
+			// Opening a tab locks the slider and takes the click, so it does not start scrolling.
 			if (_onglet[i].transform.FindChild("Unzip").GetComponent<Button>().IsMouseOver() == true)
 			{
 				lockSlider(true);
 				_ongletManager.hideOnglet(true);
 				_ongletManager.hideBigOnglet(false);
 				_ongletManager.setBigOngletData(i);
+				return (true);
 			}
 		}
 		return (false);

@@ -19,7 +19,7 @@ public class SponsoredTurnButton : Button {
 	{
 		TimeSpan t = TimeSpan.FromSeconds( VideoTimer.TimeBeforeVideo );
 		
-		string answer = string.Format( "0:{1:D2}:{2:D2}", 
+		string answer = string.Format( "{0}:{1:D2}:{2:D2}", 
 		                              t.Hours, 
 		                              t.Minutes, 
 		                              t.Seconds);

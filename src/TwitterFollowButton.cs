@@ -14,6 +14,7 @@ public class TwitterFollowButton : Button
     if (!TwitterClicked)
     {
       ES2.Save (true, "TwitterClickedSave");
+      TwitterClicked = true;
       AchievementManager.tweet();
     }
     // The page opens on every tap; the achievement fires only before the first save.

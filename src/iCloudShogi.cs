@@ -130,9 +130,6 @@ public static class iCloudShogi
 				NoGetSauceData(true);
 				return;
 			}
-			RunTimeData.Money = (uint)ShogiiCloudManager.GetInt("money");
-			RunTimeData.CloudCardTick = ShogiiCloudManager.GetString("cloudCardTick");
-			
 			string sCollection = ShogiiCloudManager.GetString("cloudCollection");
 			
 			GhettoDebug.Log(sCollection, 10f);
@@ -175,6 +172,10 @@ public static class iCloudShogi
 					}
 				}
 			}
+			
+			// Coins and the tick are replaced only once the collection and deck have parsed.
+			RunTimeData.Money = (uint)ShogiiCloudManager.GetInt("money");
+			RunTimeData.CloudCardTick = ShogiiCloudManager.GetString("cloudCardTick");
 			
 			GameObject.Find("LastSave").SendMessage("UpdateSave", SendMessageOptions.DontRequireReceiver);
 		}

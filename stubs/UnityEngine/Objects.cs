@@ -183,13 +183,7 @@ namespace UnityEngine
         internal readonly List<Transform> children = new List<Transform>();
         public Vector3 localPosition;
         public Vector3 localScale = Vector3.one;
-        Quaternion rot = Quaternion.identity;
-        // Unity normalises a rotation when it is set: a zero quaternion becomes the identity.
-        public Quaternion localRotation
-        {
-            get { return rot; }
-            set { rot = value.x == 0 && value.y == 0 && value.z == 0 && value.w == 0 ? Quaternion.identity : value; }
-        }
+        public Quaternion localRotation = Quaternion.identity;
 
         public Vector3 position
         {
