@@ -25,6 +25,14 @@ public class AddXp : Entity {
 	public static float LevelUpXp(int level) {
 		return (level * (level / 2)) * (10f * XpSmoothMultiplier);
 	}
+
+	/// <summary>
+	/// An XP gauge's fill: xp over the level-up threshold, empty where the threshold is zero.
+	/// </summary>
+	public static float LevelUpFill(int xp, int level) {
+		float need = LevelUpXp(level);
+		return need > 0 ? xp / need : 0f;
+	}
 	
 	private tk2dTextMesh[] _levels = new tk2dTextMesh[5];
 	private tk2dTextMesh[] _attacks = new tk2dTextMesh[5];
@@ -219,8 +227,7 @@ public class AddXp : Entity {
 			if(_cards[i].Level == _cards[i].Card.level_max){continue;}
 			go.transform.FindChild("max").renderer.enabled = false;
 			// Same threshold as UpdateXP; at level 1 it is zero, where the gauge is empty.
-			float need = LevelUpXp(_cards[i].Level);
-			float pourcentXP = need > 0 ? _cards[i].XP / need : 0f;
+			float pourcentXP = LevelUpFill(_cards[i].XP, _cards[i].Level);
 			_jauges[i].transform.localScale = new Vector3(pourcentXP, _jauges[i].transform.localScale.y, _jauges[i].transform.localScale.z);
 			_jauges[i].transform.position = go.transform.position;
 			float leftPosBg = go.transform.position.x - go.renderer.bounds.size.x/ 2;

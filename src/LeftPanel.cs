@@ -80,8 +80,7 @@ public class LeftPanel : Entity
     {
         GameObject xpBar = GameObject.Find("XP");
         // Fill ratio is XP over the AddXp level-up threshold (zero at level 1, where the bar is empty).
-        float need = AddXp.LevelUpXp(RunTimeData.PlayerCard.Level);
-        float width = need > 0 ? RunTimeData.PlayerCard.XP / need : 0f;
+        float width = AddXp.LevelUpFill(RunTimeData.PlayerCard.XP, RunTimeData.PlayerCard.Level);
         xpBar.transform.localScale = new Vector3(width, 
                                    xpBar.transform.localScale.y, 
                                    xpBar.transform.localScale.z);
