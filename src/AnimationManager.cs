@@ -250,9 +250,9 @@ public class AnimationManager
 
 		// Walks every slot of the 4x4 board and refreshes all bonus blocks after a destruction,
 		// showing their values in green.
-		for (int j = 0; j < 4; ++j)
+		for (int j = 0; j < SlotManager.ROWS; ++j)
 		{
-			for (int i = 0; i < 4; ++i)
+			for (int i = 0; i < SlotManager.COLUMNS; ++i)
 			{
 				Slot tmp = SlotManager.Instance.getThisSlot(j, i);
 

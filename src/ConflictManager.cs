@@ -441,7 +441,7 @@ public class ConflictManager
 		{
             int x = (int)(slotToTest.Position.x + _tabCoord[turn].x);
 		    int y = (int)(slotToTest.Position.y + _tabCoord[turn].y);
-			if (x < 4 && x > -1 && y < 4 && y > -1)
+			if (x < SlotManager.ROWS && x > -1 && y < SlotManager.COLUMNS && y > -1)
             {
                 if (slotToTest.Card.directions[turn].attack || slotToTest.Card.directions[turn].attackPlus)
                 {
@@ -522,7 +522,7 @@ public class ConflictManager
             x = (int)(slotToTest.Position.x + _tabCoord[i].x);
             y = (int)(slotToTest.Position.y + _tabCoord[i].y);
 
-            if (x < 4 && x > -1 && y < 4 && y > -1)
+            if (x < SlotManager.ROWS && x > -1 && y < SlotManager.COLUMNS && y > -1)
             {
                 tmp = SlotManager.Instance.getThisSlot(x++, y++);
                 if (slotToTest.Card.directions[i].attack || slotToTest.Card.directions[i].attackPlus)
@@ -575,7 +575,7 @@ public class ConflictManager
             x = (int)(slotToTest.Position.x + _tabCoord[i].x);
             y = (int)(slotToTest.Position.y + _tabCoord[i].y);
 
-            if (x < 4 && x > -1 && y < 4 && y > -1)
+            if (x < SlotManager.ROWS && x > -1 && y < SlotManager.COLUMNS && y > -1)
             {
                 tmp = SlotManager.Instance.getThisSlot(x++, y++);
                 if (slotToTest.Card.directions[i].attack || slotToTest.Card.directions[i].attackPlus)

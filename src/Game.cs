@@ -732,9 +732,9 @@ public class Game : Entity {
                 return;
 
         // Places the next free card on the first playable cell in scan order, x then y.
-        for (int j = 0; j < 4; j++)
+        for (int j = 0; j < SlotManager.ROWS; j++)
         {
-            for (int i = 0; i < 4; i++)
+            for (int i = 0; i < SlotManager.COLUMNS; i++)
             {
                 Slot slot = _slots.getThisSlot(j, i);
 
@@ -765,9 +765,9 @@ public class Game : Entity {
     void EndingChooseConflict()
     {
         _chooseConflict = false;
-        for (int j = 0; j < 4; j++)
+        for (int j = 0; j < SlotManager.ROWS; j++)
         {
-            for (int i = 0; i < 4; i++)
+            for (int i = 0; i < SlotManager.COLUMNS; i++)
             {
                 Slot slot = SlotManager.Instance.getThisSlot(j, i);
                 if (slot._clicable)

@@ -135,8 +135,8 @@ public class InGameDragableCard : CardDragable
 	/// and percentages are redrawn only on change.
 	/// </summary>
 	private bool OveredSlotChanged() {
-		for (int i = 0; i < 4; ++i) {
-			for (int j = 0; j < 4; ++j) {
+		for (int i = 0; i < SlotManager.ROWS; ++i) {
+			for (int j = 0; j < SlotManager.COLUMNS; ++j) {
 				if (_slots[i, j].IsMouseOver()) {
 					if (_overedSlot != _slots[i, j]) {
 						_overedSlot = _slots[i, j];

@@ -187,9 +187,9 @@ public class Offensive : Attitude
         {
             if (_playedCards[idCard])
                 continue;
-            for (int j = 0; j < 4; j++)
+            for (int j = 0; j < SlotManager.ROWS; j++)
             {
-                for (int i = 0; i < 4; i++)
+                for (int i = 0; i < SlotManager.COLUMNS; i++)
                 {
                     Slot slot = SlotManager.Instance.getThisSlot(j, i);
 
@@ -338,9 +338,9 @@ public class Offensive : Attitude
         Slot retval = null;
         int countCovered = 0;
 
-        for (int j = 0; j < 4; j++)
+        for (int j = 0; j < SlotManager.ROWS; j++)
         {
-            for (int i = 0; i < 4; i++)
+            for (int i = 0; i < SlotManager.COLUMNS; i++)
             {
                 Slot slot = SlotManager.Instance.getThisSlot(j, i);
 

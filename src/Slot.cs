@@ -407,9 +407,9 @@ public class Slot : Button {
 
 		// After a choice every slot of the 4 by 4 board becomes unclickable, so only one card is
 		// picked per clash.
-		for(int i = 0; i < 4; i++)
+		for(int i = 0; i < SlotManager.ROWS; i++)
 		{
-			for(int j = 0; j < 4; j++)
+			for(int j = 0; j < SlotManager.COLUMNS; j++)
 			{
 				SlotManager.Instance.getThisSlot(i,j)._clicable = false;
 			}

@@ -184,11 +184,11 @@ public class SlotManager
         int[,] board = phases[RunTimeData.NumPhase].board;
         _iResources = phases[RunTimeData.NumPhase].idResource;
 
-        for (int i = 0; i < 4; i++)
+        for (int i = 0; i < ROWS; i++)
         {
-            for (int j = 0; j < 4; j++)
+            for (int j = 0; j < COLUMNS; j++)
             {
-                modifySlotState((Slot.eStatus)board[i, j], i * 4 + j);
+                modifySlotState((Slot.eStatus)board[i, j], i * COLUMNS + j);
             }
         }
         
@@ -204,20 +204,20 @@ public class SlotManager
         int[,] board = RunTimeData.TutoList[RunTimeData.NumPhase].board;
         _iResources = 0;
         getSlots();
-        for (int i = 0; i < 4; i++)
+        for (int i = 0; i < ROWS; i++)
         {
-            for (int j = 0; j < 4; j++)
+            for (int j = 0; j < COLUMNS; j++)
             {
                 _slots[i, j].transform.FindChild("CardBG").FindChild("MonsterImg").GetComponent<DirectionDisplay>().unSetAll();
                 _slots[i, j].initObjectTransform();
 
                 _slots[i, j].setChildVisible(false);
                 if (board[i, j] == 1)
-                    modifySlotState(Slot.eStatus.BLOCK, i * 4 + j);
+                    modifySlotState(Slot.eStatus.BLOCK, i * COLUMNS + j);
                 else if (board[i, j] == 2)
-                    modifySlotState(Slot.eStatus.BLOCK, i * 4 + j);
+                    modifySlotState(Slot.eStatus.BLOCK, i * COLUMNS + j);
                 else
-                    modifySlotState(Slot.eStatus.FREE, i* 4 + j);
+                    modifySlotState(Slot.eStatus.FREE, i* COLUMNS + j);
                         
             }
         }
@@ -252,9 +252,9 @@ public class SlotManager
 
     public void disableConflictImg()
     {
-        for (int i = 0; i < 4; ++i)
+        for (int i = 0; i < ROWS; ++i)
         {
-            for (int j = 0; j < 4; ++j)
+            for (int j = 0; j < COLUMNS; ++j)
             {
                 _slots[i, j].transform.FindChild("Conflict").renderer.enabled = false;
                 _slots[i, j].GetComponent<Button>()._clicable = false;
@@ -272,9 +272,9 @@ public class SlotManager
     /// </summary>
     void applyBonusTo(bool player)
     {
-        for (int i = 0; i < 4; ++i)
+        for (int i = 0; i < ROWS; ++i)
         {
-            for (int j = 0; j < 4; ++j)
+            for (int j = 0; j < COLUMNS; ++j)
             {
                 if (_slots[i, j].State == Slot.eStatus.CARD && _slots[i, j].PlayerOwn == player)
                 {
@@ -289,10 +289,10 @@ public class SlotManager
        // Scene objects are named with 1-based row and column: [0,0] is "Slot11" and [3,2] is
        // "Slot43". Position keeps the 0-based pair. A missing object makes Find return null, and
        // the GetComponent call on it throws.
-       _slots = new Slot[4, 4];
-        for (int i = 0; i < 4; ++i)
+       _slots = new Slot[ROWS, COLUMNS];
+        for (int i = 0; i < ROWS; ++i)
         {
-            for (int j = 0; j < 4; ++j)
+            for (int j = 0; j < COLUMNS; ++j)
             {
                 int r1 = i + 1;
                 int r2 = j + 1;
@@ -333,8 +333,8 @@ public class SlotManager
     void modifySlotState(Slot.eStatus newState, int index)
     {       
         // For example, index 6 gives row 1, column 2.
-        int r1 = index / 4;
-        int r2 = index % 4;
+        int r1 = index / COLUMNS;
+        int r2 = index % COLUMNS;
 
         _slots[r1, r2].State =  newState;
         
@@ -346,9 +346,9 @@ public class SlotManager
         string H = string.Empty;
         string V = string.Empty;
 
-        for (int i = 0; i < 4; ++i)
+        for (int i = 0; i < ROWS; ++i)
         {
-            for (int j = 0; j < 4; ++j)
+            for (int j = 0; j < COLUMNS; ++j)
             {               
                 _slots[i, j].displayBlock(_iResources);          
             }

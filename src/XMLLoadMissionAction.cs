@@ -73,10 +73,10 @@ public class XMLLoadMissionAction : IXMLDataRead
 		// and only the listed cells are set.
 		if (boardNode.Attributes["predef"].InnerText == "1")
 		{
-			missionDetail.board = new int[4, 4];
-			for (int i1 = 0 ; i1 < 4 ; i1++)
+			missionDetail.board = new int[SlotManager.ROWS, SlotManager.COLUMNS];
+			for (int i1 = 0 ; i1 < SlotManager.ROWS ; i1++)
 			{
-				for (int i2 = 0 ; i2 < 4 ; i2++)
+				for (int i2 = 0 ; i2 < SlotManager.COLUMNS ; i2++)
 				{
 					missionDetail.board[i1, i2] = 0;
 				}

@@ -118,9 +118,9 @@ public class XMLLoadTuto : IXMLDataRead
     
     private void initBoard (sTuto tutoPhase)
     {
-        tutoPhase.board = new int[4, 4];
-        for (int i = 0; i < 4; i++)
-            for (int j = 0; j < 4; j++)
+        tutoPhase.board = new int[SlotManager.ROWS, SlotManager.COLUMNS];
+        for (int i = 0; i < SlotManager.ROWS; i++)
+            for (int j = 0; j < SlotManager.COLUMNS; j++)
                 tutoPhase.board[i, j] = 0;
     }
 
