@@ -286,19 +286,19 @@ public class BoosterCreation : MonoBehaviour {
 		switch(rareness)
 		{
 		// Rareness codes 0 to 4 map to label text; other codes keep the previous text.
-		case 0:
+		case (int)sCardData.CardRarity.Common:
 			obj.FindChild("RareText").GetComponent<tk2dTextMesh>().text = "common";
 			break;
-		case 1:
+		case (int)sCardData.CardRarity.UnCommon:
 			obj.FindChild("RareText").GetComponent<tk2dTextMesh>().text = "uncommon";
 			break;
-		case 2:
+		case (int)sCardData.CardRarity.Rare:
 			obj.FindChild("RareText").GetComponent<tk2dTextMesh>().text = "rare";
 			break;
-		case 3:
+		case (int)sCardData.CardRarity.Legendary:
 			obj.FindChild("RareText").GetComponent<tk2dTextMesh>().text = "legendary";
 			break;
-		case 4:
+		case (int)sCardData.CardRarity.Azadar:
 			obj.FindChild("RareText").GetComponent<tk2dTextMesh>().text = "azadar";
 			break;
 		default:

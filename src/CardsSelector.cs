@@ -31,7 +31,7 @@ public class CardsSelector : Entity
     {
         // RIGHT moves forward and LEFT back; stepping past either end wraps, e.g. page 0 becomes
         // the last page.
-        if ((_currentPage += (int) direction == 0 ? 1 : -1) == 0)
+        if ((_currentPage += direction == PageMove.eType.RIGHT ? 1 : -1) == 0)
         {
             _currentPage = _nbPages;
         }

@@ -117,13 +117,13 @@ public class DateManager
 
   public static long convertTickToHour(long val)
   {
-    return (val / 36000000000);
+    return (val / TimeSpan.TicksPerHour);
   }
 
   public static long convertTickToSecond(long val)
   {
     // 10,000,000 ticks of 100 ns make one second.
-    return (val / 10000000);
+    return (val / TimeSpan.TicksPerSecond);
   }
 
   private static long convertTickToMinute(long val)

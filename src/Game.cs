@@ -511,7 +511,7 @@ public class Game : Entity {
     void doTurn(int nPlayer)
     {
         // The remote player's moves arrive only through Network_DistantPlayerPlayed.
-        if (nPlayer == 1 && RunTimeData.NetworkGame)
+        if (nPlayer == (int) ePlayer.ENNEMY && RunTimeData.NetworkGame)
             return;
 
         if (SkipParty)
@@ -527,7 +527,7 @@ public class Game : Entity {
             if (_players[nPlayer].Play()) // attacker
             {
                 InGameDragableCard.Lock = true;
-                if (nPlayer == 0 && !RunTimeData.InTuto)
+                if (nPlayer == (int) ePlayer.LOCAL && !RunTimeData.InTuto)
                     GameObject.Find("Cards").GetComponent<Scroller>().Lock(true);
 
                 // The opponent's tutorial turn skips conflict resolution entirely.

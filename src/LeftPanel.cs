@@ -182,19 +182,19 @@ public class LeftPanel : Entity
         string type = string.Empty;
         switch (RunTimeData.PlayerCard.Card.rareness)
         {
-            case 0:
+            case (int)sCardData.CardRarity.Common:
                 type = "common";
                 break;
-            case 1:
+            case (int)sCardData.CardRarity.UnCommon:
                 type = "uncommon";
                 break;
-            case 2:
+            case (int)sCardData.CardRarity.Rare:
                 type = "rare";
                 break;
-            case 3:
+            case (int)sCardData.CardRarity.Legendary:
                 type = "legendary";
                 break;
-            case 4:
+            case (int)sCardData.CardRarity.Azadar:
                 type = "azadar";
                 break;
         }

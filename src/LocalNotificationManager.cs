@@ -37,7 +37,7 @@ public class LocalNotificationManager : MonoBehaviour
   long convertTickToHour(long val)
   {
     // 36,000,000,000 ticks of 100 ns make one hour.
-    return (val / 36000000000);
+    return (val / System.TimeSpan.TicksPerHour);
   }
 
   void OnApplicationPause (bool paused) {
