@@ -283,7 +283,7 @@ public class AddXp : Entity {
 		UpdateJauges();
         // Rounds the opponent deck total up: a total of 11 gives 2, then the check below makes it
         // 3.
-        _averageDeckLevel = (int)(tmpDeckValue / 5);
+        _averageDeckLevel = tmpDeckValue / 5;
         if (_averageDeckLevel * 5 != tmpDeckValue) {
             _averageDeckLevel++;
         }
@@ -333,7 +333,7 @@ public class AddXp : Entity {
 			_statInCard[i].FindChild("ElemValue").GetComponent<tk2dTextMesh>().Commit();			
 			_elements[i].Commit();
 			GameObject go = GameObject.Find("Element_type_" + (i+1));
-			tk2dSprite s = (tk2dSprite)go.GetComponent<tk2dSprite>();
+			tk2dSprite s = go.GetComponent<tk2dSprite>();
 			s.spriteId = s.GetSpriteIdByName(GetElementType(_cards[i].Card.elem_type));
 			_defenses[i] = GameObject.Find("Defense_" + (i+1)).GetComponent<tk2dTextMesh>();
 			_defenses[i].text = (_cards[i].Card.defense > 9 ? string.Empty : "0") + _cards[i].Card.defense.ToString();

@@ -142,7 +142,7 @@ public class BoosterButton : Button {
 
 		_deltaY -= (int)(tmp.y + 0.1f);
 		_oldMousePosition = Input.mousePosition;
-		_boosterPanel.position += new Vector3 (0, (int)d);
+		_boosterPanel.position += new Vector3 (0, d);
 		// The panel is clamped between -_max and 2*_max; with _max 250 that is -250 to 500.
 		if (_boosterPanel.position.y > _max * 2)
 			_boosterPanel.position = new Vector3 (_boosterPanel.position.x, _max * 2, _boosterPanel.position.z);

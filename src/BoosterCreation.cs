@@ -121,7 +121,7 @@ public class BoosterCreation : MonoBehaviour {
 
 		pc.Card = cardData;
 		// A new card starts at the card's minimum level with zero XP.
-		pc.Level = (int)cardData.level_min;
+		pc.Level = cardData.level_min;
 		pc.Nb = 1;
 		pc.XP = 0;
 

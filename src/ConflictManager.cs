@@ -326,7 +326,7 @@ public class ConflictManager
 		int ret = 0;
 		if (slot.BonusAtt == true)
 		{
-			ret = (int)(attack / 2);
+			ret = attack / 2;
 			if ((ret * 2) != attack)
 				ret += 1;
 		}
@@ -334,7 +334,7 @@ public class ConflictManager
 		if (slot.BonusBlock == true)
 		{
 			int tmp = attack + ret;
-			int tmp1 = (int) tmp / 4;
+			int tmp1 = tmp / 4;
 			
 			if (tmp1 * 4 != tmp)
 				tmp1 += 1;
@@ -381,7 +381,7 @@ public class ConflictManager
 		int ret = 0;
 		if (slot.BonusDef == true)
 		{
-			ret = (int)(def / 2);
+			ret = def / 2;
 			if ((ret * 2) != def)
 				ret += 1;
 		}
@@ -389,7 +389,7 @@ public class ConflictManager
 		if (slot.BonusBlock == true)
 		{
 			int tmp = def + ret;
-			int tmp1 = (int) tmp / 4;
+			int tmp1 = tmp / 4;
 			
 			if (tmp1 * 4 != tmp)
 				tmp1 += 1;
@@ -466,7 +466,7 @@ public class ConflictManager
 							//bonus défense
 							if (slot.BonusDef == true)
 							{
-								int bonusDef = (int) slot.Card.defense / 2;
+								int bonusDef = slot.Card.defense / 2;
 								if ((bonusDef * 2) != slot.Card.defense)
 									bonusDef += 1;
 								

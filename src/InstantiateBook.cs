@@ -19,10 +19,10 @@ public class InstantiateBook : MonoBehaviour
 			if (book.name.Equals("Ghost"))
 				continue;
 
-			Book b = book.GetComponent<Book>() as Book;
+			Book b = book.GetComponent<Book>();
 
 			b.MissionPanel = panelMissions;
-			b.Chapters = gameObject as GameObject;
+			b.Chapters = gameObject;
 
 			b.GridTransform = grid;
 			b.HomeButton = homeButton;
