@@ -213,8 +213,7 @@ public class AddXp : Entity {
 		_coinToAdd -= coin;
 		_coinAdded += coin;
 		// Cast to uint because Money is unsigned; callers only pass non-negative amounts here.
-		uint _nextCoin = (uint) coin;
-		RunTimeData.Money += _nextCoin;
+		RunTimeData.Money += (uint) coin;
 		_coinNb.text = RunTimeData.Money.ToString();
 		_coinNb.Commit();
 		_coinNb2.text = "+" + _coinAdded.ToString();

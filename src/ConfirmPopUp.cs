@@ -286,9 +286,7 @@ public class ConfirmPopUp : Entity {
 	
 	private string localizedCreateWindowText()
 	{
-		SystemLanguage lng = Application.systemLanguage;
-		
-		switch(lng)
+		switch(Application.systemLanguage)
 		{
 		case SystemLanguage.French:
 			return "Un shogimon a ete ajoute\na ta collection:\n";

@@ -14,11 +14,10 @@ public class FreeTurnButton : Button {
 	{
 		TimeSpan t = TimeSpan.FromSeconds( seconds );
 		
-		string answer = string.Format( "{0:D2}:{1:D2}:{2:D2}", 
+		return string.Format( "{0:D2}:{1:D2}:{2:D2}", 
 					                  t.Hours, 
 					                  t.Minutes, 
 					                  t.Seconds);
-		return answer;
 	}
 
 	protected override void Start()
@@ -80,9 +79,7 @@ public class FreeTurnButton : Button {
 
 	private string localizedFreeTurn()
 	{
-		SystemLanguage lang = Application.systemLanguage;
-		
-		switch (lang) {
+		switch (Application.systemLanguage) {
 		case SystemLanguage.French :
 			return "Tour gratuit !";
 		default:
@@ -92,9 +89,7 @@ public class FreeTurnButton : Button {
 
 	private string localizedFreeTurnIn()
 	{
-		SystemLanguage lang = Application.systemLanguage;
-		
-		switch (lang) {
+		switch (Application.systemLanguage) {
 		case SystemLanguage.French :
 			return "Tour gratuit dans:\n";
 		default:

@@ -4,9 +4,7 @@ public class GetCardPart : MonoBehaviour {
 
 		// Use this for initialization
 	void Start () {
-		SDNet sdNet = SDNet.Instance;
-		
-		sdNet.NormalRequest(GamePHP.Instance.MainUrl + "extlistf/?PHPSESSID="+RunTimeData.SessionID,OnServerResponse,new System.Collections.Generic.Dictionary<string, string>{
+		SDNet.Instance.NormalRequest(GamePHP.Instance.MainUrl + "extlistf/?PHPSESSID="+RunTimeData.SessionID,OnServerResponse,new System.Collections.Generic.Dictionary<string, string>{
 			{"u",string.Empty}});
 	}
 	

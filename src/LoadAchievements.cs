@@ -26,8 +26,7 @@ public class LoadAchievements : MonoBehaviour {
         foreach (sAchievement a in achievements) {
             if (!a.hidden || (a.hidden && a.resolved == -2)) {
                 GameObject go = NGUITools.AddChild(Table, AchievementPrefab);
-                UITable tableCompo = Table.GetComponent<UITable>();
-                tableCompo.children.Add(go.transform);
+                Table.GetComponent<UITable>().children.Add(go.transform);
                 AchievementItem itemCompo = go.GetComponent<AchievementItem>();
                 go.name = go.name.Replace("(Clone)", " : " + a.name);
                 go.transform.localScale = Vector3.one;

@@ -7,11 +7,10 @@ public class LocalizeNGUI : MonoBehaviour {
 
 	void Awake () {
 	UILabel textDisplay = transform.GetComponent<UILabel>();
-	SystemLanguage application = Application.systemLanguage;
 
 		// Only French overrides the label; every other system language keeps the text set in the
 		// editor.
-		switch (application) {
+		switch (Application.systemLanguage) {
 		case SystemLanguage.French:
 			textDisplay.text = french;
 			break;

@@ -8,10 +8,9 @@ public class LocalizeText : MonoBehaviour
     private void Awake()
     {
         tk2dTextMesh textDisplay = transform.GetComponent<tk2dTextMesh>();
-        SystemLanguage application = Application.systemLanguage;
 
         // Only French swaps the text; other languages keep the authored text.
-        switch (application)
+        switch (Application.systemLanguage)
         {
             case SystemLanguage.French:
                 textDisplay.text = french;

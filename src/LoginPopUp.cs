@@ -402,40 +402,35 @@ public class LoginPopUp : MonoBehaviour
 
     private string getRecoverPasswordText()
     {
-        SystemLanguage lang = Application.systemLanguage;
-        if (lang == SystemLanguage.French)
+        if (Application.systemLanguage == SystemLanguage.French)
             return "Recuperation de mot de passe";
         return "Recover password";
     }
 
     private string getSignInText()
     {
-        SystemLanguage lang = Application.systemLanguage;
-        if (lang == SystemLanguage.French)
+        if (Application.systemLanguage == SystemLanguage.French)
             return "Connexion";
         return "Sign in";
     }
 
     private string getSignUpText()
     {
-        SystemLanguage lang = Application.systemLanguage;
-        if (lang == SystemLanguage.French)
+        if (Application.systemLanguage == SystemLanguage.French)
             return "Inscription";
         return "Sign up";
     }
 
     private string getLabelPass()
     {
-        SystemLanguage lang = Application.systemLanguage;
-        if (lang == SystemLanguage.French)
+        if (Application.systemLanguage == SystemLanguage.French)
             return "Envoyer";
         return "Recover";
     }
 
     private string getLabelSignIn()
     {
-        SystemLanguage lang = Application.systemLanguage;
-        if (lang == SystemLanguage.French)
+        if (Application.systemLanguage == SystemLanguage.French)
             return "S'inscrire";
         return "Register";
     }

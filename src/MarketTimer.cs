@@ -17,9 +17,7 @@ public class MarketTimer : MonoBehaviour
 
         // Only minutes and seconds are shown; 3725 seconds displays as "02:05", with the hour
         // dropped.
-        string timeString = string.Format("{0:D2}:{1:D2}", time.Minutes, time.Seconds);
-
-		TimerLabel.text = timeString;
+		TimerLabel.text = string.Format("{0:D2}:{1:D2}", time.Minutes, time.Seconds);
 		TimerLabel.Commit();
 	}
 }

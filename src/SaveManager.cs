@@ -155,8 +155,7 @@ public class SaveManager : ILoader
 
 	public static void SaveFriendCard()
 	{
-		bool tmpval = true;
-		ES2.Save(tmpval, "FriendCard");
+		ES2.Save(true, "FriendCard");
 	}
 
 	public static void SavePlusOuMoins()
@@ -387,8 +386,7 @@ public class SaveManager : ILoader
 
 	private void LoadToken()
 	{
-		uint tok = ES2.Load<uint>("SaveToken");
-		RunTimeData.Token = tok;
+		RunTimeData.Token = ES2.Load<uint>("SaveToken");
 	}
 	
 	public static void SaveToken()

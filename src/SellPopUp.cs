@@ -72,9 +72,7 @@ public class SellPopUp : Entity {
 	/* UTILS */
 
 	private string getLocalizedText() {
-		SystemLanguage lang = Application.systemLanguage;
-
-		switch (lang) {
+		switch (Application.systemLanguage) {
 		case SystemLanguage.French :
 			return "Voulez vous vendre\n";
 		default:
@@ -84,9 +82,8 @@ public class SellPopUp : Entity {
 
 	private string getLocalizedIntersect() {
 
-		SystemLanguage lang = Application.systemLanguage;
 
-		switch (lang) {
+		switch (Application.systemLanguage) {
 		case SystemLanguage.French :
 			return " pour";
 		default:

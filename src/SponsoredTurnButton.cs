@@ -19,11 +19,10 @@ public class SponsoredTurnButton : Button {
 	{
 		TimeSpan t = TimeSpan.FromSeconds( VideoTimer.TimeBeforeVideo );
 		
-		string answer = string.Format( "{0}:{1:D2}:{2:D2}", 
+		return string.Format( "{0}:{1:D2}:{2:D2}", 
 		                              t.Hours, 
 		                              t.Minutes, 
 		                              t.Seconds);
-		return answer;
 	}
 
 	// Hypothese : fail donc refetch et on en parle plus
@@ -67,9 +66,8 @@ public class SponsoredTurnButton : Button {
 
 	private string getLocalizedText() {
 		
-		SystemLanguage lang = Application.systemLanguage;
 		
-		switch (lang) {
+		switch (Application.systemLanguage) {
 		case SystemLanguage.French :
 			return "Prochain token dans:\n";
 		default:
@@ -79,9 +77,7 @@ public class SponsoredTurnButton : Button {
 
 	private string localizedRedeem()
 	{
-		SystemLanguage lang = Application.systemLanguage;
-		
-		switch (lang) {
+		switch (Application.systemLanguage) {
 		case SystemLanguage.French :
 			return "Gagner un token !";
 		default:

@@ -54,9 +54,7 @@ public class Tuto2 : MonoBehaviour
     {
         foreach (var item in Tweeners)
         {
-            UITweener[] tweens = item.GetComponentsInChildren<UITweener>();
-
-            foreach (var tween in tweens)
+            foreach (var tween in item.GetComponentsInChildren<UITweener>())
             {
                 _tweeners.Add(tween);
             }

@@ -51,8 +51,7 @@ public class Tuto3 : MonoBehaviour {
         // the ones it adds itself.
         foreach (Transform t in Tweeners)
         {
-            UITweener[] tweens = t.GetComponentsInChildren<UITweener>();
-            foreach (UITweener tween in tweens)
+            foreach (UITweener tween in t.GetComponentsInChildren<UITweener>())
             {
                 _tweeners.Add(tween);
             }

@@ -48,8 +48,7 @@ public class Tuto4 : MonoBehaviour {
 	void Start () {
         foreach (Transform t in Tweeners)
         {
-            UITweener[] tweens = t.GetComponentsInChildren<UITweener>();
-            foreach (UITweener tween in tweens)
+            foreach (UITweener tween in t.GetComponentsInChildren<UITweener>())
             {
                 _tweeners.Add(tween);
             }

@@ -51,8 +51,7 @@ public class Tuto5 : MonoBehaviour
         // with the ones it creates later.
         foreach (Transform child in Tweeners)
         {
-            var tweeners = child.GetComponentsInChildren<UITweener>();
-            foreach (UITweener t in tweeners)
+            foreach (UITweener t in child.GetComponentsInChildren<UITweener>())
             {
                 _tweeners.Add(t);
             }

@@ -105,14 +105,12 @@ public class WheelSpin : MonoBehaviour {
 
 	private void GetCommonCard()
 	{
-		int card_id = CardManager.Instance.getRandomCard((int)sCardData.CardRarity.Common, false, (int)sCardData.CardRarity.Common, true);
-		GetCard(card_id);
+		GetCard(CardManager.Instance.getRandomCard((int)sCardData.CardRarity.Common, false, (int)sCardData.CardRarity.Common, true));
 	}
 
 	private void GetUncommonCard()
 	{
-		int card_id =  CardManager.Instance.getRandomCard((int)sCardData.CardRarity.UnCommon, false, (int)sCardData.CardRarity.UnCommon, true);
-		GetCard(card_id);
+		GetCard(CardManager.Instance.getRandomCard((int)sCardData.CardRarity.UnCommon, false, (int)sCardData.CardRarity.UnCommon, true));
 	}
 
 	private void GetCard(int id)

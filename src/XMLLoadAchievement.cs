@@ -11,8 +11,7 @@ public class XMLLoadAchievement : IXMLDataRead
 		// A null resolver stops the parser from fetching external entities or DTDs.
 		xmlDoc.XmlResolver = null;
 		// French devices get the French file; every other language gets the default one.
-		string url = getLocalizatedXMLFile();
-		TextAsset txtAsset = (TextAsset)Resources.Load(url);
+		TextAsset txtAsset = (TextAsset)Resources.Load(getLocalizatedXMLFile());
 
 		xmlDoc.LoadXml(txtAsset.text);
 		foreach (XmlNode categoryNode in xmlDoc.DocumentElement.ChildNodes)

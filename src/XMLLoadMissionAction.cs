@@ -11,9 +11,8 @@ public class XMLLoadMissionAction : IXMLDataRead
 	{
 		XmlDocument xmlDoc = new XmlDocument();
 		xmlDoc.XmlResolver = null;
-		String url = getLocalizatedXMLFile();
 
-		TextAsset txtAsset = (TextAsset)Resources.Load(url);
+		TextAsset txtAsset = (TextAsset)Resources.Load(getLocalizatedXMLFile());
 		xmlDoc.LoadXml(txtAsset.text);
 		
 		foreach (XmlNode xmlMission in xmlDoc.DocumentElement.ChildNodes)
@@ -125,8 +124,7 @@ public class XMLLoadMissionAction : IXMLDataRead
 		dialMission.spriteName = persoNode.Attributes["spritename"].InnerText;
 		foreach (XmlNode line in persoNode)
 		{
-			string toAdd = line.InnerText;
-			dialMission.line.Add(toAdd);
+			dialMission.line.Add(line.InnerText);
 		}
 		dialContent.Add(dialMission);
 	}

@@ -11,9 +11,8 @@ public class XMLLoadMissionIndex : IXMLDataRead
 	{
 		XmlDocument xmlDoc = new XmlDocument();
 		xmlDoc.XmlResolver = null;
-		String url = getLocalizatedXMLFile();
 		
-		TextAsset txtAsset = (TextAsset)Resources.Load(url);
+		TextAsset txtAsset = (TextAsset)Resources.Load(getLocalizatedXMLFile());
 		xmlDoc.LoadXml(txtAsset.text);
 		
 		foreach (XmlNode mission in xmlDoc.DocumentElement.ChildNodes)

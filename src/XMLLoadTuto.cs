@@ -94,8 +94,7 @@ public class XMLLoadTuto : IXMLDataRead
 
         foreach (XmlNode dial in item)
         {
-            string sentence = dial.InnerText;
-            dialSet.Add (sentence);
+            dialSet.Add (dial.InnerText);
         }
 
         tutoPhase.dial.Add (dialSet);
@@ -127,9 +126,8 @@ public class XMLLoadTuto : IXMLDataRead
 	private string getLocalizatedXMLFile()
 	{
         // French gets its own file, and every other language falls back to the default one.
-        SystemLanguage lang = Application.systemLanguage;
 
-        switch (lang)
+        switch (Application.systemLanguage)
         {
             case SystemLanguage.French:
                 return "XML/TutorialFR";

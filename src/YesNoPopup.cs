@@ -77,9 +77,7 @@ public class YesNoPopup : Entity {
 	/* UTILS */
 
 	private string getShogipediaLocalizedText() {
-		SystemLanguage lang = Application.systemLanguage;
-		
-		switch (lang) {
+		switch (Application.systemLanguage) {
 		case SystemLanguage.French :
 			return "Visiter la shogipedia ?";
 		default:
@@ -88,9 +86,7 @@ public class YesNoPopup : Entity {
 	}
 
 	private string getIGLocalizedText() {
-		SystemLanguage lang = Application.systemLanguage;
-		
-		switch (lang) {
+		switch (Application.systemLanguage) {
 		case SystemLanguage.French :
 			return "Quitter la partie ?";
 		default:

@@ -33,17 +33,14 @@ public class addFriendName : MonoBehaviour {
 				return;
 			}
 			
-			SDNet sdNet = SDNet.Instance;
 			
-			sdNet.NormalRequest(GamePHP.Instance.MainUrl + "promocode/?PHPSESSID="+RunTimeData.SessionID,OnPromoCodeNum,new System.Collections.Generic.Dictionary<string, string>{
+			SDNet.Instance.NormalRequest(GamePHP.Instance.MainUrl + "promocode/?PHPSESSID="+RunTimeData.SessionID,OnPromoCodeNum,new System.Collections.Generic.Dictionary<string, string>{
 				{"code",_code}});
 			_isWaiting = true;
 		}
 		else
 		{
-			SDNet sdNet = SDNet.Instance;
-			
-			sdNet.NormalRequest(GamePHP.Instance.MainUrl + "addf/?PHPSESSID="+RunTimeData.SessionID,OnServerResponse,new System.Collections.Generic.Dictionary<string, string>{
+			SDNet.Instance.NormalRequest(GamePHP.Instance.MainUrl + "addf/?PHPSESSID="+RunTimeData.SessionID,OnServerResponse,new System.Collections.Generic.Dictionary<string, string>{
 				{"u",content}});
 		}
 		
@@ -68,9 +65,8 @@ public class addFriendName : MonoBehaviour {
 	void OnServerResponse(SDNet.ReturnCode code,string res) {
 		if (code == SDNet.ReturnCode.OK) {
 			inputText.GetComponent<UILabel>().text = "Done !";
-			SDNet sdNet = SDNet.Instance;
 			
-			sdNet.NormalRequest(GamePHP.Instance.MainUrl + "numf/?PHPSESSID="+RunTimeData.SessionID,OnServerFriendNum,new System.Collections.Generic.Dictionary<string, string>{
+			SDNet.Instance.NormalRequest(GamePHP.Instance.MainUrl + "numf/?PHPSESSID="+RunTimeData.SessionID,OnServerFriendNum,new System.Collections.Generic.Dictionary<string, string>{
 				{"u",string.Empty}});
 		}
 		else {

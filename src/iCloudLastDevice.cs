@@ -13,8 +13,7 @@ public class iCloudLastDevice : MonoBehaviour
 		// The device name is shown only when a save timestamp key exists. Otherwise underscores
 		// appear. UpdateSave reruns this to refresh the label.
 		if(ShogiiCloudManager.Exists("cloudCardTick")) {
-			string strParse = ShogiiCloudManager.GetString("lastDeviceName");
-			_text.text = text + strParse;
+			_text.text = text + ShogiiCloudManager.GetString("lastDeviceName");
 			_text.Commit();
 		} else {
 			text += "_____";

@@ -153,8 +153,7 @@ public static class iCloudShogi
 				newPlayerCards.Add(card);
 			}
 			
-			string sDeck = ShogiiCloudManager.GetString("deck");
-			string[] decks = sDeck.Split(","[0]);
+			string[] decks = ShogiiCloudManager.GetString("deck").Split(","[0]);
 			
 			List<sCardData> deck = new List<sCardData>();
 			
@@ -218,8 +217,7 @@ public static class iCloudShogi
 	{
 		if(ShogiiCloudManager.Exists("PCD"))
 		{
-			string[] promo = ShogiiCloudManager.GetString("PCD").Split(";"[0]);
-			foreach(string s in promo)
+			foreach(string s in ShogiiCloudManager.GetString("PCD").Split(";"[0]))
 			{
 				if(s==null || s.Length==0)
 					continue;
