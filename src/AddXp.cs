@@ -293,7 +293,7 @@ public class AddXp : Entity {
 		GameObject.Find("TextBar").GetComponent<tk2dTextMesh>().Commit();
 	}
 	
-	private string GetElementType(int elemType) {
+	private string GetElementSpriteName(int elemType) {
         string s = string.Empty;
      // Element 0 has no icon and returns the empty name.
      switch (elemType)
@@ -333,7 +333,7 @@ public class AddXp : Entity {
 			_elements[i].Commit();
 			GameObject go = GameObject.Find("Element_type_" + (i+1));
 			tk2dSprite s = go.GetComponent<tk2dSprite>();
-			s.spriteId = s.GetSpriteIdByName(GetElementType(_cards[i].Card.elem_type));
+			s.spriteId = s.GetSpriteIdByName(GetElementSpriteName(_cards[i].Card.elem_type));
 			_defenses[i] = GameObject.Find("Defense_" + (i+1)).GetComponent<tk2dTextMesh>();
 			_defenses[i].text = (_cards[i].Card.defense > 9 ? string.Empty : "0") + _cards[i].Card.defense.ToString();
             _statInCard[i].FindChild("DefValue").GetComponent<tk2dTextMesh>().text = _cards[i].Card.defense.ToString();

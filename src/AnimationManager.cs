@@ -583,11 +583,11 @@ public class AnimationManager
 		_currentAtt = _randAttack;
 		_currentDef = _randDefense;
 
-		bool attack = false;
-		bool defense = false;
+		bool attackerBoosted = false;
+		bool defenderBoosted = false;
 		// Checks all eight directions for an attackPlus arrow that points at the opposing slot.
-		// The attacker's arrow marks defense and raises the attacker's starting number; the
-		// defender's arrow marks attack and raises the defender's.
+		// The attacker's arrow raises the attacker's starting number; the defender's arrow raises
+		// the defender's.
 		for (int i = 0; i < 8; ++i)
 		{
 			if (slotAtt.Card.directions[i].attackPlus)
@@ -596,7 +596,7 @@ public class AnimationManager
 				{
 					if (slotAtt.Position.y + Mathf.RoundToInt(ConflictManager.Instance.TabCoord[i].y) == slotDef.Position.y)
 					{
-						defense = true;
+						attackerBoosted = true;
 					}
 				}
 			}
@@ -607,20 +607,20 @@ public class AnimationManager
 				{
 					if (slotDef.Position.y + Mathf.RoundToInt(ConflictManager.Instance.TabCoord[ConflictManager.Instance.TabCorresp[i]].y) == slotAtt.Position.y)
 					{
-						attack = true;
+						defenderBoosted = true;
 					}
 				}
 			}
 
 		}
 
-		if (defense)
+		if (attackerBoosted)
 		{
 			// Integer division gives a 25% bonus rounded down, for example 10 becomes 12.
 			_currentAtt = _currentAtt + (_currentAtt / 4);
 		}
 
-		if (attack)
+		if (defenderBoosted)
 		{
 			_currentDef = _currentDef + (_currentDef / 4);
 		}

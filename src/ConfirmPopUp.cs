@@ -60,7 +60,7 @@ public class ConfirmPopUp : Entity {
 			
 			// Mergeable cards also consume the card in the CardFusion slot, when the panel granted the
 			// partner discount (more than five cards in total).
-			if(RunTimeData.CardData[_id].id_mergeable > 0 && EvolutionPanel.thereIsMoreThan5CardInDeck())
+			if(RunTimeData.CardData[_id].id_mergeable > 0 && EvolutionPanel.thereIsMoreThan5CardInCollection())
 			{
 				applyFusion();	
 			}
@@ -148,7 +148,7 @@ public class ConfirmPopUp : Entity {
 		if(checkIfThisCardIsInDeck(cardData.id))
 		{
 			RunTimeData.PlayerDeck.Remove(cardData);
-			replaceDeckCardRandom();
+			replaceDeckCard();
 		}
 	}
 	
@@ -156,7 +156,7 @@ public class ConfirmPopUp : Entity {
 	/// Adds the first collection card whose owned count exceeds its deck count and saves the deck;
 	/// if none fits, the deck is left one card short.
 	/// </summary>
-	public static void replaceDeckCardRandom()
+	public static void replaceDeckCard()
 	{
 		Dictionary<int,int> idInDeck = new Dictionary<int, int>();
 		foreach(sCardData data in RunTimeData.PlayerDeck)

@@ -435,7 +435,7 @@ public class ConflictManager
 		
 		// Walks all eight directions once, clockwise from firstIndex, wrapping after 7.
 		int turn = firstIndex;
-		conflictData tmpSlot;
+		conflictData conflict;
 		
 		do
 		{
@@ -453,15 +453,15 @@ public class ConflictManager
 						|| slot.State == Slot.eStatus.DESTRU_BLOCK)
                     {
                         {
-                            tmpSlot = new conflictData();
+                            conflict = new conflictData();
 
-							tmpSlot.x = x;
-							tmpSlot.y = y;
-							tmpSlot.i = turn;
-							tmpSlot.defense = Slot.eStatus.DESTRU_BLOCK == slot.State ?
+							conflict.x = x;
+							conflict.y = y;
+							conflict.i = turn;
+							conflict.defense = Slot.eStatus.DESTRU_BLOCK == slot.State ?
 								100 : getPourcentOfWin(slotToTest, slot);
 							// Only the direction chosen by the player is marked to sort first.
-							tmpSlot.choose = ((_existingConflict) && (turn == firstIndex)) ? true : false;
+							conflict.choose = ((_existingConflict) && (turn == firstIndex)) ? true : false;
 							
 							//bonus défense
 							if (slot.BonusDef == true)
@@ -470,10 +470,10 @@ public class ConflictManager
 								if ((bonusDef * 2) != slot.Card.defense)
 									bonusDef += 1;
 								
-								tmpSlot.defense += bonusDef;
+								conflict.defense += bonusDef;
 							}
 							
-							ret.Add(tmpSlot);
+							ret.Add(conflict);
                         }
                     }
                 }

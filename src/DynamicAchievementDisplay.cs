@@ -67,22 +67,22 @@ public class DynamicAchievementDisplay : MonoBehaviour
     }
 
     /// <summary>
-    /// Here quantity is an index into RunTimeData.CardData, not a count. One copy of that card is
+    /// cardId is an index into RunTimeData.CardData. One copy of that card is
     /// added: Nb goes up if it is already owned, otherwise it enters the collection at level_min
     /// with 0 XP.
     /// </summary>
-    private void gainCard(int quantity, tk2dTextMesh txt)
+    private void gainCard(int cardId, tk2dTextMesh txt)
     {
-        txt.text = getLocalizedCardText(quantity);
+        txt.text = getLocalizedCardText(cardId);
         txt.Commit();
-        if (BoosterCreation.isCardInCollection(RunTimeData.CardData[quantity]) > -1)
+        if (BoosterCreation.isCardInCollection(RunTimeData.CardData[cardId]) > -1)
         {
-            RunTimeData.GetPlayerCardFromCardData(RunTimeData.CardData[quantity]).Nb += 1;
+            RunTimeData.GetPlayerCardFromCardData(RunTimeData.CardData[cardId]).Nb += 1;
         }
         else
         {
             sPlayerCard newCard = new sPlayerCard();
-            newCard.Card = RunTimeData.CardData[quantity];
+            newCard.Card = RunTimeData.CardData[cardId];
             newCard.Level = newCard.Card.level_min;
             newCard.Nb = 1;
             newCard.XP = 0;
@@ -116,14 +116,14 @@ public class DynamicAchievementDisplay : MonoBehaviour
         }
     }
 
-    private string getLocalizedCardText(int quantity)
+    private string getLocalizedCardText(int cardId)
     {
         switch (Application.systemLanguage)
         {
             case SystemLanguage.French:
-                return "carte " + RunTimeData.CardData[quantity].name;
+                return "carte " + RunTimeData.CardData[cardId].name;
             default:
-                return RunTimeData.CardData[quantity].name + " card";
+                return RunTimeData.CardData[cardId].name + " card";
         }
     }
 }

@@ -192,48 +192,48 @@ public class EvolutionPanel : Entity {
 		Transform evoBar2 = transform.FindChild("EvolutionBar2");
 		Entity valueCase = transform.FindChild("ValueFond").GetComponent<Entity>();
 		Entity cardBase = transform.FindChild("CardBase").GetComponent<Entity>();
-		int nextCardID = RunTimeData.PlayerCard.Card.id_mergeable;
-		int nextCardID2 = RunTimeData.PlayerCard.Card.id_mergeable_special;
-		bool ok = true;
+		int partnerCardId = RunTimeData.PlayerCard.Card.id_mergeable;
+		int specialPartnerCardId = RunTimeData.PlayerCard.Card.id_mergeable_special;
+		bool noDiscount = true;
 		valueCase._pos = new Vector2(725, 768);
 		valueCase.initPosition();
-		setCardData(transform.FindChild("CardFusion"), RunTimeData.CardData[nextCardID]);
+		setCardData(transform.FindChild("CardFusion"), RunTimeData.CardData[partnerCardId]);
 		evoBar.GetComponent<tk2dSprite>().spriteId = evoBar.GetComponent<tk2dSprite>().GetSpriteIdByName("barre_fusion_ok");
 		evoBar.GetComponent<Entity>()._pos += new Vector2(75,208);
 		evoBar.GetComponent<Entity>().initPosition();
 		cardBase._pos += new Vector2(0,300);
 		cardBase.initPosition();
 		// The fusion discount only applies when the collection holds more than 5 cards in total.
-		if (thereIsMoreThan5CardInDeck())
+		if (thereIsMoreThan5CardInCollection())
 		{
 			foreach (sPlayerCard playercard in RunTimeData.PlayerCollection)
 			{
 				// A matching partner card lowers the cost by a quarter of the result card's value;
 				// a special partner stops the search.
-				if (playercard.Card.id == nextCardID || (nextCardID2 != 0 && playercard.Card.id == nextCardID2))
+				if (playercard.Card.id == partnerCardId || (specialPartnerCardId != 0 && playercard.Card.id == specialPartnerCardId))
 				{
 					evoBar2.GetComponent<tk2dSprite>().spriteId = evoBar2.GetComponent<tk2dSprite>().GetSpriteIdByName("barre_fusion_ok");
-					ok = false;
+					noDiscount = false;
 					GameObject.Find("EvolutionButton").GetComponent<LaunchEvolutionButton>().initButton(RunTimeData.PlayerCard, true, _cost - (int)(RunTimeData.CardData[RunTimeData.PlayerCard.Card.id_result].val * 1f/4f));
 					tk2dTextMesh tk = transform.FindChild("ValueFond").FindChild("Value").GetComponent<tk2dTextMesh>();
 					tk.text = (_cost - (int)(RunTimeData.CardData[RunTimeData.PlayerCard.Card.id_result].val * 1f/4f)).ToString();
 					tk.Commit();
-					if (playercard.Card.id == nextCardID2)
+					if (playercard.Card.id == specialPartnerCardId)
 						break;
 				}
 			}
 			
 		}
-		if (ok)
+		if (noDiscount)
 			GameObject.Find("EvolutionButton").GetComponent<LaunchEvolutionButton>().initButton(RunTimeData.PlayerCard, true, _cost);
 	}
 	
-	public static bool thereIsMoreThan5CardInDeck()
+	public static bool thereIsMoreThan5CardInCollection()
 	{
 		int totalNb = 0;
-		foreach(sPlayerCard tmp in RunTimeData.PlayerCollection)
+		foreach(sPlayerCard playerCard in RunTimeData.PlayerCollection)
 		{
-			totalNb += tmp.Nb;
+			totalNb += playerCard.Nb;
 			if (totalNb > 5)
 				return true;
 		}

@@ -67,8 +67,8 @@ public class FreeTurnButton : Button {
 		RunTimeData.dateManager.majToken();
 		
 		// The integer Range excludes its maximum, so the spin lasts 7 to 11 whole seconds.
-		int spinCount = UnityEngine.Random.Range(7, 12);
-		Wheel.Spin(spinCount);
+		int spinDuration = UnityEngine.Random.Range(7, 12);
+		Wheel.Spin(spinDuration);
 		SoundManager.Instance.playSFX("Wheel");
 		AchievementManager.spinTheWheel();
 		

@@ -179,26 +179,26 @@ public class LeftPanel : Entity
     /// </summary>
     public static string getRarenessString()
     {
-        string type = string.Empty;
+        string rareness = string.Empty;
         switch (RunTimeData.PlayerCard.Card.rareness)
         {
             case (int)sCardData.CardRarity.Common:
-                type = "common";
+                rareness = "common";
                 break;
             case (int)sCardData.CardRarity.UnCommon:
-                type = "uncommon";
+                rareness = "uncommon";
                 break;
             case (int)sCardData.CardRarity.Rare:
-                type = "rare";
+                rareness = "rare";
                 break;
             case (int)sCardData.CardRarity.Legendary:
-                type = "legendary";
+                rareness = "legendary";
                 break;
             case (int)sCardData.CardRarity.Azadar:
-                type = "azadar";
+                rareness = "azadar";
                 break;
         }
-        return (type);
+        return (rareness);
     }
 
     /// <summary>

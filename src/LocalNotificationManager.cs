@@ -3,7 +3,7 @@ using UnityEngine;
 public class LocalNotificationManager : MonoBehaviour
 {
   bool dieseBack;
-  private void Test()
+  private void CheckDieseBack()
   {
     // Stores nothing when the save key is missing; the timestamp is read here and written
     // elsewhere.
@@ -12,9 +12,9 @@ public class LocalNotificationManager : MonoBehaviour
       _dieseBackTick = ES2.Load<long>("SaveDieseBack");
       _lastDieseBack = new System.DateTime(_dieseBackTick);
 
-      long elapsedTicks = convertTickToHour((System.DateTime.Now.Ticks - _lastDieseBack.Ticks));
+      long elapsedHours = convertTickToHour((System.DateTime.Now.Ticks - _lastDieseBack.Ticks));
       // 168 hours is one week of absence; the flag is saved so later runs skip the check.
-      if (elapsedTicks >= 168) {
+      if (elapsedHours >= 168) {
         dieseBack = true;
         ES2.Save (dieseBack, "SaveDieseBackBool");
       }
@@ -30,7 +30,7 @@ public class LocalNotificationManager : MonoBehaviour
     }
     if(!dieseBack)
     {
-      Test();
+      CheckDieseBack();
     }
   }
 

@@ -354,7 +354,7 @@ public class LoginPopUp : MonoBehaviour
             _title.GetComponent<tk2dTextMesh>().color = Color.white;
             _title.GetComponent<tk2dTextMesh>().Commit();
         }
-        resetSubmitLabel(getLabelSignIn());
+        resetSubmitLabel(getLabelSignUp());
     }
 
     void resetSubmitLabel(string nameLabel)
@@ -428,7 +428,7 @@ public class LoginPopUp : MonoBehaviour
         return "Recover";
     }
 
-    private string getLabelSignIn()
+    private string getLabelSignUp()
     {
         if (Application.systemLanguage == SystemLanguage.French)
             return "S'inscrire";

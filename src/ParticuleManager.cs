@@ -18,11 +18,11 @@ public class ParticuleManager : Entity {
 	/// <summary>
 	/// Spawns every prefab whose name matches; nothing happens when none matches.
 	/// </summary>
-	public void createEffect(string text, Vector3 position) {
+	public void createEffect(string particuleName, Vector3 position) {
 		foreach (GameObject go in _listParticules) {
-			if (go.name.Equals (text)) {
-				GameObject ob = CFX_SpawnSystem.GetNextObject (go, true);
-				ob.transform.position = position;
+			if (go.name.Equals (particuleName)) {
+				GameObject effect = CFX_SpawnSystem.GetNextObject (go, true);
+				effect.transform.position = position;
 			}
 		}
 	}

@@ -20,7 +20,7 @@ public class SellPopUp : Entity {
 	
 	protected override void Update () {
 		// The card is removed before the coins are added and the collection saved; the deck is
-		// saved by replaceDeckCardRandom. The selector is then rebuilt from the updated collection.
+		// saved by replaceDeckCard. The selector is then rebuilt from the updated collection.
 		if (transform.FindChild("YES").GetComponent<Button>().Clicked()) {
 			applySell();
 			getAllTheMoney();

@@ -20,8 +20,8 @@ public class SpinButton : Button {
 		if (WheelSpin.Spinning == false)
 		{
 			// The float Range gives a spin lasting between 7 and 12 seconds.
-			float spinCount = UnityEngine.Random.Range(7.0f, 12.0f);
-			Wheel.Spin(spinCount);
+			float spinDuration = UnityEngine.Random.Range(7.0f, 12.0f);
+			Wheel.Spin(spinDuration);
 			RunTimeData.Token -= 1;
 			SaveManager.SaveToken();
 			Token.UpdateTokens();

@@ -8,11 +8,11 @@ public class TimerManager : MonoBehaviour
 	void Update ()
 	{
 		Dictionary<string, float> tmp = new Dictionary<string, float>();
-		foreach (KeyValuePair<string, float> key in _timers)
+		foreach (KeyValuePair<string, float> entry in _timers)
 		{
 			// Each frame, every timer counts down by the frame time and stops at zero, so finished
 			// timers stay at zero.
-			tmp.Add(key.Key, Mathf.Clamp(key.Value - Time.deltaTime, 0, 1e+14f));
+			tmp.Add(entry.Key, Mathf.Clamp(entry.Value - Time.deltaTime, 0, 1e+14f));
 		}
 		_timers = null;
 		System.GC.Collect();

@@ -104,13 +104,13 @@ public class addFriendName : MonoBehaviour {
 			
 			// After the leading character, a 't' first means tokens, with the number from index 6.
 			// Otherwise it starts at index 5, and an 'a' second means a card id, else coins.
-			string valueChar = res.Substring(1);
+			string reward = res.Substring(1);
 			int offset;
-			if(valueChar[0] == 't')
+			if(reward[0] == 't')
 				offset = 6;
 			else
 				offset = 5;
-			int nb = int.Parse(valueChar.Substring(offset));
+			int nb = int.Parse(reward.Substring(offset));
 			inputText.GetComponent<UILabel>().text = "Code added !";
 
 			Transform instance = ((GameObject)Instantiate(Resources.Load("Prefab/Popup/GainPopup"))).transform;
@@ -127,7 +127,7 @@ public class addFriendName : MonoBehaviour {
 				RunTimeData.Token += (uint)nb;
 				SaveManager.SaveToken();
 			}
-			else if(valueChar[1] == 'a')
+			else if(reward[1] == 'a')
 			{
 				sPlayerCard card = new sPlayerCard();
 				
