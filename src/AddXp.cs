@@ -263,7 +263,7 @@ public class AddXp : Entity {
 	/// Must run before InitStats, which reads _cards and _averageDeckLevel.
 	/// </summary>
 	private void InitJauges() {
-		int tmpDeckValue = 0;
+		int opponentLevelTotal = 0;
 		for (int i = 0; i < 5; i++) {			
 			_jauges[i] = GameObject.Find("XP_" + (i+1));
 			_cards[i] = RunTimeData.GetPlayerCardFromCardData(RunTimeData.PlayerDeck[i]);
@@ -271,19 +271,19 @@ public class AddXp : Entity {
 			if (_cards[i].Level == _cards[i].Card.level_max) {
 				_jauges[i].renderer.enabled = false;
 			}
-			tmpDeckValue += RunTimeData.IADeck[i].level_min;
+			opponentLevelTotal += RunTimeData.IADeck[i].level_min;
             // An opponent card whose attack differs from its base data adds that difference, as if
             // it were extra levels.
             if (RunTimeData.IADeck[i].attack != RunTimeData.CardData[RunTimeData.IADeck[i].id].attack)
             {
-                tmpDeckValue += (RunTimeData.IADeck[i].attack - RunTimeData.CardData[RunTimeData.IADeck[i].id].attack);
+                opponentLevelTotal += (RunTimeData.IADeck[i].attack - RunTimeData.CardData[RunTimeData.IADeck[i].id].attack);
             }
 		}
 		UpdateJauges();
         // Rounds the opponent deck total up: a total of 11 gives 2, then the check below makes it
         // 3.
-        _averageDeckLevel = tmpDeckValue / 5;
-        if (_averageDeckLevel * 5 != tmpDeckValue) {
+        _averageDeckLevel = opponentLevelTotal / 5;
+        if (_averageDeckLevel * 5 != opponentLevelTotal) {
             _averageDeckLevel++;
         }
 		// XP is scaled by XpSmoothMultiplier so the per-frame share below stays above 1; a win at

@@ -254,18 +254,18 @@ public class AnimationManager
 		{
 			for (int i = 0; i < SlotManager.COLUMNS; ++i)
 			{
-				Slot tmp = SlotManager.Instance.getThisSlot(j, i);
+				Slot slot = SlotManager.Instance.getThisSlot(j, i);
 
-				if (tmp.BonusBlock)
+				if (slot.BonusBlock)
 				{
-					tk2dTextMesh txt1 = tmp.transform.FindChild("AttackValue").GetComponent<tk2dTextMesh>();
-					tk2dTextMesh txt2 = tmp.transform.FindChild("DefenseValue").GetComponent<tk2dTextMesh>();
+					tk2dTextMesh attackText = slot.transform.FindChild("AttackValue").GetComponent<tk2dTextMesh>();
+					tk2dTextMesh defenseText = slot.transform.FindChild("DefenseValue").GetComponent<tk2dTextMesh>();
 					
-					txt1.color = Color.green;
-					txt2.color = Color.green;
-					txt1.Commit();
-					txt2.Commit();
-					tmp.setNewDataForBlock();
+					attackText.color = Color.green;
+					defenseText.color = Color.green;
+					attackText.Commit();
+					defenseText.Commit();
+					slot.setNewDataForBlock();
 				}
 			}
 		}
@@ -649,14 +649,14 @@ public class AnimationManager
 		_randUndone = false;
 		_randValue.SetActive(true);
 
-		GameObject sp1 = _randValue.transform.FindChild("Attack").gameObject;
-		GameObject sp2 = _randValue.transform.FindChild("Defense").gameObject;
-		sp1.transform.position = slotAtt.transform.position + new Vector3(0, 0, -2);
-		sp2.transform.position = slotDef.transform.position + new Vector3(0, 0, -2);
-		sp1.GetComponent<tk2dTextMesh>().text = _currentAtt.ToString();
-		sp1.GetComponent<tk2dTextMesh>().Commit();
-		sp2.GetComponent<tk2dTextMesh>().text = _currentDef.ToString();
-		sp2.GetComponent<tk2dTextMesh>().Commit();
+		GameObject attackLabel = _randValue.transform.FindChild("Attack").gameObject;
+		GameObject defenseLabel = _randValue.transform.FindChild("Defense").gameObject;
+		attackLabel.transform.position = slotAtt.transform.position + new Vector3(0, 0, -2);
+		defenseLabel.transform.position = slotDef.transform.position + new Vector3(0, 0, -2);
+		attackLabel.GetComponent<tk2dTextMesh>().text = _currentAtt.ToString();
+		attackLabel.GetComponent<tk2dTextMesh>().Commit();
+		defenseLabel.GetComponent<tk2dTextMesh>().text = _currentDef.ToString();
+		defenseLabel.GetComponent<tk2dTextMesh>().Commit();
 	}
 
 	private void displayRand()

@@ -48,9 +48,9 @@ public class Attitude : IAttitude
     protected int getPlayerDeckLvl(bool rand = true)
     {
         int moy = 0;
-        foreach (sCardData tmp in RunTimeData.PlayerDeck)
+        foreach (sCardData deckCard in RunTimeData.PlayerDeck)
         {
-            sPlayerCard card = RunTimeData.GetPlayerCardFromCardData(tmp);
+            sPlayerCard card = RunTimeData.GetPlayerCardFromCardData(deckCard);
             moy += card.Level;
         }
         return moy / 5 + (rand ? Random.Range(-7, 7) : 0);
@@ -76,9 +76,9 @@ public class Attitude : IAttitude
         int index = -1;
         do
         {
-            int tmp = Random.Range(0, 5);
-            if (!_playedCards[tmp])
-                index = tmp;
+            int candidate = Random.Range(0, 5);
+            if (!_playedCards[candidate])
+                index = candidate;
         }
         while (index == -1);
         return index;

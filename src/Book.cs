@@ -98,7 +98,7 @@ public class Book : MonoBehaviour
 		}
 		else
 		{
-			int it1 = 0;
+			int row = 0;
             int nb = getNumberMission(_numChapter);
             int past = getPastMission(_numChapter);
 
@@ -106,13 +106,13 @@ public class Book : MonoBehaviour
 
             // Fills rows with global mission indices starting at past and hides the unused rows.
             // Example: chapter 1 has past 12 and nb 8, giving missions 12..19.
-            for (; it1 < _grid.childCount && it1 < nb; ++it1)
+            for (; row < _grid.childCount && row < nb; ++row)
             {
-                _grid.GetChild(it1).GetComponent<CreateMissionPhaseButton>().init(past + it1);
+                _grid.GetChild(row).GetComponent<CreateMissionPhaseButton>().init(past + row);
             }
-			for (; it1 < _grid.childCount; ++it1)
+			for (; row < _grid.childCount; ++row)
 			{
-				_grid.GetChild(it1).gameObject.SetActive(false);
+				_grid.GetChild(row).gameObject.SetActive(false);
 			}
             _homeButton.Home = false;
 			_focus.init(_numChapter);

@@ -136,11 +136,11 @@ public class BoosterButton : Button {
 
 	private void majDelta()
 	{
-		Vector3 tmp = Input.mousePosition - _oldMousePosition;
+		Vector3 mouseDelta = Input.mousePosition - _oldMousePosition;
 		// The 0.1 offset before truncation keeps a delta that arrives as 4.9999 from becoming 4.
-		int d = (int)(tmp.y + 0.1f);
+		int d = (int)(mouseDelta.y + 0.1f);
 
-		_deltaY -= (int)(tmp.y + 0.1f);
+		_deltaY -= (int)(mouseDelta.y + 0.1f);
 		_oldMousePosition = Input.mousePosition;
 		_boosterPanel.position += new Vector3 (0, d);
 		// The panel is clamped between -_max and 2*_max; with _max 250 that is -250 to 500.

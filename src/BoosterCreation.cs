@@ -17,43 +17,43 @@ public class BoosterCreation : MonoBehaviour {
 	{
 		foreach(GameObject card in _cards)
 		{
-			BoosterCard script;
+			BoosterCard boosterCard;
 			// Matches the clicked Card child against each slot; only that slot's labels are filled
 			// and shown.
 			if(go == card.transform.FindChild("Card").gameObject)
 			{
-                script = go.GetComponent<BoosterCard>();
+                boosterCard = go.GetComponent<BoosterCard>();
                 card.transform.FindChild("Reveal").renderer.enabled = false;
-                card.transform.FindChild("CardName").GetComponent<tk2dTextMesh>().text = script.Card.name;
+                card.transform.FindChild("CardName").GetComponent<tk2dTextMesh>().text = boosterCard.Card.name;
                 card.transform.FindChild("CardName").GetComponent<tk2dTextMesh>().Commit();
-                card.transform.FindChild("LvlVal").GetComponent<tk2dTextMesh>().text = script.Card.level_min.ToString();
+                card.transform.FindChild("LvlVal").GetComponent<tk2dTextMesh>().text = boosterCard.Card.level_min.ToString();
                 card.transform.FindChild("LvlVal").GetComponent<tk2dTextMesh>().Commit();
-                card.transform.FindChild("AttVal").GetComponent<tk2dTextMesh>().text = script.Card.attack.ToString();
+                card.transform.FindChild("AttVal").GetComponent<tk2dTextMesh>().text = boosterCard.Card.attack.ToString();
                 card.transform.FindChild("AttVal").GetComponent<tk2dTextMesh>().Commit();
-                card.transform.FindChild("AttVal2").GetComponent<tk2dTextMesh>().text = script.Card.attack.ToString();
+                card.transform.FindChild("AttVal2").GetComponent<tk2dTextMesh>().text = boosterCard.Card.attack.ToString();
                 card.transform.FindChild("AttVal2").GetComponent<tk2dTextMesh>().Commit();
-                card.transform.FindChild("ElemVal").GetComponent<tk2dTextMesh>().text = script.Card.elem.ToString();
+                card.transform.FindChild("ElemVal").GetComponent<tk2dTextMesh>().text = boosterCard.Card.elem.ToString();
                 card.transform.FindChild("ElemVal").GetComponent<tk2dTextMesh>().Commit();
-                card.transform.FindChild("DefVal").GetComponent<tk2dTextMesh>().text = script.Card.defense.ToString();
+                card.transform.FindChild("DefVal").GetComponent<tk2dTextMesh>().text = boosterCard.Card.defense.ToString();
                 card.transform.FindChild("DefVal").GetComponent<tk2dTextMesh>().Commit();
-                card.transform.FindChild("ElemVal2").GetComponent<tk2dTextMesh>().text = script.Card.elem.ToString();
+                card.transform.FindChild("ElemVal2").GetComponent<tk2dTextMesh>().text = boosterCard.Card.elem.ToString();
                 card.transform.FindChild("ElemVal2").GetComponent<tk2dTextMesh>().Commit();
-                card.transform.FindChild("DefVal2").GetComponent<tk2dTextMesh>().text = script.Card.defense.ToString();
+                card.transform.FindChild("DefVal2").GetComponent<tk2dTextMesh>().text = boosterCard.Card.defense.ToString();
                 card.transform.FindChild("DefVal2").GetComponent<tk2dTextMesh>().Commit();
-                this.setTypeStat(script.Card.type, card.transform);
-                this.setRarenessStat(script.Card.rareness, card.transform);
-                card.transform.FindChild("Value").GetComponent<tk2dTextMesh>().text = script.Card.val.ToString();
+                this.setTypeStat(boosterCard.Card.type, card.transform);
+                this.setRarenessStat(boosterCard.Card.rareness, card.transform);
+                card.transform.FindChild("Value").GetComponent<tk2dTextMesh>().text = boosterCard.Card.val.ToString();
                 card.transform.FindChild("Value").GetComponent<tk2dTextMesh>().Commit();
                 card.transform.FindChild("ElemSymbol").GetComponent<tk2dSprite>().spriteId =
-                    card.transform.FindChild("ElemSymbol").GetComponent<tk2dSprite>().GetSpriteIdByName(LeftPanel.getSpriteIdOfElem(script.Card));
+                    card.transform.FindChild("ElemSymbol").GetComponent<tk2dSprite>().GetSpriteIdByName(LeftPanel.getSpriteIdOfElem(boosterCard.Card));
 
 				for(int y = 0; y < card.transform.childCount; y++)
 				{
-					Transform tmp = card.transform.GetChild(y);
+					Transform child = card.transform.GetChild(y);
 				
 					// Everything except the card and its reveal overlay is made visible.
-					if(!tmp.name.Equals("Card") && !tmp.name.Equals("Reveal"))
-						tmp.renderer.enabled = true;
+					if(!child.name.Equals("Card") && !child.name.Equals("Reveal"))
+						child.renderer.enabled = true;
 				}
 			}
 		}
@@ -191,12 +191,12 @@ public class BoosterCreation : MonoBehaviour {
 		{
 			for(int y = 0; y < _cards[i].transform.childCount; y++)
 			{
-				Transform tmp = _cards[i].transform.GetChild(y);
+				Transform child = _cards[i].transform.GetChild(y);
 				
-				if(!tmp.name.Equals("Card") && !tmp.name.Equals("Reveal"))
-					tmp.renderer.enabled = false;
-				else if (tmp.name.Equals("Card"))
-					tmp.GetComponent<BoosterCard>().setData(false);
+				if(!child.name.Equals("Card") && !child.name.Equals("Reveal"))
+					child.renderer.enabled = false;
+				else if (child.name.Equals("Card"))
+					child.GetComponent<BoosterCard>().setData(false);
 			}
 		}
 	}

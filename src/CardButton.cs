@@ -38,8 +38,8 @@ public class CardButton : Button
         // unowned cards.
         if (Application.loadedLevelName.Equals("MarketMenu"))
         {
-            sPlayerCard tmp = RunTimeData.GetPlayerCardFromCardData(cardInfo.Card.id);
-            if (tmp == null)
+            sPlayerCard ownedCard = RunTimeData.GetPlayerCardFromCardData(cardInfo.Card.id);
+            if (ownedCard == null)
             {
                 if (transform.FindChild("NbCard") != null)
                 {
@@ -54,7 +54,7 @@ public class CardButton : Button
                     tk2dTextMesh text = transform.FindChild("NbCard").FindChild("Value").GetComponent<tk2dTextMesh>();
                     transform.FindChild("NbCard").FindChild("Value").renderer.enabled = true;
                     transform.FindChild("NbCard").renderer.enabled = true;
-                    text.text = tmp.Nb.ToString();
+                    text.text = ownedCard.Nb.ToString();
                     text.Commit();
                 }
             }

@@ -86,19 +86,19 @@ public class CardDragableBoard : CardDragable
     {
         for (int i = 1; i < 6; ++i)
         {
-            GameObject tmp = GameObject.Find("DeckCard" + i.ToString());
-            if (tmp != null && tmp.GetComponent<CardDragableScroller>().IsMouseOver())
+            GameObject deckSlot = GameObject.Find("DeckCard" + i.ToString());
+            if (deckSlot != null && deckSlot.GetComponent<CardDragableScroller>().IsMouseOver())
             {
                 transform.position = new Vector3(-1000f, -1000f, transform.position.z);
                 // Dropping onto a slot that already holds the same card changes nothing, so the
                 // counts stay as they were.
-                if (tmp.GetComponent<CardDragableScroller>().Data.id == _data.Card.id)
+                if (deckSlot.GetComponent<CardDragableScroller>().Data.id == _data.Card.id)
                     break;
                 // Counts are updated with the old slot id before the slot receives the new card,
                 // because the old id is lost after setData.
-                commitNewText(tmp.GetComponent<CardDragableScroller>().Data.id);
-                modifyRunTimeData(tmp.GetComponent<CardDragableScroller>().Data.id, _data);
-                tmp.GetComponent<CardDragableScroller>().setData(_data);
+                commitNewText(deckSlot.GetComponent<CardDragableScroller>().Data.id);
+                modifyRunTimeData(deckSlot.GetComponent<CardDragableScroller>().Data.id, _data);
+                deckSlot.GetComponent<CardDragableScroller>().setData(_data);
                 break;
             }
         }
@@ -125,14 +125,14 @@ public class CardDragableBoard : CardDragable
     {
         for (int i = 1; i < 10; ++i)
         {
-            GameObject tmp = GameObject.Find("Card" + i.ToString());
-            if (tmp != null && tmp.GetComponent<CardDragableBoard>().Data.Card.id == _data.Card.id)
+            GameObject boardCard = GameObject.Find("Card" + i.ToString());
+            if (boardCard != null && boardCard.GetComponent<CardDragableBoard>().Data.Card.id == _data.Card.id)
             {
-                modifyNbCardAndCommit(tmp, 1);
+                modifyNbCardAndCommit(boardCard, 1);
             }
-            else if (tmp != null && tmp.GetComponent<CardDragableBoard>().Data.Card.id == oldId)
+            else if (boardCard != null && boardCard.GetComponent<CardDragableBoard>().Data.Card.id == oldId)
             {
-                modifyNbCardAndCommit(tmp, -1);
+                modifyNbCardAndCommit(boardCard, -1);
             }
         }
     }
@@ -140,22 +140,22 @@ public class CardDragableBoard : CardDragable
     /// <summary>
     /// Recolors only on crossing zero, so a slot that was already white or grey is left as is.
     /// </summary>
-    private void modifyNbCardAndCommit(GameObject tmp, int val)
+    private void modifyNbCardAndCommit(GameObject boardCard, int val)
     {
-        int oldValue = tmp.GetComponent<CardDragableBoard>().getNbCardAvailable();
-        tmp.GetComponent<CardDragableBoard>().NbOfThisCardInDeck += val;
-        int newValue = tmp.GetComponent<CardDragableBoard>().getNbCardAvailable();
-        tmp.transform.FindChild("NbCard").transform.FindChild("Value").GetComponent<tk2dTextMesh>().text = newValue.ToString();
-        tmp.transform.FindChild("NbCard").transform.FindChild("Value").GetComponent<tk2dTextMesh>().Commit();
+        int oldValue = boardCard.GetComponent<CardDragableBoard>().getNbCardAvailable();
+        boardCard.GetComponent<CardDragableBoard>().NbOfThisCardInDeck += val;
+        int newValue = boardCard.GetComponent<CardDragableBoard>().getNbCardAvailable();
+        boardCard.transform.FindChild("NbCard").transform.FindChild("Value").GetComponent<tk2dTextMesh>().text = newValue.ToString();
+        boardCard.transform.FindChild("NbCard").transform.FindChild("Value").GetComponent<tk2dTextMesh>().Commit();
         if (newValue == 0)
         {
-            tmp.GetComponent<tk2dSprite>().color = Color.grey;
-            tmp.transform.FindChild("MonsterImg").GetComponent<tk2dClippedSpriteSample>().color = Color.grey;
+            boardCard.GetComponent<tk2dSprite>().color = Color.grey;
+            boardCard.transform.FindChild("MonsterImg").GetComponent<tk2dClippedSpriteSample>().color = Color.grey;
         }
         else if (oldValue == 0)
         {
-            tmp.GetComponent<tk2dSprite>().color = Color.white;
-            tmp.transform.FindChild("MonsterImg").GetComponent<tk2dClippedSpriteSample>().color = Color.white;
+            boardCard.GetComponent<tk2dSprite>().color = Color.white;
+            boardCard.transform.FindChild("MonsterImg").GetComponent<tk2dClippedSpriteSample>().color = Color.white;
         }
     }
 }

@@ -49,10 +49,10 @@ public class CardDragableScroller : CardDragable
         transform.position += new Vector3(0f, 0f, 3f);
         for (int i = 1; i < 10; ++i)
         {
-            GameObject tmp = GameObject.Find("Card" + i.ToString());
-            if (tmp != null && tmp.GetComponent<Button>().IsMouseOver())
+            GameObject boardCard = GameObject.Find("Card" + i.ToString());
+            if (boardCard != null && boardCard.GetComponent<Button>().IsMouseOver())
             {
-                CardDragableBoard box = tmp.GetComponent<CardDragableBoard>();
+                CardDragableBoard box = boardCard.GetComponent<CardDragableBoard>();
                 // A board card with no copies left cannot be swapped in.
                 if (box.getNbCardAvailable() < 1)
                     break;
@@ -110,10 +110,10 @@ public class CardDragableScroller : CardDragable
     {
         for (int i = 0; i < 10; ++i)
         {
-            GameObject tmp = GameObject.Find("Card" + i.ToString());
-            if (tmp != null && tmp.GetComponent<CardDragableBoard>().Data.Card.id == _data.id)
+            GameObject boardCard = GameObject.Find("Card" + i.ToString());
+            if (boardCard != null && boardCard.GetComponent<CardDragableBoard>().Data.Card.id == _data.id)
             {
-                commitNewText(tmp, cardInfo, 1);
+                commitNewText(boardCard, cardInfo, 1);
                 break;
             }
         }

@@ -213,10 +213,10 @@ public class ConflictManager
         return false;
 	}
 	
-	private bool resolveConflict(int x, int y, Slot slotToTest, Slot tmp, bool conflict, int arrowNum)
+	private bool resolveConflict(int x, int y, Slot slotToTest, Slot targetSlot, bool conflict, int arrowNum)
 	{
 		// Blocks are always beaten; the roll is 0..100 inclusive and wins when not above valOfWin.
-		int valOfWin = (Slot.eStatus.DESTRU_BLOCK == tmp.State) ? 100 : getPourcentOfWin(slotToTest, tmp);
+		int valOfWin = (Slot.eStatus.DESTRU_BLOCK == targetSlot.State) ? 100 : getPourcentOfWin(slotToTest, targetSlot);
 		int rand = UnityEngine.Random.Range(0, 101);
 		
 		// Luckycharm bonus
@@ -227,12 +227,12 @@ public class ConflictManager
         {
             try
             {
-                if (NetworkConflicts.ContainsKey(tmp.Position))
+                if (NetworkConflicts.ContainsKey(targetSlot.Position))
                 {
                     // A replayed move forces the received outcome: 0 always wins, 101 always
                     // loses, even where valOfWin was raised to 100. A block's flag is its bonus
                     // roll, not an outcome: 100 still destroys it.
-                    rand = NetworkConflicts[tmp.Position].Key ? 0 : Slot.eStatus.DESTRU_BLOCK == tmp.State ? 100 : 101;
+                    rand = NetworkConflicts[targetSlot.Position].Key ? 0 : Slot.eStatus.DESTRU_BLOCK == targetSlot.State ? 100 : 101;
                 }
             }
             catch
@@ -247,52 +247,52 @@ public class ConflictManager
 		{
 			// on lance rien car deja effectuer
 			// la defense remporte la victoire de la case
-			slotToTest.PlayerOwn = tmp.PlayerOwn;
+			slotToTest.PlayerOwn = targetSlot.PlayerOwn;
 			
 			// attaque
 			x = (int) slotToTest.Position.x + 1;            
             y = (int) slotToTest.Position.y + 1;
 
             AnimationManager.Instance.addPhase(
-				tmp.Card.anime, slotToTest, sPhase.eType.FIGHT, conflict, true, tmp, _animElemVal, arrowNum, false);
+				targetSlot.Card.anime, slotToTest, sPhase.eType.FIGHT, conflict, true, targetSlot, _animElemVal, arrowNum, false);
 			AnimationManager.Instance.addPhase(
-				"Reverse_13", slotToTest, sPhase.eType.RETURN, false, false, tmp, 0, arrowNum, false);
+				"Reverse_13", slotToTest, sPhase.eType.RETURN, false, false, targetSlot, 0, arrowNum, false);
 
             if (RunTimeData.NetworkGame && Game.playerTurn)
             {
-                LastConflicts.Add(tmp.Position, new KeyValuePair<bool, int>(false, tmp.Card.id));
+                LastConflicts.Add(targetSlot.Position, new KeyValuePair<bool, int>(false, targetSlot.Card.id));
             }
 			
 			return false;
 		}
 		else
 		{
-            if (tmp.State == Slot.eStatus.CARD)
+            if (targetSlot.State == Slot.eStatus.CARD)
             {
                 // l'attaque remporte le conflit
-                tmp.PlayerOwn = slotToTest.PlayerOwn;
+                targetSlot.PlayerOwn = slotToTest.PlayerOwn;
 
                 AnimationManager.Instance.addPhase(
                     (_animElem) ? slotToTest.Card.animElem : slotToTest.Card.anime,
-                    tmp, sPhase.eType.FIGHT, conflict, false, slotToTest, _animElemVal, arrowNum, false);
+                    targetSlot, sPhase.eType.FIGHT, conflict, false, slotToTest, _animElemVal, arrowNum, false);
                 if (_animElem) _animElem = false;
 
                 AnimationManager.Instance.addPhase(
-                    "Reverse_13", tmp, sPhase.eType.RETURN, false, false, slotToTest, 0, arrowNum, false);
+                    "Reverse_13", targetSlot, sPhase.eType.RETURN, false, false, slotToTest, 0, arrowNum, false);
 
                 // A captured card attacks again from its own position, which can chain further
                 // captures.
-                launchCombo(tmp);
+                launchCombo(targetSlot);
 
                 if (RunTimeData.NetworkGame && Game.playerTurn)
                 {
-                    LastConflicts.Add(tmp.Position, new KeyValuePair<bool, int>(true, tmp.Card.id));
+                    LastConflicts.Add(targetSlot.Position, new KeyValuePair<bool, int>(true, targetSlot.Card.id));
                 }
             }
 			else
 			{
                 // on remet la bonne étoile dessus.
-				tmp.State = Slot.eStatus.FREE;
+				targetSlot.State = Slot.eStatus.FREE;
 			    // A destroyed block frees its cell and grants its bonus; a replayed move passes
 			    // the received result on.
 			    if (!RunTimeData.NetworkGame)
@@ -302,15 +302,15 @@ public class ConflictManager
 			    else if (IsNetworkConflicts == false)
 			    {
                     SlotManager.Instance.applyBonusBlock(slotToTest.PlayerOwn);
-                    LastConflicts.Add(tmp.Position, new KeyValuePair<bool, int>(false, 0));
+                    LastConflicts.Add(targetSlot.Position, new KeyValuePair<bool, int>(false, 0));
 			    }
                 else
 			    {
-			        bool rollResult = NetworkConflicts[tmp.Position].Key;
+			        bool rollResult = NetworkConflicts[targetSlot.Position].Key;
                     SlotManager.Instance.applyBonusBlock(slotToTest.PlayerOwn, rollResult);
 			    }
 				AnimationManager.Instance.addPhase(
-					"Destru", tmp, sPhase.eType.DESTRU, false, false, slotToTest, 0, arrowNum, false);
+					"Destru", targetSlot, sPhase.eType.DESTRU, false, false, slotToTest, 0, arrowNum, false);
 			}
 			return true;
 		}
@@ -333,13 +333,13 @@ public class ConflictManager
 		
 		if (slot.BonusBlock == true)
 		{
-			int tmp = attack + ret;
-			int tmp1 = tmp / 4;
+			int boostedAttack = attack + ret;
+			int blockBonus = boostedAttack / 4;
 			
-			if (tmp1 * 4 != tmp)
-				tmp1 += 1;
+			if (blockBonus * 4 != boostedAttack)
+				blockBonus += 1;
 			
-			ret += tmp1;
+			ret += blockBonus;
 		}
 		
 		return ret;
@@ -353,7 +353,7 @@ public class ConflictManager
 	{
 		int attack = card.attack;
 		int ret = 0;
-        int ret2 = 0;
+        int blockBonus = 0;
 		if (slot.State == Slot.eStatus.BONUS_ATT)
 		{
 			ret = attack / 2;
@@ -363,12 +363,12 @@ public class ConflictManager
 		
 		if (slot.State == Slot.eStatus.DESTRU_BLOCK)
 		{
-			ret2 = attack / 4;
-			if (ret2 * 4 != attack)
-				ret2++;
+			blockBonus = attack / 4;
+			if (blockBonus * 4 != attack)
+				blockBonus++;
 		}
 		
-		return ret + ret2;
+		return ret + blockBonus;
 	}
 	
 	/// <summary>
@@ -388,13 +388,13 @@ public class ConflictManager
 		
 		if (slot.BonusBlock == true)
 		{
-			int tmp = def + ret;
-			int tmp1 = tmp / 4;
+			int boostedDefense = def + ret;
+			int blockBonus = boostedDefense / 4;
 			
-			if (tmp1 * 4 != tmp)
-				tmp1 += 1;
+			if (blockBonus * 4 != boostedDefense)
+				blockBonus += 1;
 			
-			ret += tmp1;
+			ret += blockBonus;
 		}
 		
 		return ret;
@@ -406,17 +406,17 @@ public class ConflictManager
 	private bool attackCardWithConflict(Slot slotToTest, int i)
 	{
         List<conflictData> conflict = getConflictInOrder(i, slotToTest);
-		Slot tmp;
+		Slot targetSlot;
         for (int j = 0; j < conflict.Count; j++)
         {
             conflictData st = conflict[j];
 
-            tmp = SlotManager.Instance.getThisSlot(st.x - 1, st.y - 1);
+            targetSlot = SlotManager.Instance.getThisSlot(st.x - 1, st.y - 1);
             // An earlier capture in this loop may have already flipped a neighbour, so it is
             // checked again.
-            if (tmp.PlayerOwn != slotToTest.PlayerOwn || Slot.eStatus.DESTRU_BLOCK == tmp.State)
+            if (targetSlot.PlayerOwn != slotToTest.PlayerOwn || Slot.eStatus.DESTRU_BLOCK == targetSlot.State)
             {
-                if (resolveConflict(st.x, st.y, slotToTest, tmp, true, st.i) == false)
+                if (resolveConflict(st.x, st.y, slotToTest, targetSlot, true, st.i) == false)
                 {
                     return false;
                 }
@@ -514,7 +514,7 @@ public class ConflictManager
 	private bool attackCardWithoutConflict(Slot slotToTest, bool combo = false)
 	{
 		int x, y;
-		Slot tmp;
+		Slot targetSlot;
 		bool ret = false;
 		
 		for (int i = 0; i < 8; ++i)
@@ -524,18 +524,18 @@ public class ConflictManager
 
             if (x < SlotManager.ROWS && x > -1 && y < SlotManager.COLUMNS && y > -1)
             {
-                tmp = SlotManager.Instance.getThisSlot(x++, y++);
+                targetSlot = SlotManager.Instance.getThisSlot(x++, y++);
                 if (slotToTest.Card.directions[i].attack || slotToTest.Card.directions[i].attackPlus)
                 {
-                    if (tmp.State == Slot.eStatus.CARD && tmp.PlayerOwn != slotToTest.PlayerOwn
-                        && !tmp.Card.directions[_tabCorresp[i]].attack && !tmp.Card.directions[_tabCorresp[i]].attackPlus )
+                    if (targetSlot.State == Slot.eStatus.CARD && targetSlot.PlayerOwn != slotToTest.PlayerOwn
+                        && !targetSlot.Card.directions[_tabCorresp[i]].attack && !targetSlot.Card.directions[_tabCorresp[i]].attackPlus )
                     {                        
 						// Called only for its side effect of setting the element animation flags
 						// used just below.
-						getPourcentOfWin(slotToTest, tmp);
-                        tmp.PlayerOwn = slotToTest.PlayerOwn;
+						getPourcentOfWin(slotToTest, targetSlot);
+                        targetSlot.PlayerOwn = slotToTest.PlayerOwn;
                         AnimationManager.Instance.addPhase((_animElem) ? slotToTest.Card.animElem : slotToTest.Card.anime,
-                            tmp, sPhase.eType.FIGHT, false, false, slotToTest, 0, i, false);
+                            targetSlot, sPhase.eType.FIGHT, false, false, slotToTest, 0, i, false);
                         if (_animElem)
                             _animElem = false;
 
@@ -546,7 +546,7 @@ public class ConflictManager
                             AnimationManager.Instance.addPhase(String.Empty, null,
                                 sPhase.eType.NICE, false, false, slotToTest, 0, i, false);
                         }
-                        AnimationManager.Instance.addPhase("Reverse_13", tmp,
+                        AnimationManager.Instance.addPhase("Reverse_13", targetSlot,
                             sPhase.eType.RETURN, false, false, slotToTest, 0, i, false);
 						
 						if(slotToTest.PlayerOwn == true)
@@ -565,7 +565,7 @@ public class ConflictManager
 	private void launchCombo(Slot slotToTest)
 	{
 		int x, y;
-		Slot tmp;
+		Slot targetSlot;
         // Combo first takes undefended neighbours, then any enemy neighbour with a win chance
         // above 50, without rolling.
         bool addComboText = attackCardWithoutConflict(slotToTest, true);
@@ -577,25 +577,25 @@ public class ConflictManager
 
             if (x < SlotManager.ROWS && x > -1 && y < SlotManager.COLUMNS && y > -1)
             {
-                tmp = SlotManager.Instance.getThisSlot(x++, y++);
+                targetSlot = SlotManager.Instance.getThisSlot(x++, y++);
                 if (slotToTest.Card.directions[i].attack || slotToTest.Card.directions[i].attackPlus)
                 {
-                    if (tmp.State == Slot.eStatus.CARD && tmp.PlayerOwn != slotToTest.PlayerOwn
-                        && getPourcentOfWin(slotToTest, tmp) > 50)
+                    if (targetSlot.State == Slot.eStatus.CARD && targetSlot.PlayerOwn != slotToTest.PlayerOwn
+                        && getPourcentOfWin(slotToTest, targetSlot) > 50)
                     {
-                        tmp.PlayerOwn = slotToTest.PlayerOwn;
+                        targetSlot.PlayerOwn = slotToTest.PlayerOwn;
 						if(slotToTest.PlayerOwn == true)
 						{
 							AchievementManager.addCardTurned();
 						}
                         AnimationManager.Instance.addPhase(
 							(_animElem) ? slotToTest.Card.animElem : slotToTest.Card.anime, 
-							tmp, sPhase.eType.FIGHT, true, false, slotToTest, _animElemVal, i, true);
+							targetSlot, sPhase.eType.FIGHT, true, false, slotToTest, _animElemVal, i, true);
                         if (_animElem)
                             _animElem = false;
 
                         AnimationManager.Instance.addPhase("Reverse_13", 
-							tmp, sPhase.eType.RETURN, false, false, slotToTest, 0, i, false);
+							targetSlot, sPhase.eType.RETURN, false, false, slotToTest, 0, i, false);
                         addComboText = true;
                     }
                 }

@@ -153,12 +153,12 @@ public class CreateMissionPhaseButton : MonoBehaviour
         }
         for (int i = 0; i < nbButton; ++i)
         {
-            Transform tmp = transform.FindChild("Button" + i);
-            if (tmp == null)
+            Transform buttonTransform = transform.FindChild("Button" + i);
+            if (buttonTransform == null)
             {
                 return;
             }
-            Destroy(tmp.gameObject);
+            Destroy(buttonTransform.gameObject);
             if (transform.FindChild("Sprite") != null)
             {
                 Destroy(transform.FindChild("Sprite").gameObject);

@@ -57,10 +57,10 @@ public class DateManager
 	
 	public int	timeUntilNextToken()
 	{
-		int tmp;
-		tmp = (int)convertTickToSecond(DateTime.Now.Ticks - _lastToken.Ticks);
+		int elapsedSeconds;
+		elapsedSeconds = (int)convertTickToSecond(DateTime.Now.Ticks - _lastToken.Ticks);
 		// Turns negative once the token is available; callers have to handle that.
-		return (int)(_nbHourToToken * 60 * 60) - tmp;
+		return (int)(_nbHourToToken * 60 * 60) - elapsedSeconds;
 	}
 	
 	public bool isCardResetNeeded()
@@ -70,9 +70,9 @@ public class DateManager
 	
 	public int	timeUntilNextCardReset()
 	{
-		int tmp;
-		tmp = (int)convertTickToSecond(DateTime.Now.Ticks - _lastCardReset.Ticks);
-		return (int)(_nbHourToCardReset * 60 * 60) - tmp;
+		int elapsedSeconds;
+		elapsedSeconds = (int)convertTickToSecond(DateTime.Now.Ticks - _lastCardReset.Ticks);
+		return (int)(_nbHourToCardReset * 60 * 60) - elapsedSeconds;
 	}
 	
 	public bool	isVideoAvailable()
@@ -82,9 +82,9 @@ public class DateManager
 	
 	public long timeUntilNextVideo()
 	{
-		int tmp;
-		tmp = (int)convertTickToSecond(DateTime.Now.Ticks - _lastVideo.Ticks);
-		return (int)(_nbSecondsToVideo - tmp);
+		int elapsedSeconds;
+		elapsedSeconds = (int)convertTickToSecond(DateTime.Now.Ticks - _lastVideo.Ticks);
+		return (int)(_nbSecondsToVideo - elapsedSeconds);
 	}
 	
 	public void majToken()

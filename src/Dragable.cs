@@ -94,14 +94,14 @@ public class Dragable : Button {
 	/// <summary>
 	/// Replaces only the first deck entry with id _idCard; does nothing if it is absent.
 	/// </summary>
-	protected void modifyRunTimeData(int _idCard,sPlayerCard tmp)
+	protected void modifyRunTimeData(int _idCard,sPlayerCard newCard)
 	{
 		int index = 0;
 		foreach(sCardData card in RunTimeData.PlayerDeck)
 		{
 			if(card.id == _idCard)
 			{
-				RunTimeData.PlayerDeck[index] = tmp.Card;
+				RunTimeData.PlayerDeck[index] = newCard.Card;
 				break;
 			}
 			index++;

@@ -56,9 +56,9 @@ public class FacebookPostButton : Button
 
   void Good(string error)
   {
-    GameObject tmp = (GameObject)GameObject.Instantiate(Resources.Load("Prefab/Popup/GainPopup"));
-    tmp.transform.GetComponent<GainPopup>().WithCard = GainPopup.eWithCard.NO;
-    tk2dTextMesh label = tmp.transform.FindChild("Label").GetComponent<tk2dTextMesh>();
+    GameObject popup = (GameObject)GameObject.Instantiate(Resources.Load("Prefab/Popup/GainPopup"));
+    popup.transform.GetComponent<GainPopup>().WithCard = GainPopup.eWithCard.NO;
+    tk2dTextMesh label = popup.transform.FindChild("Label").GetComponent<tk2dTextMesh>();
     label.text = "Message posted!";
     label.Commit();
   }
@@ -67,9 +67,9 @@ public class FacebookPostButton : Button
 
   void Bad(string obj)
   {
-    GameObject tmp = (GameObject)GameObject.Instantiate(Resources.Load("Prefab/Popup/GainPopup"));
-    tmp.transform.GetComponent<GainPopup>().WithCard = GainPopup.eWithCard.NO;
-    tk2dTextMesh label = tmp.transform.FindChild("Label").GetComponent<tk2dTextMesh>();
+    GameObject popup = (GameObject)GameObject.Instantiate(Resources.Load("Prefab/Popup/GainPopup"));
+    popup.transform.GetComponent<GainPopup>().WithCard = GainPopup.eWithCard.NO;
+    tk2dTextMesh label = popup.transform.FindChild("Label").GetComponent<tk2dTextMesh>();
     label.text = "Failed to post message";
     label.Commit();
   }

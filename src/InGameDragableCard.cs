@@ -208,15 +208,15 @@ public class InGameDragableCard : CardDragable
 		razAllArrow ();
 		for (int i = 1; i < 5; ++i) {
 			for (int j = 1; j < 5; ++j) {
-				Transform tmp = GameObject.Find("Slot" + i.ToString() + j.ToString()).transform;
-				if (tmp.GetComponent<Slot>().IsMouseOver()) {
+				Transform slotTransform = GameObject.Find("Slot" + i.ToString() + j.ToString()).transform;
+				if (slotTransform.GetComponent<Slot>().IsMouseOver()) {
 					// setData returns false for an occupied slot; the card then stays in hand, and
 					// the loop still stops at the first hovered slot.
-					if (tmp.GetComponent<Slot>().setData(this._data)) {
+					if (slotTransform.GetComponent<Slot>().setData(this._data)) {
 						SoundManager.Instance.playSFX ("CartePosee");
 						// Flags the human player's move so RealPlayer.Play reports it once.
 						GameObject.Find ("GameCore").GetComponent<Game> ().RPlayer.Played = true;
-						ConflictManager.Instance.CardOnBoard = tmp.GetComponent<Slot> ();
+						ConflictManager.Instance.CardOnBoard = slotTransform.GetComponent<Slot> ();
 						transform.gameObject.SetActive(false);
 						GameObject.Find("Cards").GetComponent<Scroller>().repositionScroller();
 						RoundManager.Instance.putCardJ1 (); 

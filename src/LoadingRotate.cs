@@ -32,9 +32,9 @@ public class LoadingRotate : MonoBehaviour {
         if (_timer > _timeOut)
         {
             _timer = 0f;
-            foreach (var i in GameObject.FindGameObjectsWithTag("SuperPopup"))
+            foreach (var popup in GameObject.FindGameObjectsWithTag("SuperPopup"))
             {
-                Destroy(i);
+                Destroy(popup);
 
             }
 

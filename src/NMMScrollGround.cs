@@ -76,25 +76,25 @@ public class NMMScrollGround : MonoBehaviour
 			
 			t_lastTree = i;
 			int z = 0;
-			string temp = string.Empty;
+			string prefabName = string.Empty;
 			switch (i)
 			{
 			case 1:
-				temp = "LargeTree";
+				prefabName = "LargeTree";
 				break;
 			case 2:
-				temp = "MediumTree";
+				prefabName = "MediumTree";
 				// Larger z for smaller trees sets their draw depth: 0, 10 or 20.
 				z = 10;
 				break;
 			case 3:
-				temp = "SmallTree";
+				prefabName = "SmallTree";
 				z = 20;
 				break;
 			}
 			
 			
-			GameObject obj = NGUITools.AddChild(PanelTree.gameObject, PoolManager.Pools["MainMenu"].prefabs[temp].gameObject);
+			GameObject tree = NGUITools.AddChild(PanelTree.gameObject, PoolManager.Pools["MainMenu"].prefabs[prefabName].gameObject);
 			float translation = 1536 * ((Screen.width / Screen.height) * 1.3f);
 			if (i == 1)
 			{
@@ -106,12 +106,12 @@ public class NMMScrollGround : MonoBehaviour
 				_oxyScrolling = true;
 			}
 			
-			obj.transform.localPosition = new Vector3(translation, 0, z);
+			tree.transform.localPosition = new Vector3(translation, 0, z);
 		    if (NMMTouchToStart.IsNight)
 		    {
 		        // Night tint is applied to new spawns here, because NMMApplyNightFilter only runs
 		        // on objects present at start.
-		        foreach(UISprite sprite in obj.GetComponentsInChildren<UISprite>())
+		        foreach(UISprite sprite in tree.GetComponentsInChildren<UISprite>())
 		        {
 		            sprite.color = NMMTouchToStart.NightBlue;    
 		        }
@@ -136,30 +136,30 @@ public class NMMScrollGround : MonoBehaviour
 			
 			c_lastCloud = i;
 			int z = 0;
-			string temp = string.Empty;
+			string prefabName = string.Empty;
 			switch (i)
 			{
 			case 1:
-				temp = "LargeCloud";
+				prefabName = "LargeCloud";
 				break;
 			case 2:
-				temp = "MediumCloud";
+				prefabName = "MediumCloud";
 				z = 10;
 				break;
 			case 3:
-				temp = "SmallCloud";
+				prefabName = "SmallCloud";
 				z = 20;
 				break;
 			}
 			
 			
-			GameObject obj = NGUITools.AddChild(PanelCloud.gameObject, PoolManager.Pools["MainMenu"].prefabs[temp].gameObject);
+			GameObject cloud = NGUITools.AddChild(PanelCloud.gameObject, PoolManager.Pools["MainMenu"].prefabs[prefabName].gameObject);
 			// Clouds start at twice the screen width, beyond the right edge.
-			obj.transform.localPosition = new Vector3(Screen.width * 2f, 0, z);
+			cloud.transform.localPosition = new Vector3(Screen.width * 2f, 0, z);
 
 		    if (NMMTouchToStart.IsNight)
 		    {
-		        foreach(UISprite sprite in obj.GetComponentsInChildren<UISprite>())
+		        foreach(UISprite sprite in cloud.GetComponentsInChildren<UISprite>())
 		        {
 		            sprite.color = NMMTouchToStart.NightBlue;    
 		        }

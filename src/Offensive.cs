@@ -68,12 +68,12 @@ public class Offensive : Attitude
     {
         SlotManager.Instance.disableConflictImg();
 
-        foreach (sPossibility tmp in _tabPossib)
+        foreach (sPossibility possibility in _tabPossib)
         {
-            if (tmp.percent == _bestPossibility)
+            if (possibility.percent == _bestPossibility)
             {
-                int x = (int)(tmp.slot.Position.x + ConflictManager.Instance.TabCoord[tmp.direction].x);
-                int y = (int)(tmp.slot.Position.y + ConflictManager.Instance.TabCoord[tmp.direction].y);
+                int x = (int)(possibility.slot.Position.x + ConflictManager.Instance.TabCoord[possibility.direction].x);
+                int y = (int)(possibility.slot.Position.y + ConflictManager.Instance.TabCoord[possibility.direction].y);
                 ConflictManager.Instance.CardChooseForConflict = SlotManager.Instance.getThisSlot(x, y);
                 return;
             }
@@ -216,35 +216,35 @@ public class Offensive : Attitude
             {
                 if (_deck[cardIndex].directions[ConflictManager.Instance.TabCorresp[i]].attack || _deck[cardIndex].directions[ConflictManager.Instance.TabCorresp[i]].attackPlus)
                 {
-                    Slot tmp = SlotManager.Instance.getThisSlot(x, y);
-                    if (tmp.State == Slot.eStatus.FREE || tmp.State == Slot.eStatus.BONUS_ATT
-                        || tmp.State == Slot.eStatus.BONUS_DEF)
-                        registerPossibility(slotToTest, tmp, percent, i, cardIndex);
+                    Slot emptySlot = SlotManager.Instance.getThisSlot(x, y);
+                    if (emptySlot.State == Slot.eStatus.FREE || emptySlot.State == Slot.eStatus.BONUS_ATT
+                        || emptySlot.State == Slot.eStatus.BONUS_DEF)
+                        registerPossibility(slotToTest, emptySlot, percent, i, cardIndex);
                 }
             }
         }
     }
 
-    void registerPossibility(Slot baseCard, Slot tmp, int percent, int iDirection, int cardIndex)
+    void registerPossibility(Slot baseCard, Slot emptySlot, int percent, int iDirection, int cardIndex)
     {
         // Bonus defense adds half, rounded up. For example, defense 5 becomes 5 + 2 + 1 = 8.
         int defense = baseCard.Card.defense;
-        int tmpDef = baseCard.Card.defense / 2;
+        int halfDefense = baseCard.Card.defense / 2;
 
         if (baseCard.BonusDef)
         {
-            defense += tmpDef;
-            if (tmpDef * 2 != baseCard.Card.defense)
+            defense += halfDefense;
+            if (halfDefense * 2 != baseCard.Card.defense)
                 defense++;
         }
 
         if (checkAutoWin(baseCard, iDirection))
-            addNewPossibility(tmp, 100, ConflictManager.Instance.TabCorresp[iDirection], cardIndex);
+            addNewPossibility(emptySlot, 100, ConflictManager.Instance.TabCorresp[iDirection], cardIndex);
         else
         {
             int pourcent = ConflictManager.getPourcentOfWin(_deck[cardIndex].attack, defense);
             if (pourcent >= percent)
-                addNewPossibility(tmp, pourcent, ConflictManager.Instance.TabCorresp[iDirection], cardIndex);
+                addNewPossibility(emptySlot, pourcent, ConflictManager.Instance.TabCorresp[iDirection], cardIndex);
         }
     }
 
@@ -275,20 +275,20 @@ public class Offensive : Attitude
             || (RunTimeData.InMission && achi.achievementList[6].resolved == -2 && _bestPossibility == 100 && !firstCardToPlay()) 
             || (!RunTimeData.InMission && RunTimeData.BattleParam != null && (RunTimeData.BattleParam.difficulty == 1 || RunTimeData.BattleParam.gameMod == 1)))
         {
-            foreach (sPossibility tmp in _tabPossib)
+            foreach (sPossibility possibility in _tabPossib)
             {
-                if (tmp.percent > 75 && tmp.percent < 100)
+                if (possibility.percent > 75 && possibility.percent < 100)
                 {
-                    putCardForThisPossibility(tmp);
+                    putCardForThisPossibility(possibility);
                     return;
                 }
             }
         }
-        foreach (sPossibility tmp in _tabPossib)
+        foreach (sPossibility possibility in _tabPossib)
         {
-            if (tmp.percent == _bestPossibility)
+            if (possibility.percent == _bestPossibility)
             {
-                putCardForThisPossibility(tmp);
+                putCardForThisPossibility(possibility);
                 return;
             }
         }
@@ -351,33 +351,33 @@ public class Offensive : Attitude
                         retval = slot;
                     else
                     {
-                        int tmp = 0;
+                        int covered = 0;
                         for (int iDirection = 0; iDirection < 8; iDirection++)
                         {
                             if (_deck[cardIndex].directions[iDirection].attack || _deck[cardIndex].directions[iDirection].attackPlus)
-                                tmp++;
+                                covered++;
                             else
                             {
-                                Vector2 _vec2 = ConflictManager.Instance.TabCoord[iDirection];
-                                int x = (int)(slot.Position.x + _vec2.x);
-                                int y = (int)(slot.Position.y + _vec2.y);
+                                Vector2 offset = ConflictManager.Instance.TabCoord[iDirection];
+                                int x = (int)(slot.Position.x + offset.x);
+                                int y = (int)(slot.Position.y + offset.y);
                                 
                                 if (x > (SlotManager.ROWS - 1) || x < 0
                                     || y > (SlotManager.COLUMNS - 1) || y < 0)
-                                    tmp++;
+                                    covered++;
                                 else
                                 {
-                                    Slot tmpSlot = SlotManager.Instance.getThisSlot(x, y);
-                                    if (tmpSlot.State == Slot.eStatus.BLOCK
-                                        || (!_deck[cardIndex].directions[iDirection].attack && !_deck[cardIndex].directions[iDirection].attackPlus && tmpSlot.State == Slot.eStatus.DESTRU_BLOCK))
-                                        tmp++;
+                                    Slot neighbour = SlotManager.Instance.getThisSlot(x, y);
+                                    if (neighbour.State == Slot.eStatus.BLOCK
+                                        || (!_deck[cardIndex].directions[iDirection].attack && !_deck[cardIndex].directions[iDirection].attackPlus && neighbour.State == Slot.eStatus.DESTRU_BLOCK))
+                                        covered++;
                                 }
                             }
                         }
-                        if (tmp > countCovered)
+                        if (covered > countCovered)
                         {
                             retval = slot;
-                            countCovered = tmp;
+                            countCovered = covered;
                         }
                     }
                 }

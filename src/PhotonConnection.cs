@@ -31,13 +31,13 @@ public class PhotonConnection : Photon.MonoBehaviour {
       return ;
     }
     DontDestroyOnLoad(this);
-    int res = 0;
+    int levelSum = 0;
     for (int n = 0 ; n < 5 ; ++n) {
-      res += RunTimeData.GetPlayerCardFromCardData(RunTimeData.PlayerDeck[n]).Level;
+      levelSum += RunTimeData.GetPlayerCardFromCardData(RunTimeData.PlayerDeck[n]).Level;
     }
     // Integer average of the five deck cards, truncated: levels 3,3,4,4,5 give 19 / 5 = 3. Assumes
     // PlayerDeck holds at least five entries.
-    LocalPlayerAverageLevel = res / 5;
+    LocalPlayerAverageLevel = levelSum / 5;
   }
 
   public void Init() {

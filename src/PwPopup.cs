@@ -35,8 +35,8 @@ public class PwPopup : MonoBehaviour {
 
 	void Update () 
     {
-        string o = _old.GetComponent<UIInput>().text;
-        string n = _new.GetComponent<UIInput>().text;
+        string oldPassword = _old.GetComponent<UIInput>().text;
+        string newPassword = _new.GetComponent<UIInput>().text;
 
 	    // Each click sends a new request with no wait state, so repeated clicks send repeated
 	    // requests.
@@ -44,7 +44,7 @@ public class PwPopup : MonoBehaviour {
         {
             SDNet.Instance.NormalRequest(GamePHP.Instance.MainUrl + "cpw/?PHPSESSID=" + RunTimeData.SessionID, onChange, new System.Collections.Generic.Dictionary<string, string>
                 {
-                    {"a",o},{"b",n}
+                    {"a",oldPassword},{"b",newPassword}
                 }
             );
         }

@@ -24,15 +24,15 @@ public class RankingDisplay : MonoBehaviour {
 		int next = RankManager.getNbFightForNextRank(RunTimeData.MultiGame);
 		float newScale = (next == 0 ? 1f : (float)RunTimeData.MultiGame / (float)next)*barObject.transform.localScale.x;
 		barObject.transform.localScale = new Vector3(newScale,barObject.transform.localScale.y,barObject.transform.localScale.z);
-		// After scaling, the bar is re-centred on the background and shifted by a minus b so both
+		// After scaling, the bar is re-centred on the background and shifted so both
 		// left edges line up, keeping it filled from the left. The z offset of -0.5 draws it in
 		// front.
 		barObject.transform.position = (transform.FindChild("Bar").FindChild("background")).gameObject.transform.position;
-		float a = (transform.FindChild("Bar").FindChild("background")).gameObject.transform.position.x
+		float backgroundLeft = (transform.FindChild("Bar").FindChild("background")).gameObject.transform.position.x
 				- (transform.FindChild("Bar").FindChild("background")).gameObject.renderer.bounds.size.x/2;
-		float b = barObject.transform.position.x
+		float barLeft = barObject.transform.position.x
 				- barObject.renderer.bounds.size.x/2;
-		barObject.transform.position +=  new Vector3(a-b,0,-0.5f);
+		barObject.transform.position +=  new Vector3(backgroundLeft-barLeft,0,-0.5f);
 		
 
 		barText.text = RunTimeData.MultiGame.ToString() + (next == 0 ? "" : "/"+ next.ToString());

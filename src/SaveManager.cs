@@ -270,16 +270,16 @@ public class SaveManager : ILoader
 		Vector4[] tabsave = ES2.LoadArray<Vector4>("SaveCollection");
 		foreach (Vector4 item in tabsave)
 		{
-			sPlayerCard tmp = new sPlayerCard();
+			sPlayerCard playerCard = new sPlayerCard();
 			// Card ids index CardData directly; this works because the card loader pads missing
 			// ids with null.
-			tmp.Card = RunTimeData.CardData[(int)item.x];
+			playerCard.Card = RunTimeData.CardData[(int)item.x];
 			// The casts truncate the 0.1 added on save, so float rounding cannot pull a value
 			// below the intended integer, e.g. 3.1f becomes 3.
-			tmp.Nb = (int)item.y;
-			tmp.XP = (int)item.z;
-			tmp.Level = (int)item.w;
-			RunTimeData.PlayerCollection.Add(tmp);
+			playerCard.Nb = (int)item.y;
+			playerCard.XP = (int)item.z;
+			playerCard.Level = (int)item.w;
+			RunTimeData.PlayerCollection.Add(playerCard);
 		}
 		RunTimeData.sortCollection();
 	}

@@ -100,12 +100,12 @@ public class Scroller : Entity {
 		
 		// Picks the row by parity and the first column so the cards centre on 750. Four cards use
 		// 1320 to 180, two use 940 and 560, three use 1130 to 370, and one uses 750.
-		int idx = ((count % 2) == 0 ? 0 : 1);
-		int idx2 = (idx == 0 ? (count == 4 ? 0 : 1) : (count == 3 ? 0 : 1));
+		int row = ((count % 2) == 0 ? 0 : 1);
+		int column = (row == 0 ? (count == 4 ? 0 : 1) : (count == 3 ? 0 : 1));
 
 		for (int i = 0; i < 5; i++) {
 			if (_playerMain[i].activeInHierarchy == true) { 
-				_playerMain[i].GetComponent<Entity>()._pos = new Vector2(_playerMain[i].GetComponent<Entity>()._pos.x, _cardY[idx, idx2++]);
+				_playerMain[i].GetComponent<Entity>()._pos = new Vector2(_playerMain[i].GetComponent<Entity>()._pos.x, _cardY[row, column++]);
 			}
 		}
 		// The offset is zeroed because positions were just rebuilt, so the reinitialisation below
@@ -145,9 +145,9 @@ public class Scroller : Entity {
 
 					_playerMain[i].GetComponent<Button>()._clicable = true;
 					_playerMain[i].GetComponent<tk2dClippedSpriteSample>().spriteId = _playerMain[i].GetComponent<tk2dClippedSpriteSample>().GetSpriteIdByName("template_bleu_glow");
-					GameObject fc = Instantiate(Resources.Load("Prefab/SlotOverlay")) as GameObject;
-					fc.transform.position = new Vector3(_playerMain[i].transform.position.x, _playerMain[i].transform.position.y, _playerMain[i].transform.position.z - 0.1f);
-					fc.transform.parent = _playerMain[i].transform;
+					GameObject overlay = Instantiate(Resources.Load("Prefab/SlotOverlay")) as GameObject;
+					overlay.transform.position = new Vector3(_playerMain[i].transform.position.x, _playerMain[i].transform.position.y, _playerMain[i].transform.position.z - 0.1f);
+					overlay.transform.parent = _playerMain[i].transform;
 					_playerMain[i].GetComponent<tk2dClippedSpriteSample>().color = Color.white;
 					_playerMain[i].transform.FindChild("MonsterImg").GetComponent<tk2dClippedSpriteSample>().color = Color.white;
 				}

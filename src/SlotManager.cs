@@ -294,9 +294,9 @@ public class SlotManager
         {
             for (int j = 0; j < COLUMNS; ++j)
             {
-                int r1 = i + 1;
-                int r2 = j + 1;
-                _slots[i, j] = GameObject.Find("Slot" + r1.ToString() + r2.ToString()).GetComponent<Slot>();
+                int rowNumber = i + 1;
+                int columnNumber = j + 1;
+                _slots[i, j] = GameObject.Find("Slot" + rowNumber.ToString() + columnNumber.ToString()).GetComponent<Slot>();
                 _slots[i, j].Position = new Vector2 (i, j);
                 _slots[i, j].transform.FindChild("Conflict").renderer.enabled = false;
             }
@@ -333,10 +333,10 @@ public class SlotManager
     void modifySlotState(Slot.eStatus newState, int index)
     {       
         // For example, index 6 gives row 1, column 2.
-        int r1 = index / COLUMNS;
-        int r2 = index % COLUMNS;
+        int row = index / COLUMNS;
+        int column = index % COLUMNS;
 
-        _slots[r1, r2].State =  newState;
+        _slots[row, column].State =  newState;
         
                
     }

@@ -170,9 +170,9 @@ public class Tuto5 : MonoBehaviour
     private void Reset()
     {
         _6Dot0 = 0.0f;
-        foreach (UITweener gameobject in _tweeners)
+        foreach (UITweener tweener in _tweeners)
         {
-            Destroy(gameobject);
+            Destroy(tweener);
         }
         _tweeners.Clear();
         ResetHand();

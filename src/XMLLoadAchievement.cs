@@ -46,14 +46,14 @@ public class XMLLoadAchievement : IXMLDataRead
 	{
 		foreach (XmlNode achievement in categoryNode)
 		{
-			sAchievement tmp = new sAchievement();
-			tmp.id = int.Parse(achievement.Attributes["id"].InnerText);
+			sAchievement newAchievement = new sAchievement();
+			newAchievement.id = int.Parse(achievement.Attributes["id"].InnerText);
 			// Only the exact value "1" marks an achievement hidden; the attribute must exist or
 			// this throws.
-			tmp.hidden = achievement.Attributes["hidden"].InnerText.Equals("1");
+			newAchievement.hidden = achievement.Attributes["hidden"].InnerText.Equals("1");
 			// Child elements not matched in the switch are ignored.
-			parseProprieties(achievement, tmp);
-			category.achievementList.Add(tmp);
+			parseProprieties(achievement, newAchievement);
+			category.achievementList.Add(newAchievement);
 		}
 	}
 	

@@ -19,27 +19,27 @@ public class XMLLoadPlayerCollection : IXMLDataRead
 				// Cards whose id is missing from CardData are silently left out.
 				if (card != null && int.Parse(possibleCard.Attributes["id"].InnerText) == card.id)
 				{
-					sPlayerCard tmp = new sPlayerCard();
-					tmp.Card = card;
+					sPlayerCard playerCard = new sPlayerCard();
+					playerCard.Card = card;
 					foreach(XmlNode propreties in possibleCard)
 					{
 						// Every child element must hold an integer, because it is parsed before
 						// its name is checked.
-						int j = int.Parse(propreties.InnerText);
+						int value = int.Parse(propreties.InnerText);
 						switch (propreties.Name)
 						{
 						case "level":
-							tmp.Level = j;
+							playerCard.Level = value;
 							break;
 						case "xp":
-							tmp.XP = j;
+							playerCard.XP = value;
 							break;
 						case "nb":
-							tmp.Nb = j;
+							playerCard.Nb = value;
 							break;
 						}
 					}
-					RunTimeData.PlayerCollection.Add(tmp);
+					RunTimeData.PlayerCollection.Add(playerCard);
 					break;
 				}
 			}

@@ -26,7 +26,7 @@ public class XMLLoader : ILoader
 	/// </summary>
 	public void LoadData()
 	{
-		foreach(var _temp in _loaders)
-			_temp.Load();
+		foreach(var loader in _loaders)
+			loader.Load();
 	}
 }

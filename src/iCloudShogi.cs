@@ -87,10 +87,10 @@ public static class iCloudShogi
 		MonoBehaviour.Instantiate (Resources.Load ("Prefab/Popup/iCloud/icDownloadErr"));
 	}
 
-	private static void NoGetSauceData(bool flag = false)
+	private static void NoGetSauceData(bool upToDate = false)
 	{
 		GhettoDebug.Log ("DOWNLOAD NO DATA SAUCE", 10f);
-		if(!flag)
+		if(!upToDate)
 			MonoBehaviour.Instantiate (Resources.Load ("Prefab/Popup/iCloud/icNoData"));
 		else
 			MonoBehaviour.Instantiate (Resources.Load ("Prefab/Popup/iCloud/icUpToDate"));
@@ -134,9 +134,9 @@ public static class iCloudShogi
 			
 			GhettoDebug.Log(sCollection, 10f);
 			
-			string[] arr = sCollection.Split(";"[0]);
+			string[] cardEntries = sCollection.Split(";"[0]);
 			
-			foreach(string playerCard in arr)
+			foreach(string playerCard in cardEntries)
 			{
 				if(playerCard==null || playerCard.Trim().Length==0)
 					continue;
@@ -153,7 +153,7 @@ public static class iCloudShogi
 				newPlayerCards.Add(card);
 			}
 			
-			string[] decks = ShogiiCloudManager.GetString("deck").Split(","[0]);
+			string[] deckIds = ShogiiCloudManager.GetString("deck").Split(","[0]);
 			
 			List<sCardData> deck = new List<sCardData>();
 			
@@ -161,7 +161,7 @@ public static class iCloudShogi
 			{
 				for(int i=0;i<5;i++)
 				{
-					if(card!=null && card.id==int.Parse(decks[i]))
+					if(card!=null && card.id==int.Parse(deckIds[i]))
 					{
 						deck.Add(card);
 						if(deck.Count==5)
@@ -242,8 +242,8 @@ public static class iCloudShogi
 		{
 			if(ShogiiCloudManager.Exists("mascotte"+i.ToString()))
 			{
-				bool boop = ShogiiCloudManager.GetInt("mascotte"+i.ToString()) == 1 ? true : false;
-				if(boop)
+				bool unlocked = ShogiiCloudManager.GetInt("mascotte"+i.ToString()) == 1 ? true : false;
+				if(unlocked)
 				{
 					updateMascotte = true;
 					RunTimeData.MascotteState[i] = 1;
