@@ -62,7 +62,7 @@ public class AnimationManager
 	private bool _atEndofRotation;
 
 	/// <summary>
-	/// Filled in the constructor but never read in the code shown here.
+	/// Filled in the constructor but never read.
 	/// </summary>
 	private int[,] _arrowNbCorresp;
 
