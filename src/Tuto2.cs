@@ -45,7 +45,7 @@ public class Tuto2 : MonoBehaviour
     /// Seconds since Reset; the fight display is cleared once it reaches 7.5, which happens once
     /// per pass because Reset sets it back to 0.
     /// </summary>
-    private float                   _6dot0          = 0;
+    private float                   _cycleTime          = 0;
     #endregion
 
     #region MONO
@@ -87,15 +87,15 @@ public class Tuto2 : MonoBehaviour
 
         }
 
-        if(_6dot0 < 7.5f)
+        if(_cycleTime < 7.5f)
         {
-            _6dot0 += Time.deltaTime;
+            _cycleTime += Time.deltaTime;
 
-            // Checked inside the counting branch so that At6dot0 runs only on the frame the timer
-            // crosses 7.5, not on every later frame.
-            if(_6dot0 >= 7.5f)
+            // Checked inside the counting branch so that EndConflictHighlight runs only on the frame
+            // the timer crosses 7.5, not on every later frame.
+            if(_cycleTime >= 7.5f)
             {
-                At6dot0();
+                EndConflictHighlight();
             }
 
         }
@@ -171,7 +171,7 @@ public class Tuto2 : MonoBehaviour
     #region Reset
     private void Reset()
     {
-        _6dot0 = 0;
+        _cycleTime = 0;
         foreach (var item in _tweeners)
         {
             Destroy(item);
@@ -259,8 +259,8 @@ public class Tuto2 : MonoBehaviour
     }
     #endregion
 
-    #region At6dot0
-    private void At6dot0()
+    #region EndConflictHighlight
+    private void EndConflictHighlight()
     {
         Arrow1.color = Color.yellow;
         Arrow2.color = Color.yellow;

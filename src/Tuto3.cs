@@ -39,7 +39,7 @@ public class Tuto3 : MonoBehaviour {
 	private int _enemyRand;
 	private int _playerToSub;
 	private int _enemyToSub;
-    private float _6dot0 = 0f;
+    private float _cycleTime = 0f;
 	private TweenRotation _tween4;
 	private TweenRotation _tween5;
 	private TweenPosition _tween3;
@@ -79,13 +79,14 @@ public class Tuto3 : MonoBehaviour {
 			PlayerLabel.text = (Mathf.Clamp((int)(_playerRand - _playerToSub * Mathf.Clamp01(_randTimer / 1.5f)),1,100)).ToString();
 			Enemy1Label.text = (Mathf.Clamp((int)(_enemyRand - _enemyToSub * Mathf.Clamp01(_randTimer / 1.5f)),1,100)).ToString();
 		}
-		// _6dot0 restarts at 0 in Reset, so At6dot0 fires once per loop, 6 s after the reset.
-		if (_6dot0 < 6f)
+		// _cycleTime restarts at 0 in Reset, so EndConflictHighlight fires once per loop, 6 s after
+		// the reset.
+		if (_cycleTime < 6f)
 		{
-			_6dot0 += Time.deltaTime;
-			if (_6dot0 >= 6f)
+			_cycleTime += Time.deltaTime;
+			if (_cycleTime >= 6f)
 			{
-				At6dot0();
+				EndConflictHighlight();
 			}
 		}
 		// Sprite animations give no finish callback, so Update polls isPlaying and clears the flag
@@ -233,7 +234,7 @@ public class Tuto3 : MonoBehaviour {
     /// </summary>
     private void Reset()
     {
-        _6dot0 = 0f;
+        _cycleTime = 0f;
         foreach (UITweener tweener in _tweeners)
         {
             Destroy(tweener);
@@ -245,7 +246,8 @@ public class Tuto3 : MonoBehaviour {
     }
 
     /// <summary>
-    /// The 6 s delay lines up with At6dot0 so the card starts flipping as the fight labels hide.
+    /// The 6 s delay lines up with EndConflictHighlight so the card starts flipping as the fight
+    /// labels hide.
     /// </summary>
     private void ResetEnemyCard()
     {
@@ -306,7 +308,7 @@ public class Tuto3 : MonoBehaviour {
         _tweeners.Add(alpha);
     }
 
-    private void At6dot0()
+    private void EndConflictHighlight()
     {
         Arrow1.color = Color.yellow;
 		Arrow2.color = Color.yellow;

@@ -38,7 +38,7 @@ public class Tuto4 : MonoBehaviour {
 	private int _enemyRand;
 	private int _playerToSub;
 	private int _enemyToSub;
-    private float _6dot0 = 0f;
+    private float _cycleTime = 0f;
 	private TweenRotation _tween4;
 	private TweenRotation _tween5;
 	private TweenPosition _tween3;
@@ -76,12 +76,12 @@ public class Tuto4 : MonoBehaviour {
 		}
 		// This scene waits 9 s instead of 6 because the tap adds time; it must match the enemy
 		// card's 9 s delay.
-		if (_6dot0 < 9f)
+		if (_cycleTime < 9f)
 		{
-			_6dot0 += Time.deltaTime;
-			if (_6dot0 >= 9f)
+			_cycleTime += Time.deltaTime;
+			if (_cycleTime >= 9f)
 			{
-				At6dot0();
+				EndConflictHighlight();
 			}
 		}
 		// The sprite animation is polled each frame; the flag is cleared before the handler so it
@@ -213,7 +213,7 @@ public class Tuto4 : MonoBehaviour {
     /// </summary>
     private void Reset()
     {
-        _6dot0 = 0f;
+        _cycleTime = 0f;
         foreach (UITweener tweener in _tweeners)
         {
             Destroy(tweener);
@@ -325,7 +325,7 @@ public class Tuto4 : MonoBehaviour {
         alpha.callWhenFinished = "PlayConflict";
     }
 
-    private void At6dot0()
+    private void EndConflictHighlight()
     {
         Arrow1.color = Color.yellow;
 		Arrow2.color = Color.yellow;

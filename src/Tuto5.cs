@@ -38,10 +38,10 @@ public class Tuto5 : MonoBehaviour
     private int _playerToSub;
     private int _enemyToSub;
     /// <summary>
-    /// Seconds since the cycle started. At6dot0 fires once when this crosses 6, and Reset sets it
-    /// back to 0.
+    /// Seconds since the cycle started. EndConflictHighlight fires once when this crosses 6, and
+    /// Reset sets it back to 0.
     /// </summary>
-    private float _6Dot0 = 0.0f;
+    private float _cycleTime = 0.0f;
     private TweenRotation _tween4;
 
     void Start()
@@ -68,12 +68,12 @@ public class Tuto5 : MonoBehaviour
             PlayerLabel.text = (Mathf.Clamp((int)(_playerRand - _playerToSub * Mathf.Clamp01(_randTimer / 1.5f)), 1, 100)).ToString();
             EnemyLabel.text = (Mathf.Clamp((int)(_enemyRand - _enemyToSub * Mathf.Clamp01(_randTimer / 1.5f)), 1, 100)).ToString();
         }
-        if (_6Dot0 < 6.0f)
+        if (_cycleTime < 6.0f)
         {
-            _6Dot0 += Time.deltaTime;
-            if (_6Dot0 >= 6.0f)
+            _cycleTime += Time.deltaTime;
+            if (_cycleTime >= 6.0f)
             {
-                At6dot0();
+                EndConflictHighlight();
             }
         }
         // The tornado is polled first, and the return animation only once this branch is off. When
@@ -165,11 +165,11 @@ public class Tuto5 : MonoBehaviour
 
     /// <summary>
     /// Destroys this cycle's tweens and queues fresh ones whose delays count from now, so their
-    /// timings restart together with _6Dot0.
+    /// timings restart together with _cycleTime.
     /// </summary>
     private void Reset()
     {
-        _6Dot0 = 0.0f;
+        _cycleTime = 0.0f;
         foreach (UITweener tweener in _tweeners)
         {
             Destroy(tweener);
@@ -243,7 +243,7 @@ public class Tuto5 : MonoBehaviour
     /// <summary>
     /// At 6 s the red conflict highlight gives way to yellow and both strength labels hide.
     /// </summary>
-    private void At6dot0()
+    private void EndConflictHighlight()
     {
         Arrow1.color = Color.yellow;
         Arrow2.color = Color.yellow;
