@@ -7,16 +7,16 @@ public class TimerManager : MonoBehaviour
 
 	void Update ()
 	{
-		Dictionary<string, float> tmp = new Dictionary<string, float>();
+		Dictionary<string, float> updatedTimers = new Dictionary<string, float>();
 		foreach (KeyValuePair<string, float> entry in _timers)
 		{
 			// Each frame, every timer counts down by the frame time and stops at zero, so finished
 			// timers stay at zero.
-			tmp.Add(entry.Key, Mathf.Clamp(entry.Value - Time.deltaTime, 0, 1e+14f));
+			updatedTimers.Add(entry.Key, Mathf.Clamp(entry.Value - Time.deltaTime, 0, 1e+14f));
 		}
 		_timers = null;
 		System.GC.Collect();
-		_timers = tmp;
+		_timers = updatedTimers;
 	}
 
 	public static void RegisterTimer(string timer, float duration)

@@ -13,8 +13,8 @@ public class Tuto0 : MonoBehaviour
     public GameObject               Earth;
     #endregion
     #region Private
-    private TweenAlpha              tmp1;
-    private TweenAlpha              tmp2;
+    private TweenAlpha              fadeOut;
+    private TweenAlpha              fadeIn;
 
     public GameObject               Label;
     public GameObject               Arrow1;
@@ -34,19 +34,19 @@ public class Tuto0 : MonoBehaviour
         // Only the fading-out tween carries the callback, so each step of the cycle is driven by
         // its finish; the fading-in tween shares the same delay and duration and ends at the same
         // time.
-        tmp1 = Wind.AddComponent<TweenAlpha>();
-        tmp1.delay = 2f;
-        tmp1.duration = 1f;
-        tmp1.eventReceiver = gameObject;
-        tmp1.callWhenFinished = "EndWind";
-        tmp1.from = 1;
-        tmp1.to = 0;
+        fadeOut = Wind.AddComponent<TweenAlpha>();
+        fadeOut.delay = 2f;
+        fadeOut.duration = 1f;
+        fadeOut.eventReceiver = gameObject;
+        fadeOut.callWhenFinished = "EndWind";
+        fadeOut.from = 1;
+        fadeOut.to = 0;
 
-        tmp2 = Water.AddComponent<TweenAlpha>();
-        tmp2.delay = 2f;
-        tmp2.duration = 1f;
-        tmp2.from = 0;
-        tmp2.to = 1;
+        fadeIn = Water.AddComponent<TweenAlpha>();
+        fadeIn.delay = 2f;
+        fadeIn.duration = 1f;
+        fadeIn.from = 0;
+        fadeIn.to = 1;
 
         PostStart();
     }
@@ -59,86 +59,86 @@ public class Tuto0 : MonoBehaviour
     {
         // Old tweens are destroyed before new ones are added, so each icon never holds more than
         // one TweenAlpha from this script at a time.
-        Destroy(tmp1);
-        Destroy(tmp2);
-        tmp1 = Water.AddComponent<TweenAlpha>();
-        tmp1.delay = 2f;
-        tmp1.duration = 1f;
-        tmp1.eventReceiver = gameObject;
-        tmp1.callWhenFinished = "EndWater";
-        tmp1.from = 1;
-        tmp1.to = 0;
+        Destroy(fadeOut);
+        Destroy(fadeIn);
+        fadeOut = Water.AddComponent<TweenAlpha>();
+        fadeOut.delay = 2f;
+        fadeOut.duration = 1f;
+        fadeOut.eventReceiver = gameObject;
+        fadeOut.callWhenFinished = "EndWater";
+        fadeOut.from = 1;
+        fadeOut.to = 0;
 
-        tmp2 = Fire.AddComponent<TweenAlpha>();
-        tmp2.delay = 2f;
-        tmp2.duration = 1f;
-        tmp2.from = 0;
-        tmp2.to = 1;
+        fadeIn = Fire.AddComponent<TweenAlpha>();
+        fadeIn.delay = 2f;
+        fadeIn.duration = 1f;
+        fadeIn.from = 0;
+        fadeIn.to = 1;
     }
     #endregion
 
     #region EndWater
     private void EndWater()
     {
-        Destroy(tmp1);
-        Destroy(tmp2);
-        tmp1 = Fire.AddComponent<TweenAlpha>();
-        tmp1.delay = 2f;
-        tmp1.duration = 1f;
-        tmp1.eventReceiver = gameObject;
-        tmp1.callWhenFinished = "EndFire";
-        tmp1.from = 1;
-        tmp1.to = 0;
+        Destroy(fadeOut);
+        Destroy(fadeIn);
+        fadeOut = Fire.AddComponent<TweenAlpha>();
+        fadeOut.delay = 2f;
+        fadeOut.duration = 1f;
+        fadeOut.eventReceiver = gameObject;
+        fadeOut.callWhenFinished = "EndFire";
+        fadeOut.from = 1;
+        fadeOut.to = 0;
 
-        tmp2 = Earth.AddComponent<TweenAlpha>();
-        tmp2.delay = 2f;
-        tmp2.duration = 1f;
-        tmp2.from = 0;
-        tmp2.to = 1;
+        fadeIn = Earth.AddComponent<TweenAlpha>();
+        fadeIn.delay = 2f;
+        fadeIn.duration = 1f;
+        fadeIn.from = 0;
+        fadeIn.to = 1;
     }
     #endregion
 
     #region EndFire
     private void EndFire()
     {
-        Destroy(tmp1);
-        Destroy(tmp2);
-        tmp1 = Earth.AddComponent<TweenAlpha>();
-        tmp1.delay = 2f;
-        tmp1.duration = 1f;
-        tmp1.eventReceiver = gameObject;
-        tmp1.callWhenFinished = "EndEarth";
-        tmp1.from = 1;
-        tmp1.to = 0;
+        Destroy(fadeOut);
+        Destroy(fadeIn);
+        fadeOut = Earth.AddComponent<TweenAlpha>();
+        fadeOut.delay = 2f;
+        fadeOut.duration = 1f;
+        fadeOut.eventReceiver = gameObject;
+        fadeOut.callWhenFinished = "EndEarth";
+        fadeOut.from = 1;
+        fadeOut.to = 0;
 
         // Wind fades back in here so the cycle closes: EndEarth then restarts it with the same
         // steps as Start.
-        tmp2 = Wind.AddComponent<TweenAlpha>();
-        tmp2.delay = 2f;
-        tmp2.duration = 1f;
-        tmp2.from = 0;
-        tmp2.to = 1;
+        fadeIn = Wind.AddComponent<TweenAlpha>();
+        fadeIn.delay = 2f;
+        fadeIn.duration = 1f;
+        fadeIn.from = 0;
+        fadeIn.to = 1;
     }
     #endregion
 
     #region EndEarth
     private void EndEarth()
     {
-        Destroy(tmp1);
-        Destroy(tmp2);
-        tmp1 = Wind.AddComponent<TweenAlpha>();
-        tmp1.delay = 2f;
-        tmp1.duration = 1f;
-        tmp1.eventReceiver = gameObject;
-        tmp1.callWhenFinished = "EndWind";
-        tmp1.from = 1;
-        tmp1.to = 0;
+        Destroy(fadeOut);
+        Destroy(fadeIn);
+        fadeOut = Wind.AddComponent<TweenAlpha>();
+        fadeOut.delay = 2f;
+        fadeOut.duration = 1f;
+        fadeOut.eventReceiver = gameObject;
+        fadeOut.callWhenFinished = "EndWind";
+        fadeOut.from = 1;
+        fadeOut.to = 0;
 
-        tmp2 = Water.AddComponent<TweenAlpha>();
-        tmp2.delay = 2f;
-        tmp2.duration = 1f;
-        tmp2.from = 0;
-        tmp2.to = 1;
+        fadeIn = Water.AddComponent<TweenAlpha>();
+        fadeIn.delay = 2f;
+        fadeIn.duration = 1f;
+        fadeIn.from = 0;
+        fadeIn.to = 1;
     }
     #endregion
 
